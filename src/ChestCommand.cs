@@ -1,0 +1,75 @@
+/// <summary>
+/// チェストを開くコマンド
+/// </summary>
+public class ChestCommand : AbstractCommand
+{
+    //========================================
+    // コンストラクタ(cretaor)
+    //========================================
+    /// <summary>
+    /// コンストラクタ
+    /// </summary>
+    public ChestCommand()
+    {
+    }
+
+    //========================================
+    // メソッド(public)
+    //========================================
+    /// <summary>
+    /// 実行して反応データを生成する
+    /// </summary>
+    /// <param name="response">反応データ</param>
+    /// <returns>成否</returns>
+    public override bool Execute(out ResponseModel response)
+    {
+        response = null;
+
+        if (this.IsValid())
+        {
+            // The chest UI is opened with no argument. MaterialStoringSiteCommand opens the same
+            // UI type with the material storage.
+            SingletonMonoBehaviour<UIManager>.Instance.Open(Define.UI.TypeEnum.Chest, null);
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// コマンド名を取得する
+    /// </summary>
+    /// <returns>コマンド名</returns>
+    public override string GetCommandName()
+    {
+        // 「チェストを開く」
+        return SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Command.ID_5046_0000);
+    }
+
+    /// <summary>
+    /// キーコンフィグのボタン番号を取得する
+    /// </summary>
+    /// <returns></returns>
+    public override int GetButton()
+    {
+        return (int)Define.System.KeyConfig.ConfigIndexEnum.Decision;
+    }
+
+    /// <summary>
+    /// コマンドを実行できる状態を取得する
+    /// </summary>
+    /// <returns>コマンドを実行できる状態</returns>
+    public override Define.Scene.Farm.StateEnum GetState()
+    {
+        return Define.Scene.Farm.StateEnum.UI;
+    }
+
+    /// <summary>
+    /// 実行可能かチェックを行う
+    /// </summary>
+    /// <returns>成否</returns>
+    public override bool IsValid()
+    {
+        // This command has no conditions. Whether it is offered depends on where it is registered.
+        return true;
+    }
+}

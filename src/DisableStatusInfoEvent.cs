@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class DisableStatusInfoEvent : IScheduledEvent {
+	public DisableStatusInfoEvent(StatusInfoUIPartController info, DailyScheduler scheduler) {
+		mStatusInfo = info;
+		mScheduler = scheduler;
+	}
+
+	/// <summary>
+	/// The timer is ended only when the part exists, but the callback unsubscribe always runs.
+	/// </summary>
+	public void Execute() {
+		if (mStatusInfo != null) {
+			mStatusInfo.EndTimer();
+		}
+		// Without this the scheduler would keep updating the timer after the status ends.
+		mScheduler.ChangedTimeCallback -= mStatusInfo.UpdateTimer;
+	}
+	
+	public void ExecuteWhenSkipped() {
+		Execute();
+	}
+
+	public bool IsPermanent() {
+		return false;
+	}
+
+	private StatusInfoUIPartController mStatusInfo = null;
+	private DailyScheduler mScheduler = null;
+}

@@ -1,0 +1,45 @@
+/// <summary>
+/// ガジェットのイベントを作るファクトリー
+/// </summary>
+public class GadgetEventFactory
+{
+	/// <summary>
+	/// ガジェットを使い始めたときのイベントを作る
+	/// </summary>
+	/// <param name="item_id">アイテム（ガジェット）のID</param>
+	/// <returns>イベント</returns>
+	public IScheduledEvent CreateBeginUsingGadgetEvent(int item_id)
+	{
+		// Begin and end events are paired by item id; 1104020 has a begin event only, so its end
+		// returns null.
+		if (item_id == 1105000) return new DisableStaminaConsumptionEvent();
+		if (item_id == 1104060) return new EnableInvertOilEvent();
+		if (item_id == Define.Item.ID_SEARCH_STICK) return new EnableSearchStickEvent();
+		if (item_id == Define.Item.ID_SL_CHIMNEY) return new EnableSLChimneyEvent();
+		if (item_id == 1104070) return new HugeHeadEvent();
+		if (item_id == Define.Item.ID_STONE_HAT) return new EnableStoneHatEvent();
+		if (item_id == 1104040) return new EnableToolGradeupEvent();
+		if (item_id == 1104020) return new RecoveryStaminaEvent();
+		if (item_id == 1104050) return new GoodLuckEvent();
+		return null;
+	}
+
+	/// <summary>
+	/// ガジェットを使い終わったときのイベントを作る
+	/// </summary>
+	/// <param name="item_id">アイテム（ガジェット）のID</param>
+	/// <returns>イベント</returns>
+	public IScheduledEvent CreateEndUsingGadgetEvent(int item_id)
+	{
+		if (item_id == 1105000) return new EnableStaminaConsumptionEvent();
+		if (item_id == 1104060) return new DisableInvertOilEvent();
+		if (item_id == Define.Item.ID_SEARCH_STICK) return new DisableSearchStickEvent();
+		if (item_id == Define.Item.ID_SL_CHIMNEY) return new DisableSLChimneyEvent();
+		if (item_id == 1104070) return new ReductionHeadEvent();
+		if (item_id == Define.Item.ID_STONE_HAT) return new DisableStoneHatEvent();
+		if (item_id == 1104040) return new DisableToolGradeupEvent();
+		// Ids with no end event return null, so callers must handle null.
+		if (item_id == 1104050) return new ReturnLuckEvent();
+		return null;
+	}
+}

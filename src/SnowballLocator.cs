@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty component, placed to mark a snowball position.
+/// </summary>
+public class SnowballLocator : MonoBehaviour {
+	
+}
