@@ -751,7 +751,7 @@ public class AnimalController : MonoBehaviour, ICommandHolderObject
     /// <param name="arrive_distance">到着とみなす距離</param>
     /// <param name="is_run">走って追いかけるか</param>
     /// <param name="arrived_callback">到着時のコールバック</param>
-    public void ChasePlayer( Transform target, float arrive_distance, bool is_run, System.Action arrived_callback )
+    public void ChasePlayer( Transform target, float arrive_distance, bool is_run = false, System.Action arrived_callback = null )
     {
         mChaseTarget = target;
         // The agent radius is added so the distance is measured from the animal's edge, not its

@@ -206,7 +206,7 @@ public class AnimalGroupController : MonoBehaviour {
     }
 
     // 条件が合致する動物コントローラー配列を取得する
-    public AnimalController[] GetLivestockAnimalControllers(int[] animal_ids, int map_id, Vector3 pos, float range_sqr, int need_affection_rate) {
+    public AnimalController[] GetLivestockAnimalControllers(int[] animal_ids, int map_id, Vector3 pos, float range_sqr, int need_affection_rate = -1) {
         List<AnimalController> anims = new List<AnimalController>();
         Dictionary<AnimalController, float> animal_dic = new Dictionary<AnimalController, float>();
         float sqr = 0.0f;

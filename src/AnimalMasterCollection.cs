@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SMS;
 
 /// <summary>
 /// マスターの実体クラス(動物)

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using XboxCtrlrInput;
 
 /// <summary>
 /// Passes approach and leave events on to the callbacks given in Initialize.

@@ -3,6 +3,15 @@ using UnityEngine.UI;
 
 public class BugRaceButtonUIPartController : UIPartController {
     /// <summary>
+    /// Buttons the tutorial pages show; the value goes to ButtonSetup as the command pattern.
+    /// </summary>
+    public enum ButtonKind
+    {
+        /// <summary> The first leg command, shown large on the bug race tutorial pages. </summary>
+        BIG = (int)Define.BugRace.CommandPatternEnum.Pattern1,
+    }
+
+    /// <summary>
     /// This hash is played by SetEmptyAnimation.
     /// </summary>
     private static readonly int EMPTY_ANIMATION_HASH = Animator.StringToHash("UI_BugRace_Button_01_02");

@@ -81,9 +81,9 @@ public class BugRaceResultUIState : IMiniGameState
 		int i = 0;
 		for (int num = playingBgmKeys.Length; i < num; i++)
 		{
-			// Fade uses the same END_STAY_TIME and ignores pause so the music fades out even while
-			// paused.
-			SingletonMonoBehaviour<SoundManager>.Instance.FadeOut(playingBgmKeys[i], Define.MiniGameCommon.END_STAY_TIME, isIgnorePause: true);
+			// Fade uses the same END_STAY_TIME, and each track is destroyed once it has faded
+			// out.
+			SingletonMonoBehaviour<SoundManager>.Instance.FadeOut(playingBgmKeys[i], Define.MiniGameCommon.END_STAY_TIME, should_destroy: true);
 		}
 		// During a carnival with an end event, the placing is registered and that event is forced
 		// into the queue, which routes the exit below to the event scene.

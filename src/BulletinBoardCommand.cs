@@ -1,5 +1,4 @@
 using UnityEngine;
-using Script.BulletinBoard;
 
 /// <summary>
 /// Opens the bulletin board UI; it is always valid, so Execute never returns false.

@@ -7,6 +7,18 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class ButtonInfoUIPartController : UIPartController, IPointerDownHandler
 {
+    /// <summary>
+    /// Buttons the guide can show, as action indexes (Define.Input.ActionButton) for SetInfo.
+    /// </summary>
+    public static class InfoType
+    {
+        /// <summary> Tab to the left. </summary>
+        public const int BtnB = Define.Input.ActionButton.Menu_MoveTabLeft;
+        /// <summary> Tab to the right. </summary>
+        public const int BtnC = Define.Input.ActionButton.Menu_MoveTabRight;
+        public const int BtnCancel = Define.Input.ActionButton.Menu_Close;
+    }
+
     [SerializeField]
     private Text mTextInfo = null;          // ボタンの説明らベル
     [SerializeField]

@@ -85,7 +85,7 @@ public class ChestUIController : AbstractItemSlotUIController, IPointerDownHandl
                 mChestWindow.OnMouseEnterAction = this.UpdateButtonGrid;
                 mChestWindow.Initialize(cast_arg.StorageType, cast_arg.StorageItems, cast_arg.SelectItemCallback, () =>
                 {
-                    SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE(mChestWindow.ChangeTabSE);
+                    SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE((int)mChestWindow.ChangeTabSE);
                 });
             }
         }
@@ -120,7 +120,7 @@ public class ChestUIController : AbstractItemSlotUIController, IPointerDownHandl
                 mChestWindow.OnMouseEnterAction = this.UpdateButtonGrid;
                 mChestWindow.Initialize(mStorage, true, restrict_categories, this.OnSwapItems, () =>
                 {
-                    SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE(mChestWindow.ChangeTabSE);
+                    SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE((int)mChestWindow.ChangeTabSE);
                 });
             }
         }
@@ -158,7 +158,7 @@ public class ChestUIController : AbstractItemSlotUIController, IPointerDownHandl
             if (!mIsShowInventory)
             {
                 mChestWindow.ScrollBackwardTab();
-                SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE(mChestWindow.ChangeTabSE);
+                SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE((int)mChestWindow.ChangeTabSE);
             }
         }
         else if (buttons.Has(TAB_SCROLL_FORWARD_BUTTON))
@@ -166,7 +166,7 @@ public class ChestUIController : AbstractItemSlotUIController, IPointerDownHandl
             if (!mIsShowInventory)
             {
                 mChestWindow.ScrollForwardTab();
-                SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE(mChestWindow.ChangeTabSE);
+                SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE((int)mChestWindow.ChangeTabSE);
             }
         }
 
@@ -194,7 +194,7 @@ public class ChestUIController : AbstractItemSlotUIController, IPointerDownHandl
                 RegisterActionTargetUIPart(mInventoryWindow);
 
                 //SE再生
-                SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE(mChestWindow.ChangePageSE);
+                SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE((int)mChestWindow.ChangePageSE);
             }
         }
 
@@ -291,7 +291,7 @@ public class ChestUIController : AbstractItemSlotUIController, IPointerDownHandl
                     // SendItem, so the item is read while it is still in place.
                     mChestWindow.ReceiveItem(mInventoryWindow.CurrentItem);
                     mInventoryWindow.SendItem();
-                    SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE(mInventoryWindow.SendItemSE);
+                    SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE((int)mInventoryWindow.SendItemSE);
                 }
             }
             else
@@ -319,7 +319,7 @@ public class ChestUIController : AbstractItemSlotUIController, IPointerDownHandl
                     // the other direction.
                     mInventoryWindow.ReceiveItem(mChestWindow.CurrentItem);
                     mChestWindow.SendItem();
-                    SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE(mInventoryWindow.SendItemSE);
+                    SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE((int)mInventoryWindow.SendItemSE);
                 }
             }
         }
@@ -636,7 +636,7 @@ public class ChestUIController : AbstractItemSlotUIController, IPointerDownHandl
         RegisterActionTargetUIPart(mChestWindow);
 
         //SE再生
-        SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE(mChestWindow.ChangePageSE);
+        SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE((int)mChestWindow.ChangePageSE);
     }
 
     /// <summary>
@@ -654,7 +654,7 @@ public class ChestUIController : AbstractItemSlotUIController, IPointerDownHandl
         RegisterActionTargetUIPart(mInventoryWindow);
 
         //SE再生
-        SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE(mChestWindow.ChangePageSE);
+        SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE((int)mChestWindow.ChangePageSE);
     }
 
     // -------------------------------------------------

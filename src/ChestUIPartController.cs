@@ -301,7 +301,7 @@ public class ChestUIPartController : AbstractItemSlotUIPartController
   }
 
   // 整列
-  public void SortItems(Define.Item.SortTypeEnum sort_type, bool is_all)
+  public void SortItems(Define.Item.SortTypeEnum sort_type, bool is_all = false)
   {
     // is_all sorts every tab of the storage. Otherwise only the currently selected tab is sorted.
     if (is_all)

@@ -90,7 +90,7 @@ public class ConsumableGadgetUseCommand : AbstractCommand
 			return false;
 		}
 		// カテゴリが持続型アイテムか
-		if (Define.Item.GetCategoryId(SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemIdInHand()) != Define.Item.CategoryEnum.EnableSustainInProgressItem)
+		if (Define.Item.GetCategoryId(SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemIdInHand()) != (int)Define.Item.CategoryEnum.EnableSustainInProgressItem)
 		{
 			return false;
 		}

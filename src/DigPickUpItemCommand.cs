@@ -52,7 +52,7 @@ public class DigPickUpItemCommand : AbstractCommand
 
 	public override ActionModel[] GetActions()
 	{
-        ActionModel action = new ActionModel(Define.Action.Id.BagIn, mDig.ItemId, isDir: false, typeEnum: UnitNodeHolder.TypeEnum.Bag_Item_loc);
+        ActionModel action = new ActionModel(Define.Action.Id.BagIn, mDig.ItemId, should_show_item_sprite: false, node_type: UnitNodeHolder.TypeEnum.Bag_Item_loc);
         return new ActionModel[] { action };
 	}
 
@@ -105,9 +105,9 @@ public class DigPickUpItemCommand : AbstractCommand
 
         var res_2 = new ResponseModel(null, 100);
         // Faces the item toward the camera on the horizontal plane, with the vertical part zeroed.
-        var look_dir = -Camera.main.transform.forward;
+        var look_dir = -UnityEngine.Camera.main.transform.forward;
         look_dir.y = 0f;
-        res_2.SetAction(new ActionModel(Define.Action.Id.ShowStart, item_id, isDir: true, dir: look_dir, typeEnum: UnitNodeHolder.TypeEnum.Bag_Item_loc), false);
+        res_2.SetAction(new ActionModel(Define.Action.Id.ShowStart, item_id, should_show_item_sprite: true, dir: look_dir, node_type: UnitNodeHolder.TypeEnum.Bag_Item_loc), false);
         res_2.ZoomInCamera();
 
         ItemMasterModel item = SingletonMonoBehaviour<MasterManager>.Instance.ItemMaster.GetItem(item_id);
@@ -115,23 +115,23 @@ public class DigPickUpItemCommand : AbstractCommand
         string text = string.Format(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Command.ID_5063_0001), item_name);
 
         var talk_arg = new TalkWindowUIController.Argument(
-        kind: null,
-        talkTextID: text,
-        nameTextID: 0,
-        windowType: Define.UI.Talk.WindowTypeEnum.Normal,
-        windowLocationType: Define.UI.Talk.WindowLocationTypeEnum.Center,
-        cameraActionCallback: null,
-        onEndCallback: () =>
+        talker_name: null,
+        talk_text: text,
+        talker_likability_degree_rate: 0,
+        window_type: Define.UI.Talk.WindowTypeEnum.Normal,
+        location_type: Define.UI.Talk.WindowLocationTypeEnum.Center,
+        node: null,
+        completed_callback: () =>
         {
             SingletonMonoBehaviour<UIManager>.Instance.Pop();
         },
-        secondsCancel: 0f,
-        forbidUserCancel: false,
-        hiddenArrow: false,
-        typingSpeed: 0f,
-        feedSkipDuration: 0f,
-        isAutoClose: false,
-        scaleWindow: 1);
+        time: 0f,
+        is_auto_destroy: false,
+        is_bg_mask: false,
+        bg_mask_fade_start: 0f,
+        bg_mask_fade_end: 0f,
+        is_show_choice_immidiately: false,
+        window_scale: 1);
 
         // The talk window pops itself when it ends, letting the chain continue to bag-in.
         var res_3 = new ResponseModel(100, Define.UI.TypeEnum.TalkWindow, talk_arg);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Define;
 
-using Define.Character.Npc.AI;
+using static Define.Character.Npc.AI;
 
 /// <summary>
 /// Shows the dish renderer only while the one NPC it has latched onto has the Eat status bit; other

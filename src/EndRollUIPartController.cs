@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Define;
+using Text = UnityEngine.UI.Text;
 
 /// <summary>
 /// Plays the credits in two phases: Roll01 fades pages of image plus names in and out, then Roll02
@@ -139,7 +140,7 @@ public class EndRollUIPartController : UIPartController
 		else
 		{
 			//フェード更新
-			SetRoll01Alpha( mFadeCalculator.CalculateValue (Time.deltaTime) );
+			SetRoll01Alpha( mFadeCalculator.CalculateValue (UnityEngine.Time.deltaTime) );
 		}
 	}
 	

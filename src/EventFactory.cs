@@ -57,7 +57,7 @@ public class EventFactory : SingletonMonoBehaviour<EventFactory>
             AssetBundleManager.Instance.LoadAssetAsync(
                 Define.Event.GetEventImageResourcePath(id),
                 Define.System.Extension.TEXTURE, Define.System.Language.JAPAN,
-                (Object obj) =>
+                (UnityEngine.Object obj) =>
                 {
                     Texture2D texture = obj as Texture2D;
                     if (texture == null)

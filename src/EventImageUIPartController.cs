@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Define;
+using Text = UnityEngine.UI.Text;
 
 /// <summary>
 /// Shows event pictures with a cross-fade switch and typed-out dialogue with ruby text.

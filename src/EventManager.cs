@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Database;
 
 /// <summary>
 /// 전체맵에 대한 이벤트 검사를 수행한다.

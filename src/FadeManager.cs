@@ -51,7 +51,7 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager>, IDontDestroy
     public bool IsFading { get { return mIsFading || mRoot.activeInHierarchy; } }
 
     /// <summary>
-    /// Stored here but not read by any code in this file.
+    /// Read by FadeInUI, which leaves the root up while an event has this cleared.
     /// </summary>
     private bool mIsAllowDeactivateRoot = true;
 
@@ -136,6 +136,48 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager>, IDontDestroy
                 SystemUtility.Activate(mNextSeasonUIPartController.gameObject);
                 mNextSeasonUIPartController.SetOpen(ended_callback);
                 break;
+        }
+    }
+
+    /// <summary>
+    /// UI가 열리기
+    /// Closes the loading, transition or next-season screen that FadeOutUI put up, then hides it.
+    /// The callback runs once it has closed, or at once when none is up.
+    /// </summary>
+    public void FadeInUI(Action ended_callback = null)
+    {
+        if (mLoadingWindowUIPartController != null && mLoadingWindowUIPartController.gameObject.activeSelf)
+        {
+            mLoadingWindowUIPartController.SetClose(() => { EndFadeInUI(mLoadingWindowUIPartController.gameObject, ended_callback); });
+        }
+        else if (mTransitionUIPartController != null && mTransitionUIPartController.gameObject.activeSelf)
+        {
+            mTransitionUIPartController.SetClose(() => { EndFadeInUI(mTransitionUIPartController.gameObject, ended_callback); });
+        }
+        else if (mNextSeasonUIPartController != null && mNextSeasonUIPartController.gameObject.activeSelf)
+        {
+            mNextSeasonUIPartController.SetClose(() => { EndFadeInUI(mNextSeasonUIPartController.gameObject, ended_callback); });
+        }
+        else if (ended_callback != null)
+        {
+            ended_callback();
+        }
+    }
+
+    /// <summary>
+    /// The root is hidden as well, unless an event keeps it (SetAllowDeactivateRoot) or the screen
+    /// is faded out, which the root has to keep covering.
+    /// </summary>
+    private void EndFadeInUI(GameObject ui, Action ended_callback)
+    {
+        SystemUtility.Deactivate(ui);
+        if (mIsAllowDeactivateRoot && !mIsFading && mState == State.FadeIn)
+        {
+            SystemUtility.Deactivate(mRoot);
+        }
+        if (ended_callback != null)
+        {
+            ended_callback();
         }
     }
 

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using Define;
 
-using Define.Scene.Farm;
+using static Define.Scene.Farm;
 
 /// <summary>
 /// Plays a command's action queue, runs the command when the animation signals it, then plays an

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using Define;
 
-using Define.Scene.Farm;
+using static Define.Scene.Farm;
 
 /// <summary>
 /// Like FarmActionState, but can snap the player to the target's anchor and, for sit or sleep,

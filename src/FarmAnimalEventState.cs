@@ -82,7 +82,7 @@ public class FarmAnimalEventState : IFarmState {
 			mEffect = effect;
 			mEffect.Stop();
 			BeginEvent( Define.Animal.EventTypeEnum.Dead );
-		}, isVolumeNoize:false );
+		} );
 	}
 	
 	/// <summary>
@@ -274,20 +274,22 @@ public class FarmAnimalEventState : IFarmState {
 			break;
 		case BornAnimalPhase.InputName:
 			TalkWindowUIController.Argument first_talk_argu = new TalkWindowUIController.Argument(
-					text: SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText( Define.Text.Narration.ID_6000_0009 ),
-					ok_callback: ()=> {
+					talk_text: SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText( Define.Text.Narration.ID_6000_0009 ),
+					talker_name: null, talker_likability_degree_rate: 0, window_type: Define.UI.Talk.WindowTypeEnum.Normal, location_type: Define.UI.Talk.WindowLocationTypeEnum.NormalLeft, node: null,
+					completed_callback: ()=> {
 						SingletonMonoBehaviour<UIManager>.Instance.Pop();
 						// The name must be 1 to 8 characters and starts from the model's Name.
-						// Reset is turned off, so its label goes unused.
+						// An empty name is refused with the warning text.
 						SoftwareKeyboardUIController.Argument input_argu = new SoftwareKeyboardUIController.Argument(
-							input_field_min:1,
-							input_field_max:8,
-							default_value:mBornAnimalController.AnimalModel.Name,
-							main_text:SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText( Define.Text.Narration.ID_6000_0010 ),
-							sub_text:SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText( Define.Text.Narration.ID_6000_0011 ),
-							is_resettable:false,
-							reset_button_label:SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText( Define.Text.Narration.ID_6000_0012 ),
-							ok_callback:( input_name )=> {
+							min:1,
+							max:8,
+							initial_text:mBornAnimalController.AnimalModel.Name,
+							guide_text:SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText( Define.Text.Narration.ID_6000_0010 ),
+							confirm_text_format:SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText( Define.Text.Narration.ID_6000_0011 ),
+							is_allow_empty:false,
+							empty_warning_text:SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText( Define.Text.Narration.ID_6000_0012 ),
+							talker_name:null, talker_likability_degree_rate:0, talker_node:null,
+							end_callback:( input_name )=> {
 								// Closes the keyboard and any windows above the bottom one in a
 								// single pop.
 								SingletonMonoBehaviour<UIManager>.Instance.PopExceptForBottom();
@@ -302,8 +304,9 @@ public class FarmAnimalEventState : IFarmState {
 			break;
 		case BornAnimalPhase.Message:
 			TalkWindowUIController.Argument second_talk_argu = new TalkWindowUIController.Argument(
-					text: string.Format( SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText( Define.Text.Narration.ID_6000_0013 ), mBornAnimalController.AnimalModel.NickName ),
-					ok_callback: ()=> {
+					talk_text: string.Format( SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText( Define.Text.Narration.ID_6000_0013 ), mBornAnimalController.AnimalModel.NickName ),
+					talker_name: null, talker_likability_degree_rate: 0, window_type: Define.UI.Talk.WindowTypeEnum.Normal, location_type: Define.UI.Talk.WindowLocationTypeEnum.NormalLeft, node: null,
+					completed_callback: ()=> {
 						SingletonMonoBehaviour<UIManager>.Instance.Pop();
 						if( mEffect != null ) {
 							// Plays the effect above the newborn at its Top_Fix node. If no effect
@@ -404,7 +407,7 @@ public class FarmAnimalEventState : IFarmState {
 			hen.WarpHookPosition();
 			hen.NavMeshAgentController.SetEnabled( true );
 			hen.IsAutoMoveAction = true;
-			hen.UnitController.PlayAction( Define.Action.Id.Idle );
+			hen.UnitController.PlayAction( Define.Action.Id.Idle, Define.Action.TRANSITION_DURATION );
 			hen.NavMeshAgentController.Wander( hen.LocalPosition );
 			hen.NavMeshAgentController.Stay();
 		}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using Define;
+using Time = UnityEngine.Time;
 
 /// <summary>
 /// Game state for pushing a held animal: BeginCallback sets up the hold, Update moves both into

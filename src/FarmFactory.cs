@@ -1,5 +1,4 @@
 using UnityEngine;
-using Character;
 using Define;
 /// <summary>
 /// 牧場でのキャラクターなどのクラスを生成するクラス

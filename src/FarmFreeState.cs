@@ -121,7 +121,7 @@ public class FarmFreeState : IFarmState
 			{
 				if (mGroundController != null)
 				{
-					mGroundController.UpdateRangeMark(collided_objs, is_all_display: false);
+					mGroundController.UpdateRangeMark(collided_objs, can_execute_in_range: false);
 				}
 			}
 			else if (mGroundController != null)
@@ -421,7 +421,7 @@ public class FarmFreeState : IFarmState
 			{
 				if (mGroundController != null)
 				{
-					mGroundController.UpdateRangeMark(array, is_all_display: false);
+					mGroundController.UpdateRangeMark(array, can_execute_in_range: false);
 				}
 			}
 			else if (mGroundController != null)
@@ -481,7 +481,7 @@ public class FarmFreeState : IFarmState
 		ICommandHolderObject[] array = mPlayerController.CollisionDetector.CollidedObjects(IsExcludeRoadObj());
 		if (TrySetCommandsAsUI(array) && CanCollidedObjsCommandExecute(array))
 		{
-			mGroundController.UpdateRangeMark(array, is_all_display: false);
+			mGroundController.UpdateRangeMark(array, can_execute_in_range: false);
 		}
 		else
 		{
@@ -489,7 +489,7 @@ public class FarmFreeState : IFarmState
 		}
 		if (mFloorController != null)
 		{
-			mFloorController.UpdateRangeMark(array, is_ground_fit: true);
+			mFloorController.UpdateRangeMark(array, forced_update: true);
 		}
 	}
 

@@ -1348,7 +1348,7 @@ public class FarmModel : INullableModel
 	/// <param name="id">ID.</param>
 	/// <param name="value">出品物に紐付くベースの価値.</param>
 	/// <param name="name">出品物の名前.</param>
-	public void RegisterCarnivalExhibit( int id, int value, string name )
+	public void RegisterCarnivalExhibit( int id, int value, string name = null )
 	{
 		this.mCarnivalExhibitId			= id;
 		this.mCarnivalExhibitValue		= value;

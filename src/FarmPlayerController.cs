@@ -292,7 +292,7 @@ public class FarmPlayerController : MonoBehaviour
     mUnitController.PlayAction(action_id, Define.Action.TRANSITION_DURATION, end_callback, start_callback);
   }
 
-  public void LookAt(Vector3 target, System.Action rotated_callback)
+  public void LookAt(Vector3 target, System.Action rotated_callback = null)
   {
     if (mAgentController != null)
     {

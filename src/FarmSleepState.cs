@@ -109,7 +109,7 @@ public class FarmSleepState : IFarmState
         SingletonMonoBehaviour<EventManager>.Instance.IsRewardEventSkip = false;
         SingletonMonoBehaviour<EventManager>.Instance.IsAchievementEventSkip = false;
 
-        Quamezo.UI.FarmTopUIController top_ui = SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.FarmTop) as Quamezo.UI.FarmTopUIController;
+        FarmTopUIController top_ui = SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.FarmTop) as FarmTopUIController;
         if (top_ui != null)
         {
             top_ui.SetEnableLog(false);
@@ -130,7 +130,7 @@ public class FarmSleepState : IFarmState
     {
         mScheduler.Resume();
 
-        Quamezo.UI.FarmTopUIController top_ui = SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.FarmTop) as Quamezo.UI.FarmTopUIController;
+        FarmTopUIController top_ui = SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.FarmTop) as FarmTopUIController;
         if (top_ui != null)
         {
             top_ui.SetEnableLog(true);

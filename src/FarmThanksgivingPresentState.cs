@@ -332,7 +332,7 @@ public class FarmThanksgivingPresentState : IFarmState {
     mBeforeAIId = mNpc.AIId;
 
     // NPCを拘束する
-    mNpcController.AITaskExecutor.ChangeCarnivalAI();
+    mNpcController.AITaskExecutor.ChangeCarnivalAI(SingletonMonoBehaviour<UserManager>.Instance.User.CurrentMapId, false);
     mNpcController.UnitController.FadeIn(0);
 
     // 主人公をフック位置に移動する

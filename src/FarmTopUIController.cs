@@ -256,7 +256,7 @@ public class FarmTopUIController : UIController
         mCanShowAreaText = can_show;
     }
 
-    public void AddLogRequest(string text, int item_id)
+    public void AddLogRequest(string text, int item_id = -1)
     {
         // Empty or null text is dropped, so blank lines never reach the log.
         if (mEventLog != null && !string.IsNullOrEmpty(text))

@@ -794,7 +794,7 @@ public class FarmWorkState : IFarmState {
 				build_shop.AddNextResponse(end_shop);
 			} else {
 				// 配列の数が1個以上なら
-                CraftListUIController.Argument arg = new CraftListUIController.Argument(
+                CraftListUIController.Argument build_arg = new CraftListUIController.Argument(
                     SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1204_0000),
 					craft_shop_item_datas, 
 					delegate (CraftShopItemDataModel data, int num) {
@@ -817,7 +817,7 @@ public class FarmWorkState : IFarmState {
 						SingletonMonoBehaviour<UIManager>.Instance.PopExceptForBottom();
 					}
 				);
-				build_shop = new ResponseModel(Define.UI.TypeEnum.CraftList, arg, SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1204_0001));
+				build_shop = new ResponseModel(Define.UI.TypeEnum.CraftList, build_arg, SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1204_0001));
 				build_shop.AddNextResponse(end_shop);
 			}
 			root.AddNextResponse(build_shop);

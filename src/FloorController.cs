@@ -62,7 +62,7 @@ public class FloorController : MonoBehaviour
 	/// <summary>
 	/// 対象とレンジマークを更新.
 	/// </summary>
-	public void UpdateRangeMark( ICommandHolderObject[] collided_objs, bool forced_update = false )
+	public void UpdateRangeMark( ICommandHolderObject[] collided_objs = null, bool forced_update = false )
 	{
 		// 作成中なら.
 		if ( mIsBusy )

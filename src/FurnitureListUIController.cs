@@ -143,7 +143,7 @@ public class FurnitureListUIController : UIController
 				RegisterActionTargetUIPart(mFurnitureListUIPartController);
 			});
 
-			mComponentListButtonInformationController = new ButtonInformationController(mComponentListUIPartController.ButtonInfoRoot);
+			mComponentListButtonInformationController = new ButtonInformationController(mComponentListUIPartController.ButtonInfoRoot, 1);
 			// The materials overlay has its own hint row, which shows only cancel.
 			mComponentListButtonInformationController.SetButtonInformations(
 				new string[] { SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Common.ID_0000_0004) },

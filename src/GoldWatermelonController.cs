@@ -83,9 +83,9 @@ public class GoldWatermelonController : MonoBehaviour, ICommandHolderObject
 			// Effects are placed at the melon's local position each break because they are created
 			// separately, not parented to it.
 			mSplashEffectController.SetLocalPosition(base.transform.localPosition);
-			mSplashEffectController.Play(isForce: true);
+			mSplashEffectController.Play(should_remove_automatically: true);
 			mShineEffectController.SetLocalPosition(base.transform.localPosition);
-			mShineEffectController.Play(isForce: true);
+			mShineEffectController.Play(should_remove_automatically: true);
 			SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE(9000400);
 		}
 	}

@@ -75,7 +75,7 @@ public class GroundController : MonoBehaviour {
     //=========================================
     // 範囲マークの更新
     //=========================================
-    public void UpdateRangeMark(ICommandHolderObject[] collided_objs, bool can_execute_in_range = false, int charge_num = 0) {
+    public void UpdateRangeMark(ICommandHolderObject[] collided_objs = null, bool can_execute_in_range = false, int charge_num = 0) {
         // All marks are hidden first, so every early return below leaves no mark from the previous
         // frame showing.
         DiactivateRangeMarks ();

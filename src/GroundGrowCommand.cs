@@ -78,13 +78,13 @@ public class GroundGrowCommand : AbstractCommand
 	// プライベートメソッド ------------------
 	private ResponseModel CreateShowingGadgetResponse()
 	{
-		ResponseModel root = new ResponseModel();
+		ResponseModel root = new ResponseModel(null, 100);
 		root.FinishedCallback += () =>
 		{
 			DelaySoundPlayer.PlayOneShotSE( 7100802, 0.45f );
 		};
 
-		ResponseModel start = new ResponseModel();
+		ResponseModel start = new ResponseModel(null, 100);
 		// Faces the shown gadget toward the camera on the ground plane; zeroing y keeps the
 		// direction horizontal.
 		Vector3 dir		= -Camera.main.transform.forward;
@@ -97,10 +97,10 @@ public class GroundGrowCommand : AbstractCommand
 		ResponseModel get_ui	= new ResponseModel( 100, Define.UI.TypeEnum.GadgetGet, gadget_arg );
 		get_ui.SetAction( new ActionModel( Define.Action.Id.ShowIdle, SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemIdInHand(), true, dir, UnitNodeHolder.TypeEnum.Bag_Item_loc ), true );
 
-		ResponseModel charge	= new ResponseModel();
+		ResponseModel charge	= new ResponseModel(null, 100);
 		charge.SetAction( new ActionModel( Define.Action.Id.Seed00 ) );
 
-		ResponseModel end		= new ResponseModel();
+		ResponseModel end		= new ResponseModel(null, 100);
 		end.SetAction( new ActionModel( Define.Action.Id.Idle ), true );
 		end.ZoomOutCamera();
 

@@ -149,7 +149,7 @@ public class HookHolder
 	/// <param name="map_id"></param>
 	/// <param name="attribute"></param>
 	/// <returns></returns>
-	public int GetMaxHook(int map_id, Define.Hook.Attribute attribute, Define.Hook.Attribute excepted_attribute = Define.Hook.Attribute.None)
+	public int GetMaxHook(int map_id, Define.Hook.Attribute attribute = Define.Hook.Attribute.None, Define.Hook.Attribute excepted_attribute = Define.Hook.Attribute.None)
 	{
 		//除外カテゴリを追加
 		excepted_attribute |= Define.Hook.Attribute.Private | Define.Hook.Attribute.Hidden;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using Rewired;
-using CustomCoroutine;
 
 /// <summary>
 /// Hops across the NavMesh. After HOP_MOVE_INTERVAL seconds idle with nothing queued, it queues one
@@ -32,7 +31,7 @@ public class HoppingActionPattern : BugActionPattern
         // where it was spawned.
         NavMeshController.Warp(Transform.position, false);
 
-        UnitController.PlayAction(Define.Action.Id.Idle);
+        UnitController.PlayAction(Define.Action.Id.Idle, Define.Action.TRANSITION_DURATION);
         mIsEnableUpdate = true;
     }
 
@@ -73,7 +72,7 @@ public class HoppingActionPattern : BugActionPattern
                 StartMovement((mMovePointQueue.Dequeue() - Transform.position).normalized);
                 UnitController.PlayAction(Define.Action.Id.Walk, 0.0f, () => {
                     StopMovement();
-                    UnitController.PlayAction(Define.Action.Id.Idle);
+                    UnitController.PlayAction(Define.Action.Id.Idle, Define.Action.TRANSITION_DURATION);
                 });
             } else {
                 mTime += delta_time;

@@ -75,7 +75,7 @@ public class HorseRaceEnemyController : HorseRaceHorseController
 			}
 			else if (!IsRendererOn())
 			{
-				ReverseRender(isForce: true);
+				ReverseRender(force_on: true);
 			}
 		}
 	}

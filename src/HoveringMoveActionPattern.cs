@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Audio;
 using System;
-using CustomCoroutine;
 
 /// <summary>
 /// Flies at a fixed height without the NavMesh. It idles for a random 0.5 to 2 seconds, then moves
@@ -39,7 +38,7 @@ public class HoveringMoveActionPattern : BugActionPattern
         mStartPosition.y = POSITION_Y;
         Transform.position = mStartPosition;
 
-        UnitController.PlayAction(Define.Action.Id.Idle);
+        UnitController.PlayAction(Define.Action.Id.Idle, Define.Action.TRANSITION_DURATION);
     }
 
     /// <summary>

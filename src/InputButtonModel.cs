@@ -6,6 +6,40 @@ using UnityEngine;
 /// </summary>
 public struct InputButtonModel
 {
+    /// <summary>
+    /// Pad buttons of the minigames as action indexes (Define.Input.ActionButton), for Has and ==.
+    /// </summary>
+    public static class Value
+    {
+        public const int A = Define.Input.ActionButton.Basic_UseItem;
+        /// <summary> Lane to the left: the forward move. </summary>
+        public const int L = Define.Input.ActionButton.Movement_Forward;
+        /// <summary> Lane to the right: the backward move. </summary>
+        public const int R = Define.Input.ActionButton.Movement_Backward;
+    }
+
+    /// <summary>
+    /// Menu buttons as action indexes.
+    /// </summary>
+    public static class Button
+    {
+        public const int Cancel = Define.Input.ActionButton.Menu_Close;
+    }
+
+    /// <summary>
+    /// The left-hand direction pad, which turns the player, as action indexes.
+    /// </summary>
+    public static class Buttoninfo
+    {
+        public static class Button
+        {
+            public const int LEFT_UP = Define.Input.ActionButton.Movement_LookForward;
+            public const int LEFT_RIGHT = Define.Input.ActionButton.Movement_LookRight;
+            public const int LEFT_DOWN = Define.Input.ActionButton.Movement_LookBackward;
+            public const int LEFT_LEFT = Define.Input.ActionButton.Movement_LookLeft;
+        }
+    }
+
     private bool[] mActionButtonFlags;
 
     public bool IsAnyInput

@@ -1,5 +1,6 @@
 using System;
 using Define;
+using Action = System.Action;
 using UnityEngine;
 
 /// <summary>

@@ -47,14 +47,14 @@ public abstract class ItemSlotModel : INullableModel
         }
     }
 
-    public bool CanAddItem(int item_id, int quality, int count)
+    public bool CanAddItem(int item_id, int quality = 1, int count = 1)
     {
         // Runs the add on a deep copy to learn whether all of it fits without changing the real
         // slots.
         return TryAddItemRecursively(CopySlots(), item_id, quality, count);
     }
 
-    public virtual bool TryAddItem(int item_id, int quality, int count, int usable_count = -1)
+    public virtual bool TryAddItem(int item_id, int quality = 1, int count = 1, int usable_count = -1)
     {
         if (!CanAddItem(item_id, quality, count))
         {

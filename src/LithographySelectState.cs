@@ -1,5 +1,4 @@
 using UnityEngine;
-using Define.MiniGame.SE;
 
 public class LithographySelectState : IMiniGameState {
 

@@ -155,7 +155,7 @@ public class LithographyUIController : UIController
         {
             // MoveTowards never goes past the target; at 60 fps each frame moves at most about 83
             // units.
-            mFingerRectTransform.localPosition = Vector3.MoveTowards(mFingerRectTransform.localPosition, mNextFingerPosition, Time.deltaTime * MOVE_SPEED);
+            mFingerRectTransform.localPosition = Vector3.MoveTowards(mFingerRectTransform.localPosition, mNextFingerPosition, UnityEngine.Time.deltaTime * MOVE_SPEED);
         }
     }
 }

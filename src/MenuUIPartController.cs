@@ -162,7 +162,7 @@ public class MenuUIPartController : UIPartController
     {
         SystemUtility.Activate(mScrollableTabsController);
         string[] tab_names = Define.UI.Menu.GetTabNames();
-        Define.UI.Menu.TabIconData[] tab_icon_datas = Define.UI.Menu.GetTabIconDatas();
+        ScrollableTabsController.IconData[] tab_icon_datas = Define.UI.Menu.GetTabIconDatas();
         // The tab names and icon arrays are passed together, so they are expected to line up by
         // index.
         mScrollableTabsController.Initialize(

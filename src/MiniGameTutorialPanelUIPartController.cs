@@ -45,7 +45,7 @@ public class MiniGameTutorialPanelUIPartController : MonoBehaviour
         // The quoted "DOG_NAME" token becomes the first dog's nickname. With no dog the token is
         // left in the text unchanged.
         if ( info.Contains(DOG_NMAE_STRING) ) {
-            AnimalModel[] animalModels = UserManager.Instance.User.GetAnimals(Define.Animal.ID_DOG);
+            AnimalModel[] animalModels = UserManager.Instance.User.GetAnimals(new int[] { Define.Animal.ID_DOG });
             if ( animalModels.Length != 0 )
             {
                 info = info.Replace(DOG_NMAE_STRING, "{0}");

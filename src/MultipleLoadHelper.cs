@@ -53,7 +53,7 @@ public class MultipleLoadHelper : MonoBehaviour, IMultipleLoadHelper
 
 	private Queue<Request> mRequests = new Queue<Request>();
 
-	public void AddRequest(string path, string extension, string language, Action<UnityEngine.Object> loaded_callback)
+	public void AddRequest(string path, string extension, string language, Action<UnityEngine.Object> loaded_callback = null)
 	{
 		// While a run is active the queue is fixed; add and clear calls are ignored.
 		if (mIsRunning) {

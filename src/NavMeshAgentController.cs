@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
 using System;
-using AdvEngine;
 
 /// <summary>
 /// Drives one NavMeshAgent through a small state machine: stay, go along a route, wander, wait
@@ -407,7 +406,7 @@ public class NavMeshAgentController : MonoBehaviour, INavMeshAgentController
                     ActiveObjectSwitcher switcher = hits[i].transform.GetComponent<ActiveObjectSwitcher>();
                     if (switcher != null)
                     {
-                        switcher.OnEnterExecute(this.transform);
+                        switcher.OnEnterExecute(this.transform, null);
                         // A switcher hit is not also treated as a door.
                         continue;
                     }

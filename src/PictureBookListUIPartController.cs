@@ -544,7 +544,7 @@ public class PictureBookListUIPartController : UIPartController
             mScrollHeight -= mScrollPanelHeight;
             ++mCurrentIndex;
             int pre_show_list_index = mShowListIndex;
-            mUITableViewMultiController.ScrollBack( ref mShowListIndex , () => { LoopScrollBack(pre_show_list_index); }, isFade: true, isClamp: true );
+            mUITableViewMultiController.ScrollBack( ref mShowListIndex , () => { LoopScrollBack(pre_show_list_index); }, is_index: true, is_animation: true );
         }
     }
     private void ScrollDown()
@@ -556,7 +556,7 @@ public class PictureBookListUIPartController : UIPartController
         {
             mScrollHeight += mScrollPanelHeight;
             --mCurrentIndex;
-            mUITableViewMultiController.ScrollFront( ref mShowListIndex, () => { LoopScrollFront(); }, isFade: true, isClamp: true );
+            mUITableViewMultiController.ScrollFront( ref mShowListIndex, () => { LoopScrollFront(); }, is_index: true, is_animation: true );
         }
     }
     /// <summary>

@@ -155,7 +155,7 @@ public class PicturebookModel : INullableModel,ISerializationCallbackReceiver
         }
     }
 
-    public void GetItemInfoUpdate(int item_id,int quality,float size)
+    public void GetItemInfoUpdate(int item_id,int quality,float size = 0f)
     {
         if (this.mPicturebookInfoDic.ContainsKey(item_id))
         {

@@ -56,12 +56,12 @@ public class PutInFeedCommand : AbstractCommand
             // 入れる個数の選択ダイアログ
             SelectItemCountDialogUIController.Argument argumnet = new SelectItemCountDialogUIController.Argument(
                 item: item,
-                min: 1,
-                max: decide_count,
-                message: string.Format(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1719_0000), item.Name),
-                is_auto_transit_warning: false,
-                threshold: null,
-                decide_callback: (int count) =>
+                min_count: 1,
+                max_count: decide_count,
+                text: string.Format(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1719_0000), item.Name),
+                is_confirm: false,
+                confirm_text: null,
+                positive_callback: (int count) =>
                 {
                     // 指定した数にして入れる
                     if (SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.TryReduceItemInHand(count))
@@ -77,7 +77,7 @@ public class PutInFeedCommand : AbstractCommand
                     // ダイアログを削除
                     SingletonMonoBehaviour<UIManager>.Instance.PopExceptForBottom();
                 },
-                cancel_callback: () =>
+                negative_callback: () =>
                 {
                     // アクションを中断
                     mController.SetCancelAction();

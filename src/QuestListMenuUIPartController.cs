@@ -126,8 +126,8 @@ public class QuestListMenuUIPartController : MenuContentUIPartController
 		// The view writes the new index into this throwaway so the list position is not kept
 		// between scrolls.
 		int dummy = 0;
-		//isClampをtrueにすると、一番後ろはみ出て表示される
-		mUITableViewController.ScrollBack(ref dummy,isFade:true,isClamp:true);
+		//is_indexをtrueにすると、一番後ろはみ出て表示される
+		mUITableViewController.ScrollBack(ref dummy,is_index:true,is_animation:true);
     }
 
 	/// <summary>
@@ -138,7 +138,7 @@ public class QuestListMenuUIPartController : MenuContentUIPartController
 	{
 		if( mUITableViewController.IsMoving() ){ return;}
 		int dummy = 0;
-		//isClampをtrueにすると、一番後ろはみ出て表示される
-		mUITableViewController.ScrollFront(ref dummy,isFade:true,isClamp:true);
+		//is_indexをtrueにすると、一番後ろはみ出て表示される
+		mUITableViewController.ScrollFront(ref dummy,is_index:true,is_animation:true);
     }
 }

@@ -243,11 +243,11 @@ public class RecipeListUIPartController : UIPartController
 		//リストが最初から動かないようにしている
 		if( increment < 0 && mCursorIndex - near_index < 0 )
 		{
-			mUITableViewController.ScrollBack(ref mCursorIndex,isFade:true,isClamp:true, null);
+			mUITableViewController.ScrollBack(ref mCursorIndex,is_index:true,is_animation:true, null);
 		}
 		else if( increment > 0 && mCursorIndex >= mRecipeListItemControllerList.Count - 2 + near_index)
 		{
-			mUITableViewController.ScrollFront(ref mCursorIndex,isFade:true,isClamp:true, null);
+			mUITableViewController.ScrollFront(ref mCursorIndex,is_index:true,is_animation:true, null);
 		}
 		
 		UpdateCurrent();

@@ -53,7 +53,7 @@ public class ResponseReader
 
 	#region 公開メソッド
 	// コンストラクタ .
-	public ResponseReader( FarmPlayerController player, FarmCameraController camera, NpcGroupController npc )
+	public ResponseReader( FarmPlayerController player, FarmCameraController camera, NpcGroupController npc = null )
 	{
 		mPlayerController = player;
 		mCameraController = camera;
@@ -316,8 +316,8 @@ public class ResponseReader
 			mResponse.TalkWindowLocationType,
 			node,
 			FinishedTalkingCallback,
-			isShowChoiceImmidiately:mResponse.IsShowChoiceImmidiately,
-			basicScale:basicScale);
+			is_show_choice_immidiately:mResponse.IsShowChoiceImmidiately,
+			window_scale:basicScale);
 
 		Action openWindow = () =>
 		{

@@ -74,7 +74,7 @@ public class RingTheAttractBellCommand : AbstractCommand
             int item_id = SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemIdInHand();
             mPlayerController.UnitController.ActivateItem(item_id, false);
             mPlayerController.PlayAction(Define.Action.Id.Bell,
-                onFinished: () =>
+                end_callback: () =>
                 {
                     // アニメーション再生終了
                     mPlayerController.UnitController.DeactivateItem(item_id, false);

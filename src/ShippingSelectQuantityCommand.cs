@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shipping;
 
 /// <summary>
 /// Command that asks how many of the held item to ship and then moves that many into the shipping
@@ -39,13 +38,13 @@ public class ShippingSelectQuantityCommand : AbstractCommand
 
 			// 選択ウィンドウ
 			SelectItemCountDialogUIController.Argument secondResponseUiArg = new SelectItemCountDialogUIController.Argument(
-				targetItem: selectingItem,   // 選択したアイテム情報
-				minCount: 1,                         // 出荷できる最小数
-				maxCount: Mathf.Min(itemSpace, selectingItem.Count),   // 出荷できる最大数
-				message: string.Format(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1300_0000), selectingItem.Name) // メッセージ文
-				, useAllButton: true // 出荷最大個数ボタン
-				, confirmation: SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1309_0000) // 確認メッセージ
-				, onYes: (int count) => // 出荷する
+				item: selectingItem,   // 選択したアイテム情報
+				min_count: 1,                         // 出荷できる最小数
+				max_count: Mathf.Min(itemSpace, selectingItem.Count),   // 出荷できる最大数
+				text: string.Format(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1300_0000), selectingItem.Name) // メッセージ文
+				, is_confirm: true // 確認する
+				, confirm_text: SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1309_0000) // 確認メッセージ
+				, positive_callback: (int count) => // 出荷する
 				{
 					// Returns how many were actually added, which can be fewer than the chosen
 					// count.
@@ -67,7 +66,7 @@ public class ShippingSelectQuantityCommand : AbstractCommand
 					}
 					SingletonMonoBehaviour<UIManager>.Instance.PopExceptForBottom();
 				},
-				onNo: () => // やめる
+				negative_callback: () => // やめる
 				{
 					// Cancelling drops any chained responses so no result message follows.
 					secondResponse.ClearNextResponses();

@@ -165,7 +165,7 @@ public class SoftwareKeyboardUIController : UIController
 
 	private void ShowInputField()
 	{
-		mDialogUIPartController.ShowInputField(mTitleText, mInputText, mInputMaxLength, mButtonInfoTexts, DialogPositiveCallback);
+		mDialogUIPartController.ShowInputField(mTitleText, mInputText, mInputMaxLength, mButtonInfoTexts, DialogPositiveCallback, DialogNegativeCallback);
 		SystemUtility.Activate(mDialogUIPartController);
 		mDialogUIPartController.FocusInputField();
 	}

@@ -57,7 +57,7 @@ public class SortListUIPartController : UIPartController {
 
 
   // 初期化処理
-  public void Initialize( string title, string[] button_texts, int cursor_index, Action<int> on_button_submit_action ) {
+  public void Initialize( string title, string[] button_texts, int cursor_index, Action<int> on_button_submit_action = null ) {
 
 		SetOpenAnimationHash( ENTER_10_BUTTONS_ANIMATION_HASH );
     // カーソル生成

@@ -282,10 +282,10 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, IDontDestroy
 			return;
 		}
 
-		this.CreateSoundController(id, volume, is_loop, Define.Sound.TypeEnum.Bgm, (controller) =>
+		this.CreateSoundController(id, volume, is_loop, Define.Sound.TypeEnum.Bgm, (bgm_controller) =>
 		{
-			controller.Play();
-			if (played_callback != null) { played_callback(controller.Key); }
+			bgm_controller.Play();
+			if (played_callback != null) { played_callback(bgm_controller.Key); }
 		});
 	}
 
@@ -334,12 +334,12 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, IDontDestroy
 			return;
 		}
 
-		this.CreateSoundController(id, volume, is_loop, Define.Sound.TypeEnum.Bgm, (controller) =>
+		this.CreateSoundController(id, volume, is_loop, Define.Sound.TypeEnum.Bgm, (bgm_controller) =>
 		{
-			controller.Play();
+			bgm_controller.Play();
 			this.FadeOut(key, fade_time);
-			this.FadeIn(controller.Key, fade_time);
-			if (played_callback != null) { played_callback(controller.Key); }
+			this.FadeIn(bgm_controller.Key, fade_time);
+			if (played_callback != null) { played_callback(bgm_controller.Key); }
 		});
 	}
 
@@ -381,12 +381,12 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, IDontDestroy
 			return;
 		}
 
-		this.CreateSoundController(id, volume, is_loop, Define.Sound.TypeEnum.Bgm, (controller) =>
+		this.CreateSoundController(id, volume, is_loop, Define.Sound.TypeEnum.Bgm, (bgm_controller) =>
 		{
-			controller.Play();
+			bgm_controller.Play();
 			this.FadeOut(key, fade_time);
-			this.FadeIn(controller.Key, fade_time);
-			if (played_callback != null) { played_callback(controller.Key); }
+			this.FadeIn(bgm_controller.Key, fade_time);
+			if (played_callback != null) { played_callback(bgm_controller.Key); }
 		});
 	}
 
@@ -439,18 +439,18 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, IDontDestroy
 			return;
 		}
 
-		this.CreateSoundController(id, volume, is_loop, Define.Sound.TypeEnum.Bgm, (controller) =>
+		this.CreateSoundController(id, volume, is_loop, Define.Sound.TypeEnum.Bgm, (bgm_controller) =>
 		{
-			controller.Play();
+			bgm_controller.Play();
 			//他のBGM切り替え
 			int[] ids = this.GetBgmKeys();
 			for (int i = 0; i < ids.Length; i++) 
 			{
-				if (ids[i] != controller.Key) { this.FadeOut(ids[i], fade_time); }
+				if (ids[i] != bgm_controller.Key) { this.FadeOut(ids[i], fade_time); }
 			}
 			//自身をPlayState
-			this.FadeIn(controller.Key, fade_time);
-			if (played_callback != null) { played_callback(controller.Key); }
+			this.FadeIn(bgm_controller.Key, fade_time);
+			if (played_callback != null) { played_callback(bgm_controller.Key); }
 		});
 	}
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Rewired;
-using CustomCoroutine;
 
 /// <summary>
 /// Stays on the tree until the unit that approached starts running. Then it flies away and ends its

@@ -229,7 +229,7 @@ public static class SystemUtility
 	}
 
 	// 指定したパスからゲームオブジェクトを作成する.
-	public static GameObject CreateGameObject( string path, Transform parent )
+	public static GameObject CreateGameObject( string path, Transform parent = null )
 	{
 		// 指定したパスからオブジェクトを取得する.
         UnityEngine.Object prefab = AssetBundleManager.Instance.LoadAsset<UnityEngine.Object>(path, Define.System.Extension.PREFAB, Define.System.Language.JAPAN);
@@ -251,7 +251,7 @@ public static class SystemUtility
 	}
 
 	// 指定したゲームオブジェクトからオブジェクトを作成する.
-	public static GameObject InstantiateGameObject( UnityEngine.Object source, Transform parent )
+	public static GameObject InstantiateGameObject( UnityEngine.Object source, Transform parent = null )
 	{
 		// オブジェクトを作成する.
 		if (source == null)

@@ -66,7 +66,8 @@ public class TakeOutFeedCommand : AbstractCommand
             1,
             __count,
             string.Format(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1719_0001), mFeedItem.Name),
-             onFinished: (int count) =>
+             is_confirm: false, confirm_text: null,
+             positive_callback: (int count) =>
              {
                  // Stock is removed only if the items were actually added to the inventory.
                  if (SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.TryAddItem(mFeedItem.Id, mFeedItem.Quality, count))
@@ -80,7 +81,7 @@ public class TakeOutFeedCommand : AbstractCommand
                  // 終了したのでポップアップ閉じる
                  SingletonMonoBehaviour<UIManager>.Instance.PopExceptForBottom();
              },
-            onCanceled: () =>
+            negative_callback: () =>
             {
                 // CustomActionになっているものも通常状態に戻す.
                 mController.SetCancelAction();

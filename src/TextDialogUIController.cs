@@ -121,7 +121,7 @@ public class TextDialogUIController : AbstractDialogUIController {
 		public Argument(string text,
 			          string[] button_info_texts,
 			          System.Action selected_positive_callback,
-			          System.Action selected_negative_callback,
+			          System.Action selected_negative_callback = null,
 			          System.Action selected_special_callback = null) {
 
 			Text = text;

@@ -13,6 +13,7 @@ public class TimelineSceneTest : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		SceneManager.LoadScene("Main");
+		// The engine's scene loader, not the game's SceneManager, which hides it by name.
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Main");
 	}
 }

@@ -266,7 +266,7 @@ public class UITableViewController : MonoBehaviour, IBeginDragHandler, IEndDragH
 	/// <summary>
 	/// 表示データ個数をセットする
 	/// </summary>
-	public void SetData(int data_num, int init_index){
+	public void SetData(int data_num, int init_index = 0){
 		//セルデータをリセット
 		foreach (RectTransform cell in this.mListCell){
 			UnityEngine.Object.Destroy(cell.gameObject);

@@ -30,7 +30,7 @@ public class UsableCannedSeasonPointController : CustomActionPointController
 		{
 			new ICustomAction[]
 			{
-				new CustomActionPlayEffect(Define.Effect.Id.CannedSeason, transform.position + mEffectPositionOffset),
+				new CustomActionPlayEffect(Define.Effect.Id.CannedSeason, transform.position + mEffectPositionOffset, true),
 				new CustomActionMoveMap(mDestinationMapId, mDestinationPosition, mDestinationDirection),
 			}
 		};

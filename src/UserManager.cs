@@ -30,11 +30,11 @@ public class UserManager : SingletonMonoBehaviour<UserManager>, IDontDestroy {
 
     // Any load result other than SUCCESS leaves fresh defaults, so the title and options are never
     // null after Awake.
-    if (SingletonMonoBehaviour<SaveDataManager>.Instance.Load(out mSaveTitle, Define.System.Save.TITLE_FILE_NAME) != SaveDataManager.ErrorValue.SUCCESS) {
+    if (SingletonMonoBehaviour<SaveDataManager>.Instance.Load(out mSaveTitle, Define.System.Save.TITLE_FILE_NAME) != SaveDataManager.Result.Success) {
       mSaveTitle = new SaveTitleModel();
     }
 
-    if (SingletonMonoBehaviour<SaveDataManager>.Instance.Load(out mOption, Define.System.Save.OPTION_FILE_NAME) != SaveDataManager.ErrorValue.SUCCESS) {
+    if (SingletonMonoBehaviour<SaveDataManager>.Instance.Load(out mOption, Define.System.Save.OPTION_FILE_NAME) != SaveDataManager.Result.Success) {
       mOption = new OptionModel();
     }
 
@@ -61,7 +61,7 @@ public class UserManager : SingletonMonoBehaviour<UserManager>, IDontDestroy {
 
     // On failure mUser is still replaced with a new game, but false tells the caller the slot did
     // not load.
-    if (SingletonMonoBehaviour<SaveDataManager>.Instance.Load(out mUser, file_name) != SaveDataManager.ErrorValue.SUCCESS) {
+    if (SingletonMonoBehaviour<SaveDataManager>.Instance.Load(out mUser, file_name) != SaveDataManager.Result.Success) {
       GenerateNewUserModel();
       return false;
     }
@@ -94,7 +94,7 @@ public class UserManager : SingletonMonoBehaviour<UserManager>, IDontDestroy {
 
     // If writing the user file fails, the title file is not updated, so the slot summary never
     // points at a save that was not written.
-    if (SingletonMonoBehaviour<SaveDataManager>.Instance.Save(mUser, file_name, false) != SaveDataManager.ErrorValue.SUCCESS) {
+    if (SingletonMonoBehaviour<SaveDataManager>.Instance.Save(mUser, file_name, false) != SaveDataManager.Result.Success) {
       return false;
     }
     mUser.CleanupNullModel();
@@ -111,14 +111,14 @@ public class UserManager : SingletonMonoBehaviour<UserManager>, IDontDestroy {
     );
     // A failure writing the title file does not change the result; true still means the user data
     // was written.
-    if (SingletonMonoBehaviour<SaveDataManager>.Instance.Save(mSaveTitle, Define.System.Save.TITLE_FILE_NAME, false) != SaveDataManager.ErrorValue.SUCCESS) {
+    if (SingletonMonoBehaviour<SaveDataManager>.Instance.Save(mSaveTitle, Define.System.Save.TITLE_FILE_NAME, false) != SaveDataManager.Result.Success) {
     }
 
     return true;
   }
 
   public bool TrySaveOptionModel() {
-    if (SingletonMonoBehaviour<SaveDataManager>.Instance.Save(mOption, Define.System.Save.OPTION_FILE_NAME, false) != SaveDataManager.ErrorValue.SUCCESS) {
+    if (SingletonMonoBehaviour<SaveDataManager>.Instance.Save(mOption, Define.System.Save.OPTION_FILE_NAME, false) != SaveDataManager.Result.Success) {
       return false;
     }
     return true;

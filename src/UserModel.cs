@@ -978,7 +978,7 @@ public class UserModel : INullableModel, ISerializationCallbackReceiver
     /// <param name="season"></param>
     /// <param name="hour"></param>
     /// <param name="min"></param>
-    public void ForceChangeSeasonAndTime(Define.Time.SeasonEnum season, int hour, int min)
+    public void ForceChangeSeasonAndTime(Define.Time.SeasonEnum season, int hour, int min = 0)
     {
         // The year is fixed, while the day and weekday come from the real clock.
         mForceChangeTime = new TimeModel(Define.Time.FORCE_CHANGE_TIME_YEAR, season, mTime.Day, mTime.DayOfWeek, hour, min );

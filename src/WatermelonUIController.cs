@@ -206,7 +206,7 @@ public class WatermelonUIController : UIController {
 			int[] button = new int[] { 8 };
 			// The grid is cleared with nulls first so that the playing-time row is replaced rather
 			// than merged with the new one.
-			mButtonGrid.SetButtonInformations(null, null);
+			mButtonGrid.SetButtonInformations(null, (int[])null);
 			mButtonGrid.SetButtonInformations(text, button);
 			mButtonGrid.Show();
 		}

@@ -55,7 +55,7 @@ public class WeatherModel : INullableModel {
     return (weather != Define.Weather.TypeEnum.Disaster) ? weather : Define.Weather.TypeEnum.Cloudy;
   }
 
-  public Define.Weather.TypeEnum GetOriginalWeather(int hour, bool is_tomorrow) {
+  public Define.Weather.TypeEnum GetOriginalWeather(int hour, bool is_tomorrow = false) {
     // 指定した時刻における天気を取得する
     if (is_tomorrow) {
       return TomorrowWeathers[TimeUtility.ConvertTimeToWeatherIndex(hour)];

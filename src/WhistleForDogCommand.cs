@@ -55,7 +55,7 @@ public class WhistleForDogCommand : AbstractCommand
             // アニメーション再生(リーチ)
             SingletonMonoBehaviour<InputManager>.Instance.DisableInput();
             mPlayerController.PlayAction(Define.Action.Id.Whistle,
-                onFinished: () =>
+                end_callback: () =>
                 {
                     // アニメーション再生終了
                     mPlayerController.PlayAction(Define.Action.Id.Idle);
@@ -67,7 +67,7 @@ public class WhistleForDogCommand : AbstractCommand
                         // When the chase finishes, the dog is taken out of the chase list again,
                         // so the list does not keep finished chasers.
                         animal.ChasePlayer(mPlayerController.transform, mPlayerController.NavMeshAgentController.GetAgentRadius(), true,
-                            onFinished: () =>
+                            arrived_callback: () =>
                             {
                                 mAnimalGroupController.RemoveChasePlayerAnimal(animal);
                                 animal.ChaseEnd();

@@ -55,7 +55,7 @@ public class WhistleForHorseCommand : AbstractCommand
             // アニメーション再生(リーチ)
             SingletonMonoBehaviour<InputManager>.Instance.DisableInput();
             mPlayerController.PlayAction(Define.Action.Id.Whistle,
-                onFinished: () =>
+                end_callback: () =>
                 {
                     // アニメーション再生終了
                     mPlayerController.PlayAction(Define.Action.Id.Idle);
@@ -66,7 +66,7 @@ public class WhistleForHorseCommand : AbstractCommand
                         mAnimalGroupController.AddChasePlayerAnimal(animal);
                         // When the chase finishes, the horse is taken out of the chase list again.
                         animal.ChasePlayer(mPlayerController.transform, mPlayerController.NavMeshAgentController.GetAgentRadius(), true, 
-                            onFinished: () =>
+                            arrived_callback: () =>
                             {
                                 mAnimalGroupController.RemoveChasePlayerAnimal(animal);
                                 animal.ChaseEnd();

@@ -17,6 +17,14 @@ namespace Define
         public static readonly float TRANSITION_DURATION = 0.1f;
 
         /// <summary>
+        /// アクションの対象の種類（Define.Object.TypeEnum）
+        /// </summary>
+        public static class ObjectId
+        {
+            public const Define.Object.TypeEnum GROUND = Define.Object.TypeEnum.Ground;
+        }
+
+        /// <summary>
         /// Members after None take implicit values counted from 0 in declaration order: Idle is 0,
         /// Walk is 1, Run is 2, and so on. Inserting or removing a member anywhere above the end
         /// renumbers every member after it. New members are therefore added after Dig, which is
@@ -504,6 +512,10 @@ namespace Define
 
             // 掘る.
             Dig,
+            // 前から抱き上げる.
+            GatherFront,
+            // 放り投げて持ち上げる.
+            LoitpiToss,
         }
 
         /// <summary>
@@ -775,6 +787,8 @@ namespace Define
             { (int)Id.Jump, Animator.StringToHash("Jump") },
             { (int)Id.Strike, Animator.StringToHash("Strike") },
             { (int)Id.Dig, Animator.StringToHash("Dig") },
+            { (int)Id.GatherFront, Animator.StringToHash("Gatherfront") },
+            { (int)Id.LoitpiToss, Animator.StringToHash("Loitpitoss") },
         };
 
         /// <summary>

@@ -27,8 +27,14 @@ namespace Define
 
         }
 
+        public static readonly int ID_DOG   = (int)IdEnum.Dog;
+        public static readonly int ID_HORSE = (int)IdEnum.Horse;
+        public static readonly int ID_CAT   = (int)IdEnum.Cat;
+
         public enum PatrolPatternTypeEnum
         {
+            // 未設定
+            None = -1,
             // 移動
             Move = 0,
             // 待ち
@@ -49,7 +55,8 @@ namespace Define
         {
             CattleAndSheep = 0, // 牝牛、牡牛、子牛、羊、子羊
             Hen = 1, // にわとり、ひよこ
-            Length
+            Length,
+            None = -1,
         }
 
         public enum EventTypeEnum
@@ -99,7 +106,7 @@ namespace Define
         /// Builds the action menu for one animal; the array order is the order the actions are
         /// offered in. Returns null for an id not listed here.
         /// </summary>
-        public static ICommand[] GetAnimalCommands(AnimalModel model, AnimalController controller, System.Action executed_callback)
+        public static ICommand[] GetAnimalCommands(AnimalModel model, AnimalController controller, global::System.Action executed_callback)
         {
             switch (model.Master.Id)
             {

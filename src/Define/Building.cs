@@ -101,19 +101,19 @@ namespace Define
                     return "Winter";
                 }
                 int minor_id = building_id % 10;
-                if (minor_id == (int)Season.IdEnum.Spring)
+                if (minor_id == (int)Time.SeasonEnum.Spring)
                 {
                     return "Spring";
                 }
-                else if (minor_id == (int)Season.IdEnum.Summer)
+                else if (minor_id == (int)Time.SeasonEnum.Summer)
                 {
                     return "Summer";
                 }
-                else if (minor_id == (int)Season.IdEnum.Autumn)
+                else if (minor_id == (int)Time.SeasonEnum.Autumn)
                 {
                     return "Autumn";
                 }
-                else if (minor_id == (int)Season.IdEnum.Winter)
+                else if (minor_id == (int)Time.SeasonEnum.Winter)
                 {
                     return "Winter";
                 }
@@ -149,6 +149,19 @@ namespace Define
 
         // ドコデモ扉
         public const int DOKODEMO_DOOR_BUILD_ID = 90000;
+
+        /// <summary>
+        /// イベントで作る建物
+        /// </summary>
+        public enum ID
+        {
+            DOKODEMO = DOKODEMO_DOOR_BUILD_ID, // ドコデモ扉
+            /// <summary>
+            /// 孵卵器. HatcheryController takes it as the parent animal of its eggs, the hen, as
+            /// FarmManager.SetupHatchery gives.
+            /// </summary>
+            HATCHERY = (int)Animal.IdEnum.Hen,
+        }
 
         public readonly static string ANCHOR_NAME_PREFIX = "BuildingAnchor_";
         public readonly static string DOKODEMO_DOOR_ANCHOR_NAME_PREFIX = "AnywhereDoor_";

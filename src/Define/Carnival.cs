@@ -25,12 +25,18 @@ namespace Define
             public const int INGREDIENTS_ITEM_COUNT = 2;   // 食材のバリエーション数
         }
 
+        /// <summary>
+        /// None and NotHeld are other names of Begin, the state before the day's carnival has begun.
+        /// </summary>
         public enum StateEnum
         {
             Begin,
             Held,
             AfterBeginEvent,
             AfterEndEvent,
+
+            None = Begin,
+            NotHeld = Begin,
         }
 
         public static bool IsMiniGame(TypeEnum type)
@@ -87,6 +93,10 @@ namespace Define
             BugRaceGame,
             DogMinigame,
             HorseMinigame,
+
+            // 別名.
+            Thanksgiving = ThanksGiving,
+            BugFight = BugRaceGame,    // 虫相撲
         };
     }
 }

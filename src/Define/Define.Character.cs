@@ -270,18 +270,20 @@ namespace Define
           Carnival,         // カーニバル
           Disappear,        // 消える
           MoveImmediately,  // 即座に移動
+          Private,          // プライベート（自宅）
           None = -1,
         }
 
         /// <summary>
         /// AIステータス
         /// </summary>
-        [System.Flags]
+        [global::System.Flags]
         public enum StatusEnum
         {
           /// <summary>
           /// Each status is one bit so several can be held at once; test them with a bitwise AND.
           /// </summary>
+          None            = 0,             // なし
           Sleep           = 1 << 0,        // 睡眠
           Work            = 1 << 1,        // 作業
           Move            = 1 << 2,        // 移動

@@ -62,6 +62,11 @@ namespace Define
       JukeboxNoteLoop           = 300070010, //!< ジュークボックス 音符 ループ版
       Sick                      = 300100000, //!< やる気がない、気絶
 
+      // 別名.
+      DigDig                    = DigPoint,       //!< 掘る場所
+      GrassBroken               = WeedBroken,     //!< 草を刈る
+      ID_0290000                = SLChimney_Head, //!< SLチムニー煙 頭
+
       None                      = -1,
     }
 

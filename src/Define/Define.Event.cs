@@ -8,6 +8,14 @@ namespace Define
   /// </summary>
   public static class Event
   {
+    /// <summary>
+    /// イベントの種類の別名
+    /// </summary>
+    public static class EventType
+    {
+      public const TypeEnum SINGLETON = TypeEnum.Once; // 一回だけ（完了済みリストに残る）
+    }
+
     public const int MENU_MAP_TAB_INDEX    = 0; // メニューを開いた時に表示するMAPタブインデックス
     public const int MENU_STATUS_TAB_INDEX = 1; // メニューを開いた時に表示するSTATUSタブインデックス
     public const int MENU_CALENDAR_TAB_INDEX = 8; // メニューを開いた時に表示するCALENDARタブインデックス

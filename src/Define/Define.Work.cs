@@ -1,5 +1,5 @@
 using UnityEngine;
-using AssistType = Character.Korobokkur.AssistType;
+using AssistType = Define.Character.Korobokkur.AssistType;
 
 namespace Define
 {
@@ -242,6 +242,17 @@ namespace Define
         /// Item IDs fall in blocks of 100000 by kind, so an ID's kind can be told by range checks
         /// against these start and end values.
         /// </summary>
+        /// <summary>
+        /// 料理屋の売り切れのテキストID（Restaurant と同じ）
+        /// </summary>
+        public static class CookingShop
+        {
+            public const int NOTHING_ON_SALE_RECIPE_TEXT_ID = Restaurant.NOTHING_SALE_COOKING_RECIPE_ITEM_TEXT_ID;
+            public const int NOTHING_ON_SALE_DISH_TEXT_ID = Restaurant.NOTHING_SALE_DISH_ITEM_TEXT_ID;
+            public const int NOTHING_ON_SALE_CROP_TEXT_ID = Restaurant.NOTHING_SALE_CROP_ITEM_TEXT_ID;
+            public const int NOTHING_ON_SALE_COOKING_TOOL_TEXT_ID = Restaurant.NOTHING_SALE_COOKING_TOOL_ITEM_TEXT_ID;
+        }
+
         public static class Restaurant
         {
             /// <summary>

@@ -91,7 +91,8 @@ namespace Define
 				/// count; None sits at -1 outside that range.
 				/// </summary>
 				Length,
-				None = -1
+				None = -1,
+				Size = Length,
 			}
 
 			/// <summary>
@@ -120,6 +121,35 @@ namespace Define
 			/// name returned by SlotToFileName.
 			/// </summary>
 			public static readonly string OPTION_FILE_NAME = "Option";
+		}
+
+		/// <summary>
+		/// キーコンフィグ
+		/// </summary>
+		public static class KeyConfig
+		{
+			/// <summary>
+			/// コマンドが使うキーコンフィグのアクション番号（Input.ActionButton）
+			/// </summary>
+			public enum ConfigIndexEnum
+			{
+				Inventory = Input.ActionButton.Menu_OpenBag,	// インベントリを開く
+				Decision = Input.ActionButton.Basic_UseItem,	// 決定・使う
+			}
+		}
+
+		/// <summary>
+		/// 設定
+		/// </summary>
+		public static class Setting
+		{
+			/// <summary>
+			/// 音量の設定（OptionModel.ArrayVolume の添字）
+			/// </summary>
+			public enum Id
+			{
+				VoiceMain = (int)Sound.TypeEnum.Voice,
+			}
 		}
 
 		/// <summary>

@@ -4,6 +4,40 @@ namespace Define {
 
 	public static class Furniture {
 
+		#region Enums
+
+		/// <summary>
+		/// 家具の種類（FurnitureMasterModel.Type, E_FURNITURE_TYPE）. The numbers the code
+		/// compares as literals keep their meaning: 4 a kitchen gimmick, 5 walls, 6 floors,
+		/// 7 the sprinkler, 12 the sound collector.
+		/// </summary>
+		public enum Type {
+			BED = 1,
+			CHAIR = 2,
+			OUTDOOR = 3,
+			FIELD_OBJECT_FARM_WATER_SPRINKLER = 7,
+			FIELD_OBJECT_FARM_SCREAME_SPRINKLER = 8,
+			OUTDOOR_CHAIR = 9,
+			EXTERIOR_CHAIR = 10,
+			EATABLES = 11,
+			EATABLES_CHAIR = 13,
+			LANTERN = 14,
+			ROAD_PARTS = 15,
+			JUKEBOX = 16,
+			JUKEBOX_OUTDOOR = 17,
+			MAGIC_CRAFT_BED = 18,
+		}
+
+		/// <summary>
+		/// 家具の種類（FurnitureMasterModel.Type と比べる int）
+		/// </summary>
+		public static class TypeEnum {
+			public const int FieldObjectFarmWaterSprinkler = (int)Type.FIELD_OBJECT_FARM_WATER_SPRINKLER;
+			public const int FieldObjectFarmScreameSprinkler = (int)Type.FIELD_OBJECT_FARM_SCREAME_SPRINKLER;
+		}
+
+		#endregion
+
 		#region Static Variables
 
 		/// <summary>

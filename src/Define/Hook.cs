@@ -14,8 +14,13 @@ namespace Define {
 		/// These are flags, so one hook can combine several, e.g. CanSit | CanSleep. New values
 		/// need the next unused bit.
 		/// </summary>
-		[System.FlagsAttribute]
+		[global::System.FlagsAttribute]
 		public enum Attribute {
+			None = 0,
+			/// <summary>
+			/// Unset is None: asking for it takes any hook, and excepting it excepts nothing.
+			/// </summary>
+			Unset = None,
 			Private = 1 << 0,
 			Hidden = 1 << 1,
 			Fix = 1 << 2,

@@ -41,6 +41,34 @@ namespace Define{
 		}
 
 		/// <summary>
+		/// 馬の状態（PlayerStateEnum と同じ値）
+		/// </summary>
+		public enum HorseStateEnum{
+			Idle = (int)PlayerStateEnum.Idle,
+			Run = (int)PlayerStateEnum.Run,
+			Acc = (int)PlayerStateEnum.Accelerate,
+			Dec = (int)PlayerStateEnum.Decelerate,
+			Jump = (int)PlayerStateEnum.Jump,
+			MoveR = (int)PlayerStateEnum.MoveRight,
+			MoveL = (int)PlayerStateEnum.MoveLeft,
+			Stop = (int)PlayerStateEnum.Stop,
+		}
+
+		/// <summary>
+		/// 馬の状態の遷移先（PlayerStateEnum と同じ値）. Caught in the crowd the horse slows down,
+		/// a carrot speeds it up, and at the goal it stops.
+		/// </summary>
+		public enum AnimalState{
+			Run = (int)PlayerStateEnum.Run,
+			InTheCrowd = (int)PlayerStateEnum.Decelerate,
+			BoostStatusUp = (int)PlayerStateEnum.Accelerate,
+			Jump = (int)PlayerStateEnum.Jump,
+			MoveRight = (int)PlayerStateEnum.MoveRight,
+			MoveLeft = (int)PlayerStateEnum.MoveLeft,
+			Result = (int)PlayerStateEnum.Stop,
+		}
+
+		/// <summary>
 		/// ゲームの状態
 		/// </summary>
 		public enum StateEnum{

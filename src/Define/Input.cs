@@ -90,6 +90,49 @@ namespace Define {
 			Keyboard = 1 << 0,
 			Mouse = 1 << 1,
 			Joystick = 1 << 2,
+			JoyStick = Joystick,
+		}
+
+		/// <summary>
+		/// 入力判定に使う種類（ControllerType）
+		/// </summary>
+		public static class Type {
+			public const ControllerType KEYBOARD = ControllerType.Keyboard;
+			public const ControllerType MOUSE = ControllerType.Mouse;
+			public const ControllerType GAMEPAD = ControllerType.Joystick;
+		}
+
+		/// <summary>
+		/// ボタン名ごとのアクション（ActionButton）
+		/// </summary>
+		public struct Button {
+			public const int SUBMIT = ActionButton.Menu_Submit;
+			public const int CANCEL = ActionButton.Menu_Close;
+			public const int X = ActionButton.Basic_Harvest;
+			public const int MOVE_LEFT = ActionButton.Movement_Left;
+			public const int MOVE_UP = ActionButton.Movement_Forward;
+			public const int MOVE_DOWN = ActionButton.Movement_Backward;
+			public const int MOVE_RIGHT = ActionButton.Movement_Right;
+			/// <summary>
+			/// SEL_UP and SEL_DOWN drive the right stick's vertical axis (the wheel on a mouse).
+			/// </summary>
+			public const int SEL_UP = ActionButton.Camera_ZoomIn;
+			public const int SEL_DOWN = ActionButton.Camera_ZoomOut;
+			/// <summary>
+			/// While held, the left stick input is halved (walking).
+			/// </summary>
+			public const int L_STICK_00 = ActionButton.Basic_Walk;
+		}
+
+		/// <summary>
+		/// Rewiredのアクション・エレメントID
+		/// </summary>
+		public enum ID {
+			INVALID = RewiredActionElementId.None,
+			LEFT_STICK_XAXIS = RewiredActionElementId.LStickHorizontal,
+			LEFT_STICK_YAXIS = RewiredActionElementId.LStickVertical,
+			RIGHT_STICK_XAXIS = RewiredActionElementId.RStickHorizontal,
+			RIGHT_STICK_YAXIS = RewiredActionElementId.RStickVertical,
 		}
 
 		public enum GamepadType {

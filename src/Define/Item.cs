@@ -1,4 +1,3 @@
-using Farm.Framework.SystemHelper;
 using System.Collections.Generic;
 
 namespace Define
@@ -69,6 +68,8 @@ namespace Define
             Bug = 60,     /// <summary>虫</summary>
             FarmFurniture = 71,     /// <summary>農場家具</summary>
 
+            /// <summary>効果が続くガジェット（消費ツールのカテゴリ）</summary>
+            EnableSustainInProgressItem = ConsumptionTool,
         }
 
         /// <summary>
@@ -397,6 +398,19 @@ namespace Define
         public const int ID_GOODLUCK_MOON = 1104050;
         // 実らせ液
         public const int ID_GRADEUP_LIQUID = 1104040;
+
+        /// <summary>
+        /// 効果が続くガジェットのアイテムID（使用中ガジェットとして扱う）
+        /// </summary>
+        public enum ID
+        {
+            CROP_HANDY = ID_GRADEUP_LIQUID,     // 実らせ液
+            FOUR_LEAVES = ID_GOODLUCK_MOON,     // 幸運月
+            PUFLY_BRACELET = ID_KERONPAS,       // keronpa（スタミナが減らない）
+            CURSE = ID_INVERT_OIL,              // インバートオイル
+            BIG_MILLET = ID_BODY_PUMP,          // ボディポンプ（頭が大きくなる）
+            RICECAKE = ID_CHEER_UP_BOMB,        // チアアップ爆弾（スタミナ回復）
+        }
 
         // お金
         public static readonly int ID_MONEY = 9010000;

@@ -50,6 +50,8 @@ namespace Define
 			Rock,		//岩.
 			Stump,  	//切り株.
 			Branch, 	//枝.
+
+			None = -1,
 		}
 
 

@@ -94,6 +94,8 @@ namespace Define
 						/// Length is 3, the number of window modes. Keep it as the last member.
 						/// </summary>
 						Length, //! 数.
+
+						Full = FullScreen,
 				}
 				#endregion
 

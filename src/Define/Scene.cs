@@ -68,6 +68,8 @@ namespace Define
 								/// </summary>
 								Length,
 								None = -1,
+
+								Normal = Free,	//! 通常（自由状態）.
 						}
 
 						//! NPCコントローラのリソースパス.

@@ -294,6 +294,30 @@ namespace Define
 		}
 
 		/// <summary>
+		/// SEのID（int で渡す SEEnum の値）.
+		/// </summary>
+		public static class Id
+		{
+			public const int ID_2003300 = (int)SEEnum.ID_2003300; // tbl/csv/sound/op_bochi_push2.csv.
+			public const int ID_2003400 = (int)SEEnum.ID_2003400; // tbl/csv/sound/op_bochi_hit2.csv.
+			public const int ID_8000600 = (int)SEEnum.ID_8000600; // tbl/csv/sound/placeobj_se_vanish.csv.
+		}
+
+		/// <summary>
+		/// 料理のSE.
+		/// </summary>
+		public enum EffectIdEnum
+		{
+			CookingToolHand = (int)SEEnum.ID_2004000,	// 調理器具なし（手で料理）: tbl/csv/sound/op_coockingSE.csv.
+			CookingComplete = (int)SEEnum.ID_7100200,	// 完成: tbl/csv/sound/UI_se_cook_getitem.csv.
+		}
+
+		//! 画面反転（呪い）がかかる・消えるSE.
+		public static readonly int SE_FARM_CURSE_FADE = (int)SEEnum.ID_8000600;
+		//! ガジェットの効果のSE（ほかのガジェットの効果と同じ placeobj_se_vanish）.
+		public static readonly int SE_FARM_EFFECT = (int)SEEnum.ID_8000600;
+
+		/// <summary>
 		/// 行動開始時再生SEのタイプ.
 		/// 新規の場合は最後に記載すること.
 		/// </summary>

@@ -8,6 +8,14 @@ namespace Define{
     /// they are fixed at type initialization and cannot be changed at runtime.
     /// </summary>
     public static class Time{
+        /// <summary>
+        /// 季節の別名（SeasonEnum）
+        /// </summary>
+        public static class Season
+        {
+            public const SeasonEnum Spring = SeasonEnum.Spring;
+        }
+
         #region private readonly variable : readonly変数
         //1日の時間
         public static readonly int MAX_DAYS = 31;//日数

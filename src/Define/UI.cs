@@ -7,6 +7,11 @@ namespace Define
     public static class UI
     {
         /// <summary>
+        /// Bボタンのアクション（キーコンフィグのアクション番号）
+        /// </summary>
+        public const int INPUT_B = Input.ActionButton.Basic_ChargeCancel;
+
+        /// <summary>
         /// Maps each part to a resource path with no file extension. Several paths do not follow
         /// the enum name, so a new case copies the exact prefab name rather than deriving it from
         /// the member.
@@ -254,6 +259,8 @@ namespace Define
                 Build,
                 SingleCraft,
                 MultipleCraft,
+
+                Ground = Build,
             }
 
             /// <summary>
@@ -306,6 +313,8 @@ namespace Define
                 MiniGameTutorial,
                 Length,
                 None = -1,
+
+                Food = Crop,
             }
 
             /// <summary>
@@ -317,6 +326,16 @@ namespace Define
         }
         public static class Menu
         {
+            /// <summary>
+            /// メニューのタブ（GetTabIconDatas と同じ順の添字）
+            /// </summary>
+            public enum TabTypeEnum
+            {
+                SimpleMap = Event.MENU_MAP_TAB_INDEX,        // マップ
+                Player = Event.MENU_STATUS_TAB_INDEX,        // ステータス
+                Calender = Event.MENU_CALENDAR_TAB_INDEX,    // カレンダー
+            }
+
             /// <summary>
             /// Each label is fetched through the text master on every call, so the result follows
             /// the text set loaded at that moment. MasterManager's instance has to exist before
@@ -415,7 +434,7 @@ namespace Define
             /// pair in turn, so two equal thumbnail ids would also throw. Event ids may repeat, as
             /// 10000001 does for the first three thumbnails.
             /// </summary>
-            private static readonly System.Collections.Generic.Dictionary<int, int> GALLERY_ICON_TABLE = new System.Collections.Generic.Dictionary<int, int>
+            private static readonly global::System.Collections.Generic.Dictionary<int, int> GALLERY_ICON_TABLE = new global::System.Collections.Generic.Dictionary<int, int>
             {
                 { Sprite.Gallery.GALLERY_THUMBNAIL_IDS[0], 10000001},
                 { Sprite.Gallery.GALLERY_THUMBNAIL_IDS[1], 10000001},
@@ -463,7 +482,7 @@ namespace Define
             /// index 14 maps to image 1500, while its event id 10000014 is shared with indices 15
             /// to 18.
             /// </summary>
-            private static readonly System.Collections.Generic.Dictionary<int, int> GALLERY_IMAGE_TABLE = new System.Collections.Generic.Dictionary<int, int>
+            private static readonly global::System.Collections.Generic.Dictionary<int, int> GALLERY_IMAGE_TABLE = new global::System.Collections.Generic.Dictionary<int, int>
             {
                 { Sprite.Gallery.GALLERY_THUMBNAIL_IDS[0], 1000},
                 { Sprite.Gallery.GALLERY_THUMBNAIL_IDS[1], 1001},

@@ -1,4 +1,3 @@
-using ScriptEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -1810,7 +1809,7 @@ namespace BelriBex.scrCommand
                 return;
             }
 
-            mSoundManager.Stop(mSeSoundList[(int)v], isFadeOut: true);
+            mSoundManager.Stop(mSeSoundList[(int)v], should_destroy: true);
         }
 
         internal int _playbgm( long v1, long v2, long v3, long v4 )
@@ -1865,7 +1864,7 @@ namespace BelriBex.scrCommand
                 return;
             }
 
-            mSoundManager.Stop( mBgmSoundList[ (int)v1 ], isFadeOut: true );
+            mSoundManager.Stop( mBgmSoundList[ (int)v1 ], should_destroy: true );
         }
 
         internal int _playvoice( long v1, long v2 )
@@ -1943,7 +1942,7 @@ namespace BelriBex.scrCommand
                 return;
             }
 
-            mSoundManager.Stop( mVoiceSoundList[ (int)v ], isFadeOut: true );
+            mSoundManager.Stop( mVoiceSoundList[ (int)v ], should_destroy: true );
         }
 
         internal void _stopallvoice()
@@ -1954,7 +1953,7 @@ namespace BelriBex.scrCommand
             }
             for (int i = 0; i < mVoiceSoundList.Count; i++)
             {
-                mSoundManager.Stop(mVoiceSoundList[i], isFadeOut: true);
+                mSoundManager.Stop(mVoiceSoundList[i], should_destroy: true);
             }
         }
     

@@ -1,0 +1,7 @@
+/// <summary>
+/// Is told when the Subject it watches has changed.
+/// </summary>
+public interface IObserver
+{
+	void ReceiveNotification();
+}

@@ -1,0 +1,7 @@
+// Stand-in for the Rewired input plug-in: IControllerTemplateAxis, an axis of a device layout.
+namespace Rewired
+{
+	public interface IControllerTemplateAxis
+	{
+	}
+}
