@@ -25,6 +25,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Loader;
 using System.Text;
 using System.Text.Json;
 
@@ -107,6 +108,21 @@ namespace UnityEngine
 			return null;
 		}
 
+		// The stand-ins' own load context first: the process may hold other copies of the game's
+		// assembly (a test host), whose classes are no components here.
+		static List<Assembly> SearchedAssemblies()
+		{
+			List<Assembly> assemblies = new List<Assembly>(AssemblyLoadContext.GetLoadContext(typeof(AssetLoader).Assembly).Assemblies);
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				if (!assemblies.Contains(assembly))
+				{
+					assemblies.Add(assembly);
+				}
+			}
+			return assemblies;
+		}
+
 		// A class by full or short name in any loaded assembly (stand-ins and the game's own).
 		internal static Type FindType(string name)
 		{
@@ -115,7 +131,7 @@ namespace UnityEngine
 			{
 				return found;
 			}
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			foreach (Assembly assembly in SearchedAssemblies())
 			{
 				found = assembly.GetType(name);
 				if (found != null)
@@ -125,7 +141,7 @@ namespace UnityEngine
 			}
 			if (found == null)
 			{
-				foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+				foreach (Assembly assembly in SearchedAssemblies())
 				{
 					Type[] types;
 					try

@@ -70,7 +70,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	/// Serialized state (prefab fields): mIsOn, plus Selectable's.
+	/// Serialized state (prefab fields): mIsOn, mGroup (a ToggleGroup), plus Selectable's.
 	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
 	{
 		public class ToggleEvent : UnityEvent<bool>
@@ -78,6 +78,7 @@ namespace UnityEngine.UI
 		}
 
 		[SerializeField] bool mIsOn;
+		[SerializeField] ToggleGroup mGroup;
 		ToggleEvent mOnValueChanged = new ToggleEvent();
 
 		public ToggleEvent onValueChanged
@@ -97,7 +98,28 @@ namespace UnityEngine.UI
 					return;
 				}
 				mIsOn = value;
+				// Turning on switches the other toggles of an active group off first, as Unity does.
+				if (value && mGroup != null && mGroup.IsActive() && IsActive())
+				{
+					mGroup.NotifyToggleOn(this);
+				}
 				mOnValueChanged.Invoke(value);
+			}
+		}
+
+		void OnEnable()
+		{
+			if (mGroup != null)
+			{
+				mGroup.RegisterToggle(this);
+			}
+		}
+
+		void OnDisable()
+		{
+			if (mGroup != null)
+			{
+				mGroup.UnregisterToggle(this);
 			}
 		}
 
