@@ -90,7 +90,7 @@ public class TalkWindowUIController : UIController {
 	public override void InputButtonDownCallback(InputButtonModel buttons) {
 		// Both submit and cancel advance the window in the same way, so a cancel press cannot be
 		// used to close or skip it differently.
-		if (mTalkWindow != null && buttons.Has(SUBMIT_BUTTON | CANCEL_BUTTON)) {
+		if (mTalkWindow != null && buttons.Has(new int[] { SUBMIT_BUTTON, CANCEL_BUTTON })) {
 			mTalkWindow.SubmitAction();
 		}
 	}

@@ -272,7 +272,17 @@ namespace UnityEngine
 				first = false;
 				WriteString(builder, field.Name);
 				builder.Append(':');
-				WriteValue(builder, field.GetValue(source), field.FieldType, depth + 1);
+				object value = field.GetValue(source);
+				Type type = field.FieldType;
+				// Like Unity, a null field of a serializable class is written as a new instance, and
+				// that instance is put into the field.
+				if (value == null && depth < kMaxDepth && !type.IsValueType && !type.IsAbstract && type != typeof(string)
+					&& !typeof(Object).IsAssignableFrom(type) && ElementType(type) == null)
+				{
+					value = CreateInstance(type);
+					field.SetValue(source, value);
+				}
+				WriteValue(builder, value, type, depth + 1);
 			}
 			builder.Append('}');
 		}

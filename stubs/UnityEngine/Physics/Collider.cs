@@ -113,7 +113,7 @@ namespace UnityEngine
 
 		internal bool IsLive()
 		{
-			return !mDestroyed && mEnabled && mGameObject != null && mGameObject.activeInHierarchy;
+			return !mDestroyed && mEnabled && mGameObject != null && mGameObject.activeInScene;
 		}
 
 		internal static List<Collider> LiveColliders()
