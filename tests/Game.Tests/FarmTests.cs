@@ -20,8 +20,8 @@ public class FarmTests
 
 	private static void FarmIsPlayableIn()
 	{
-		StartOnFarm();
-		Assert.IsType<FarmFreeState>(FarmState());
+		Play.StartOnFarm();
+		Assert.IsType<FarmFreeState>(Play.FarmState());
 		FarmPlayerController player = UnityEngine.Object.FindObjectOfType<FarmPlayerController>();
 		Assert.NotNull(player.UnitController);
 		Assert.Equal(Define.Map.ID_FARM, User.CurrentMapId);
@@ -43,22 +43,22 @@ public class FarmTests
 
 	private static void SaveAndLoadIn()
 	{
-		StartOnFarm();
+		Play.StartOnFarm();
 		User.Player.AddMoney(1234);
 		Assert.True(User.Inventory.TryAddItem(Define.Item.ID_WEED, 1, 5));
 		Play.Frames(90);
 		string saved_at_start = SaveTitle().FarmTimes[(int)Define.System.Save.SlotEnum.Save1];
 
 		Play.Press(KeyCode.M);
-		WaitFor(Define.UI.TypeEnum.Menu, 2);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
 		Play.Press(KeyCode.Q);		// from the first tab round to the last, System
 		Assert.Equal("Save and load", UI.GetUIController(Define.UI.TypeEnum.Menu).GetComponentInChildren<SystemMenuUIPartController>().GetComponentInChildren<Text>().text);
 		Play.Press(KeyCode.Space);	// Save
-		WaitFor(Define.UI.TypeEnum.Save, 3);
+		Play.WaitFor(Define.UI.TypeEnum.Save, 3);
 		Play.Press(KeyCode.Space);	// the last slot used, Save1
-		WaitFor(Define.UI.TypeEnum.TextDialog, 4);
+		Play.WaitFor(Define.UI.TypeEnum.TextDialog, 4);
 		Play.Press(KeyCode.Space);	// yes
-		WaitFor(Define.UI.TypeEnum.Menu, 2);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
 		int money = User.Player.Money;
 		int minutes = Minutes(User.Time);
 		string inventory = Inventory(User);
@@ -69,13 +69,13 @@ public class FarmTests
 		Play.Press(KeyCode.S);
 		Play.Press(KeyCode.S);
 		Play.Press(KeyCode.Space);	// Return to title
-		WaitFor(Define.UI.TypeEnum.TextDialog, 3);
+		Play.WaitFor(Define.UI.TypeEnum.TextDialog, 3);
 		Play.Press(KeyCode.Space);
-		WaitFor(Define.UI.TypeEnum.TitleTop, 1);
+		Play.WaitFor(Define.UI.TypeEnum.TitleTop, 1);
 		Assert.Equal(Define.Scene.NameEnum.Title, SingletonMonoBehaviour<SceneManager>.Instance.Scene);
 		Assert.Null(GameObject.Find("FarmContents(Clone)"));
 
-		LoadFromTitle();
+		Play.LoadFromTitle();
 		Assert.Equal(money, User.Player.Money);
 		Assert.Equal(minutes, Minutes(User.Time));
 		Assert.Equal(inventory, Inventory(User));
@@ -90,13 +90,13 @@ public class FarmTests
 
 	private static void SleepIn()
 	{
-		StartOnFarm();
+		Play.StartOnFarm();
 		Input.PressKey(KeyCode.W);	// up the farm to the farmhouse door
 		Assert.True(Play.RunUntil(() => User.CurrentMapId == 12000, 120), "the door did not lead into the farmhouse");
 		Input.ReleaseKey(KeyCode.W);
-		Assert.True(Play.RunUntil(() => FarmState() is FarmFreeState && UI.CanInput() && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && UI.CanInput() && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
 		Play.Press(KeyCode.Space);	// the bed's sleep command
-		WaitFor(Define.UI.TypeEnum.ChoicesWindow, 2);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 2);
 		Play.Press(KeyCode.Space);	// sleep until morning
 		string quick = Path.Combine(Play.SaveFolder, "QuickSaveData.json");
 		Assert.True(Play.RunUntil(() => File.Exists(quick), 1200), "no quick save on waking");
@@ -105,7 +105,7 @@ public class FarmTests
 
 		Assert.True(Play.RunUntil(() => UI.GetUIStackCount() == 1 && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
 		Play.Press(KeyCode.Space);	// up again
-		Assert.True(Play.RunUntil(() => FarmState() is FarmFreeState, 300));
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 300));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -118,10 +118,10 @@ public class FarmTests
 	private static void EmptySlotIn()
 	{
 		Play.Start();
-		WriteSave();
-		WaitFor(Define.UI.TypeEnum.TitleTop, 1);
+		Play.WriteSave();
+		Play.WaitFor(Define.UI.TypeEnum.TitleTop, 1);
 		Play.Press(KeyCode.Space);
-		WaitFor(Define.UI.TypeEnum.Save, 2);
+		Play.WaitFor(Define.UI.TypeEnum.Save, 2);
 		Play.Press(KeyCode.DownArrow);	// Save1 -> Save2, empty
 		SaveListUIPartController list = UI.GetUIController(Define.UI.TypeEnum.Save).GetComponentInChildren<SaveListUIPartController>();
 		Assert.Equal(Define.System.Save.SlotEnum.Save2, list.GetCurrentSaveSlot());
@@ -137,52 +137,6 @@ public class FarmTests
 	private static UserModel User { get { return SingletonMonoBehaviour<UserManager>.Instance.User; } }
 
 	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
-
-	/// <summary>A new game past its tutorial, written to Save1 before the first frame.</summary>
-	private static void WriteSave()
-	{
-		UserManager users = SingletonMonoBehaviour<UserManager>.Instance;
-		users.GenerateNewUserModel();
-		users.User.FinishedEvent.Register(81001003);	// the farm-founding event that ends the tutorial
-		Assert.True(users.TrySaveUserModel(Define.System.Save.SlotEnum.Save1, false));
-	}
-
-	private static void StartOnFarm()
-	{
-		Play.Start();
-		WriteSave();
-		LoadFromTitle();
-	}
-
-	/// <summary>
-	/// Load on the title menu, the slot under the cursor, yes; then on to the farm until it takes
-	/// input, which is before its clock's first minute.
-	/// </summary>
-	private static void LoadFromTitle()
-	{
-		WaitFor(Define.UI.TypeEnum.TitleTop, 1);
-		Play.Press(KeyCode.Space);
-		WaitFor(Define.UI.TypeEnum.Save, 2);
-		Play.Press(KeyCode.Space);
-		WaitFor(Define.UI.TypeEnum.TextDialog, 3);
-		Play.Press(KeyCode.Space);
-		Assert.True(Play.RunUntil(() => FarmState() != null && SingletonMonoBehaviour<InputManager>.Instance.CanInput()), "the farm did not take input");
-	}
-
-	private static object FarmState()
-	{
-		FarmContentsController contents = UnityEngine.Object.FindObjectOfType<FarmContentsController>();
-		if (contents == null || !contents.enabled) {
-			return null;
-		}
-		return typeof(FarmContentsController).GetField("mCurrentState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(contents);
-	}
-
-	private static void WaitFor(Define.UI.TypeEnum type, int depth)
-	{
-		Assert.True(Play.RunUntil(() => UI.GetUIController(type) != null && UI.GetUIStackCount() == depth
-			&& UI.CanInput() && SingletonMonoBehaviour<InputManager>.Instance.CanInput()), type + " did not take input");
-	}
 
 	private static int Minutes(TimeModel time)
 	{

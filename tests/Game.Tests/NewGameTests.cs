@@ -40,6 +40,9 @@ public class NewGameTests
 		WaitFor(Define.UI.TypeEnum.FarmTop, 1);		// the event has ended and the farm is built
 		Assert.Equal(Define.Scene.NameEnum.Farm, SingletonMonoBehaviour<SceneManager>.Instance.Scene);
 		Assert.Null(GameObject.Find("EventContents(Clone)"));
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 300), "the farm is not playable");
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<FarmPlayerController>().UnitController);
+		Assert.Equal(Define.Map.ID_FARM, SingletonMonoBehaviour<UserManager>.Instance.User.CurrentMapId);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
