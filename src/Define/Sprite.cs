@@ -34,6 +34,8 @@ namespace Define
 		public const int COOKING_TOOL_ATLAS_ID = 20113;
 		//! レシピのアトラスID.
 		public const int COOKING_RECIPE_ATLAS_ID = 20114;
+		//! アイテムのアトラスID（アイテムマスターの AtlasId）.
+		public const int ITEM_ATLAS_ID = 20120;
 
 		/// <summary>
 		/// 全シーン共通で読み込むアトラス. The other atlases are loaded on their first LoadSprite.
@@ -42,7 +44,12 @@ namespace Define
 		{
 			COMMON_ATLAS_ID,
 			CHARACTER_ATLAS_ID,
+			ANIMAL_ATLAS_ID,
 			TAB_ATLAS_ID,
+			BUILDING_ATLAS_ID,
+			COOKING_TOOL_ATLAS_ID,
+			COOKING_RECIPE_ATLAS_ID,
+			ITEM_ATLAS_ID,
 		};
 
 		/// <summary>

@@ -20,10 +20,10 @@ public class OptionTests
 	{
 		StartAtTitle(nameof(ChooseFrenchIn));
 		ChooseOnTitle(Define.Text.UI.ID_1726_0000);
-		WaitFor(Define.UI.TypeEnum.SelectLanguage);
+		Play.WaitFor(Define.UI.TypeEnum.SelectLanguage, 2);
 		Play.Press(KeyCode.D);		// English -> Français, the next in the list
 		Play.Press(KeyCode.Space);
-		WaitForTitleInput();
+		Play.WaitFor(Define.UI.TypeEnum.TitleTop, 1);
 		Assert.Equal(Define.Option.LanguageTypeEnum.FRENCH, Option.Language);
 		Assert.Equal("Commencer", TitleButtonTexts()[0]);
 		Assert.Empty(EngineLoop.Exceptions);
@@ -51,7 +51,7 @@ public class OptionTests
 		Play.Press(KeyCode.K);
 		Assert.Contains(Define.Sprite.Button.GetKeyboardKeySpriteId(KeyCode.K).ToString(), SelectedKeyAssignButton().transform.Find("Icon").GetComponent<Image>().sprite.name);
 		Play.Press(KeyCode.Space);
-		WaitForTitleInput();
+		Play.WaitFor(Define.UI.TypeEnum.TitleTop, 1);
 		Assert.Equal(KeyCode.K, Option.GetAssignmentKeyboardKey(48));
 
 		Play.Press(KeyCode.K);		// from "key config" down to "graphics"
@@ -69,13 +69,13 @@ public class OptionTests
 		Assert.Equal(Text(Define.Text.UI.ID_1727_0000), SelectedTitleText());
 
 		Play.Press(KeyCode.Space);
-		WaitFor(Define.UI.TypeEnum.KeyConfig);
+		Play.WaitFor(Define.UI.TypeEnum.KeyConfig, 2);
 		Play.Press(KeyCode.C);
-		WaitFor(Define.UI.TypeEnum.TextDialog, 3);
+		Play.WaitFor(Define.UI.TypeEnum.TextDialog, 3);
 		Play.Press(KeyCode.Space);	// yes: the defaults come back into the screen
-		WaitFor(Define.UI.TypeEnum.KeyConfig);
+		Play.WaitFor(Define.UI.TypeEnum.KeyConfig, 2);
 		Play.Press(KeyCode.Space);	// apply
-		WaitForTitleInput();
+		Play.WaitFor(Define.UI.TypeEnum.TitleTop, 1);
 		Assert.Equal(KeyCode.DownArrow, Option.GetAssignmentKeyboardKey(48));
 		Play.Press(KeyCode.DownArrow);
 		Assert.Equal(Text(Define.Text.UI.ID_1725_0000), SelectedTitleText());
@@ -101,12 +101,12 @@ public class OptionTests
 		Play.Frames(2);
 		Assert.False(SelectedKeyAssignButton().transform.Find("Icon").gameObject.activeSelf);
 		Play.Press(KeyCode.Space);
-		WaitFor(Define.UI.TypeEnum.TextDialog, 3);
+		Play.WaitFor(Define.UI.TypeEnum.TextDialog, 3);
 		Assert.Equal(Text(Define.Text.UI.ID_1727_1000), SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.TextDialog).GetComponentInChildren<Text>().text);
 		Play.Press(KeyCode.Space);	// OK
-		WaitFor(Define.UI.TypeEnum.KeyConfig);
+		Play.WaitFor(Define.UI.TypeEnum.KeyConfig, 2);
 		Play.Press(KeyCode.Escape);
-		WaitForTitleInput();
+		Play.WaitFor(Define.UI.TypeEnum.TitleTop, 1);
 		Assert.Equal(KeyCode.DownArrow, Option.GetAssignmentKeyboardKey(48));
 		Play.Press(KeyCode.DownArrow);
 		Assert.Equal(Text(Define.Text.UI.ID_1725_0000), SelectedTitleText());
@@ -123,7 +123,7 @@ public class OptionTests
 	{
 		StartAtTitle(nameof(SetWindowed720At30In));
 		ChooseOnTitle(Define.Text.UI.ID_1725_0000);
-		WaitFor(Define.UI.TypeEnum.GraphicOption);
+		Play.WaitFor(Define.UI.TypeEnum.GraphicOption, 2);
 		// Rows: anti-aliasing, v-sync, sway, reflections, shadows, textures, frame rate, window,
 		// resolution; each row's toggles run left to right.
 		foreach (KeyCode key in new[] {
@@ -135,7 +135,7 @@ public class OptionTests
 			KeyCode.Space }) {
 			Play.Press(key);
 		}
-		WaitForTitleInput();
+		Play.WaitFor(Define.UI.TypeEnum.TitleTop, 1);
 		Play.Frames(2);
 		AssertWindowed720At30();
 	}
@@ -154,6 +154,65 @@ public class OptionTests
 		Assert.Equal(0, QualitySettings.vSyncCount);
 		Assert.Equal(30, Application.targetFrameRate);
 		Assert.Equal(new Vector2(1280, 720), new Vector2(Screen.width, Screen.height));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void GraphicOptionsFromTheFarmSystemMenuTurnTheFarmsShadowsAndAntiAliasingOff()
+	{
+		Isolated.Run(typeof(OptionTests), nameof(FarmShadowsOffIn));
+	}
+
+	private static void FarmShadowsOffIn()
+	{
+		Play.StartOnFarm();
+		OpenFromFarmSystemMenu(5, Define.UI.TypeEnum.GraphicOption);
+		foreach (KeyCode key in new[] { KeyCode.D, KeyCode.S, KeyCode.S, KeyCode.S, KeyCode.S, KeyCode.D, KeyCode.Space }) {
+			Play.Press(key);		// anti-aliasing off, down to shadows, off, apply
+		}
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		Assert.False(Option.IsEnabledShadow);
+		Assert.False(UnityEngine.Object.FindObjectOfType<ShadowCameraController>().IsEnabledCamera());
+		Assert.False(UnityEngine.Object.FindObjectOfType<FarmCameraController>().GetComponent<Camera>().allowMSAA);
+		Assert.Equal(0, QualitySettings.antiAliasing);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void VolumesSetFromTheFarmSystemMenuPlayTheMusicAndAreKept()
+	{
+		RunTwice(nameof(SetVolumesOnTheFarmIn), nameof(TitleMusicAtTheSavedVolumeIn));
+	}
+
+	private static void SetVolumesOnTheFarmIn()
+	{
+		Play.Start(save_folder: SaveFolder(nameof(SetVolumesOnTheFarmIn)));
+		Play.WriteSave();
+		Play.LoadFromTitle();
+		OpenFromFarmSystemMenu(3, Define.UI.TypeEnum.Volume);
+		// The gauges have 15 steps to the default level 1; each row starts at 8 (0.53).
+		foreach (KeyCode key in new[] { KeyCode.A, KeyCode.A, KeyCode.A, KeyCode.S, KeyCode.D, KeyCode.D, KeyCode.Space }) {
+			Play.Press(key);		// music 8 -> 5, down, effects 8 -> 10, done
+		}
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		AssertVolumesAndMusic();
+	}
+
+	private static void TitleMusicAtTheSavedVolumeIn()
+	{
+		StartAtTitle(nameof(SetVolumesOnTheFarmIn));
+		AssertVolumesAndMusic();
+	}
+
+	/// <summary>The volumes set above, and the music that plays (the farm's, then the title's) at
+	/// its own volume times the music volume.</summary>
+	private static void AssertVolumesAndMusic()
+	{
+		Assert.Equal(new[] { 5f / 15f, 10f / 15f, Define.Option.DEFAULT_VOICE_VOLUME }, Option.ArrayVolume);
+		Assert.True(Play.RunUntil(() => {
+			SoundController music = Array.Find(GameObject.Find("SoundRoot").GetComponentsInChildren<SoundController>(), sound => sound.Type == Define.Sound.TypeEnum.Bgm && sound.IsPlaying());
+			return music != null && Mathf.Approximately(5f / 15f * music.OwnVolume, music.GetComponent<AudioSource>().volume);
+		}, 120), "the music does not play at the set volume");
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -181,21 +240,9 @@ public class OptionTests
 	private static void StartAtTitle(string test = null)
 	{
 		Play.Start(save_folder: test == null ? null : SaveFolder(test));
-		WaitForTitleInput();
-	}
-
-	/// <summary>Runs until that screen is open at that depth of the stack and takes input.</summary>
-	private static void WaitFor(Define.UI.TypeEnum type, int depth = 2)
-	{
-		UIManager ui = SingletonMonoBehaviour<UIManager>.Instance;
-		Assert.True(Play.RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.Scene == Define.Scene.NameEnum.Title
-			&& ui.GetUIController(type) != null && ui.GetUIStackCount() == depth
-			&& ui.CanInput() && SingletonMonoBehaviour<InputManager>.Instance.CanInput()), type + " did not take input");
-	}
-
-	private static void WaitForTitleInput()
-	{
-		WaitFor(Define.UI.TypeEnum.TitleTop, 1);
+		// A saved window mode keeps the first scene back a frame, while the graphics are applied.
+		Assert.True(Play.RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.Scene == Define.Scene.NameEnum.Title, 10));
+		Play.WaitFor(Define.UI.TypeEnum.TitleTop, 1);
 	}
 
 	private static string Text(int id)
@@ -231,13 +278,27 @@ public class OptionTests
 	private static void OpenKeyConfigAtMoveDown()
 	{
 		ChooseOnTitle(Define.Text.UI.ID_1727_0000);
-		WaitFor(Define.UI.TypeEnum.KeyConfig);
+		Play.WaitFor(Define.UI.TypeEnum.KeyConfig, 2);
 		// Up from the first row wraps to the last (camera), then climbs over the camera header.
 		for (int i = 0; i < 4; i++) {
 			Play.Press(KeyCode.UpArrow);
 			Play.Frames(20);
 		}
 		Assert.Equal(Text(Define.Option.GetKeySettingNameId(48)), SelectedKeyAssignButton().transform.parent.Find("Title").GetComponent<Text>().text);
+	}
+
+	/// <summary>Opens the farm's menu on its System tab and there the entry at that index (save,
+	/// load, return to title, volume, key config, graphics).</summary>
+	private static void OpenFromFarmSystemMenu(int index, Define.UI.TypeEnum type)
+	{
+		Play.Press(KeyCode.M);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		Play.Press(KeyCode.Q);		// round to the last tab, System
+		for (int i = 0; i < index; i++) {
+			Play.Press(KeyCode.S);
+		}
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(type, 3);
 	}
 
 	private static KeyAssignButtonController SelectedKeyAssignButton()
