@@ -723,11 +723,11 @@ public class AnimalController : MonoBehaviour, ICommandHolderObject
         Vector3 offsetPoint = ( transform.position - mChaseTarget.position ).normalized;
         // With an arrive distance of 1.5, the goal is 1.5 units from the target on the animal's
         // side.
-        mLatestChasePosition = mChaseTarget.position + offsetPoint * mChaseArriveDistance;
+        mLatestChasePosition = mChaseTarget.position;
         NavMeshAgentController.GoToDestination(
             SingletonMonoBehaviour<RouteManager>.Instance.GetRouteToDestination( mAnimalModel.CurrentMapId,
                 SingletonMonoBehaviour<UserManager>.Instance.User.CurrentMapId,
-                mLatestChasePosition
+                mLatestChasePosition + offsetPoint * mChaseArriveDistance
                 ),
             () =>
             {

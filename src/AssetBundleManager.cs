@@ -82,7 +82,7 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>, ID
     }
 
     // The cache check happens before any yield, so two loads of the same uncached bundle started
-    // together may both try to add it.
+    // together both load it; the later one replaces the cached bundle.
     if (!mDictionaryAssetBundle.ContainsKey(bundle_path)) {
       foreach (var dependence in mManifest.GetAllDependencies(bundle_path)) {
         if (!mDictionaryAssetBundle.ContainsKey(dependence)) {
@@ -109,7 +109,7 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>, ID
       while (!asset_bundle_create_request.isDone) { yield return null; }
       asset_bundle = asset_bundle_create_request.assetBundle;
 
-      mDictionaryAssetBundle.Add(bundle_path, asset_bundle);
+      mDictionaryAssetBundle[bundle_path] = asset_bundle;
     } else {
       asset_bundle = mDictionaryAssetBundle[bundle_path];
     }

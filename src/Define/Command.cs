@@ -10,7 +10,9 @@ namespace Define
 		/// </summary>
 		public enum Button
 		{
-			X = Input.ActionButton.Basic_Harvest,
+			// The tool's button (the sickle mows weed gatherings with it, as on weedy ground);
+			// picking a gathering up is Basic_Harvest.
+			X = Input.ActionButton.Basic_UseItem,
 		}
 	}
 }

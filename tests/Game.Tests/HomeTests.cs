@@ -1,0 +1,241 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The home jobs played from a loaded farm: the inventory and eating, the chest, the refrigerator
+/// and cooking in the farmhouse kitchen, a maker, and placing and removing furniture.
+/// </summary>
+public class HomeTests
+{
+	private const int POTATO = 3000101;
+	private const int POTATO_SEED = 2000101;
+	private const int TABLE = 10100;
+	private const int DISH = 3300101;
+	private const int RECIPE = 201140001;
+	private const int POT = 201130001;
+	private const int TABLE_ITEM = 7110100;
+
+	[Fact]
+	public void TheInventoryShowsTheFoodInHandAndEatingItRecoversStamina()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(EatIn));
+	}
+
+	private static void EatIn()
+	{
+		StartOnFarm(user => { user.Inventory.TryAddItem(POTATO, 3, 2); user.Player.Stamina.Consume(20); });
+		Play.Press(KeyCode.Tab);
+		Play.WaitFor(Define.UI.TypeEnum.Inventory, 2);
+		InventoryUIPartController inventory = UI.GetUIController(Define.UI.TypeEnum.Inventory).GetComponentInChildren<InventoryUIPartController>();
+		Assert.Equal(POTATO, inventory.CurrentItem.Id);
+		Assert.Equal("2", inventory.transform.Find("List/Rows/Row0/Slot0").GetComponentInChildren<ItemBlockUIPartController>().transform.Find("Num").GetComponent<Text>().text);
+		Play.Press(KeyCode.Tab);
+		WaitForFarm();
+
+		int stamina = User.Player.Stamina.Now;
+		Play.Press(KeyCode.Space);	// eat what is in hand
+		WaitForFarm();
+		Assert.Equal(stamina + 5, User.Player.Stamina.Now);
+		Assert.Equal(1, User.Inventory.GetItemCount(POTATO));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void AnItemPutInTheFarmhouseChestCanBeTakenBack()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(ChestIn));
+	}
+
+	private static void ChestIn()
+	{
+		StartOnFarm(user => user.Inventory.TryAddItem(POTATO, 3, 2));
+		EnterFarmhouse();
+		Walk(KeyCode.D, () => Faces<ChestCommand>());
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.Chest, 2);
+		Play.Press(KeyCode.T);	// over to the inventory
+		Play.Press(KeyCode.V);	// send the turnips into the chest
+		Assert.Equal(new[] { 0, 2 }, new[] { User.Inventory.GetItemCount(POTATO), User.Chest.GetItemCount(POTATO) });
+		Play.Press(KeyCode.R);	// back to the chest
+		Play.Press(KeyCode.V);	// and take them back
+		Assert.Equal(new[] { 2, 0 }, new[] { User.Inventory.GetItemCount(POTATO), User.Chest.GetItemCount(POTATO) });
+		Play.Press(KeyCode.Escape);
+		WaitForFarm();
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheRefrigeratorRefusesWhatIsNotFoodAndAFullChestRefusesEverything()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(StorageRulesIn));
+	}
+
+	private static void StorageRulesIn()
+	{
+		StartOnFarm(user =>
+		{
+			user.Inventory.TryAddItem(Define.Item.ID_WEED, 1, 1);
+			user.Inventory.TryAddItem(POTATO, 3, 2);
+			user.Chest.TryAddItem(POTATO, 3, Define.Item.MAX_STACK * user.Chest.Slots.Length);
+		});
+		EnterFarmhouse();
+		Walk(KeyCode.W, () => Faces<RefrigeratorCommand>());
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.Chest, 2);
+		Play.Press(KeyCode.T);
+		Play.Press(KeyCode.V);	// the weed stays in the bag
+		Play.Press(KeyCode.RightArrow);
+		Play.Press(KeyCode.V);	// the turnips go in
+		Assert.Equal(new[] { 1, 0, 2 }, new[] { User.Inventory.GetItemCount(Define.Item.ID_WEED), User.Inventory.GetItemCount(POTATO), User.Refrigerator.GetItemCount(POTATO) });
+		Play.Press(KeyCode.Escape);
+		WaitForFarm();
+
+		Walk(KeyCode.S, () => Player.LocalPosition.x <= 48.5f);
+		Walk(KeyCode.D, () => Faces<ChestCommand>());
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.Chest, 2);
+		Play.Press(KeyCode.T);
+		Play.Press(KeyCode.V);	// no room for the weed
+		Assert.Equal(1, User.Inventory.GetItemCount(Define.Item.ID_WEED));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void AFurnitureItemPlacedOnTheFarmhouseFloorCanBeRemovedIntoTheBag()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(FurnitureIn));
+	}
+
+	private static void FurnitureIn()
+	{
+		StartOnFarm(user => user.Inventory.TryAddItem(TABLE_ITEM, 1, 1));
+		EnterFarmhouse();
+		Walk(KeyCode.W, () => Faces<FurniturePlaceCommand>());
+		Play.Press(KeyCode.Space);	// put it down
+		WaitForFarm();
+		FloorChipModel chip = User.CurrentMap.FloorChips.Single(floor => floor.HasFurniture && floor.Furniture.Id == TABLE);
+		Assert.Equal(0, User.Inventory.GetItemCount(TABLE_ITEM));
+		Assert.True(Faces<FurnitureRemoveCommand>());
+		Play.Press(KeyCode.C);	// and take it up again
+		WaitForFarm();
+		Assert.False(chip.HasFurniture);
+		Assert.Equal(1, User.Inventory.GetItemCount(TABLE_ITEM));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void CookingARecipeInTheKitchenUsesItsMaterialsAndGivesTheDish()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(CookIn));
+	}
+
+	private static void CookIn()
+	{
+		StartOnFarm(user =>
+		{
+			user.Inventory.TryAddItem(POTATO, 3, 2);
+			user.Farm.AddCookingRecipe(RECIPE);
+			user.Farm.AddCookingTool(POT);
+		});
+		EnterFarmhouse();
+		Walk(KeyCode.A, () => Faces<CookingCommand>());
+		Play.Press(KeyCode.Space);
+		WaitForTop(Define.UI.TypeEnum.TalkWindow);
+		Play.Frames(60);	// the question is typed out
+		Play.Press(KeyCode.Space);
+		WaitForTop(Define.UI.TypeEnum.ChoicesWindow);
+		Play.Press(KeyCode.Space);	// from a recipe
+		WaitForTop(Define.UI.TypeEnum.RecipeList);
+		Play.Press(KeyCode.Space);	// the boiled potato
+		WaitForTop(Define.UI.TypeEnum.MaterialList);
+		Play.Press(KeyCode.DownArrow);
+		Play.Press(KeyCode.Space);	// next, with the potato from the bag already chosen
+		WaitForTop(Define.UI.TypeEnum.CookingDialog);
+		Play.Press(KeyCode.Space);	// one
+		Play.Press(KeyCode.Space);	// yes
+		Assert.True(Play.RunUntil(() => User.Inventory.GetItemCount(DISH) == 1, 600), "no dish");
+		Assert.Equal(1, User.Inventory.GetItemCount(POTATO));
+		Assert.Equal((3 + User.Farm.GetCookingTool(POT).ProficiencyRate) / 2, User.Inventory.GetItems(DISH)[0].Quality);
+		WaitForTop(Define.UI.TypeEnum.TalkWindow);
+		Play.Frames(60);
+		Play.Press(KeyCode.Space);	// the dish is shown
+		WaitForFarm();
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheSeedMakerTurnsTheCropInHandIntoSeeds()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(MakerIn));
+	}
+
+	private static void MakerIn()
+	{
+		StartOnFarm(user =>
+		{
+			user.Inventory.TryAddItem(POTATO, 3, 2);
+			user.Farm.AddBuildingModel(Define.Building.SEEDS_MAKER_PARENT_BUILD_ID);
+		});
+		Walk(KeyCode.D, () => Player.LocalPosition.z <= 4.6f);
+		Walk(KeyCode.W, () => Faces<SeedMakerCommand>());
+		Play.Press(KeyCode.Space);
+		WaitForTop(Define.UI.TypeEnum.SelectItemCountDialog);
+		Play.Press(KeyCode.Space);	// one potato
+		Play.Press(KeyCode.Space);	// yes
+		WaitForFarm();
+		Assert.Equal(new[] { 1, 3 }, new[] { User.Inventory.GetItemCount(POTATO), User.Inventory.GetItemCount(POTATO_SEED) });
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	//------------------------------------------------------------------------------------------
+	private static UserModel User { get { return SingletonMonoBehaviour<UserManager>.Instance.User; } }
+
+	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
+
+	/// <summary>A new game past its tutorial with the setup's items, saved to Save1 and loaded from the title.</summary>
+	private static void StartOnFarm(Action<UserModel> setup)
+	{
+		Play.Start();
+		Play.WriteSave();
+		setup(User);
+		Assert.True(SingletonMonoBehaviour<UserManager>.Instance.TrySaveUserModel(Define.System.Save.SlotEnum.Save1, false));
+		Play.LoadFromTitle();
+	}
+
+	private static FarmPlayerController Player { get { return UnityEngine.Object.FindObjectOfType<FarmPlayerController>(); } }
+
+	private static void EnterFarmhouse()
+	{
+		Walk(KeyCode.W, () => User.CurrentMapId == 12000);
+		WaitForFarm();
+	}
+
+	/// <summary>Holds a move key until the condition holds.</summary>
+	private static void Walk(KeyCode key, Func<bool> until)
+	{
+		Input.PressKey(key);
+		Assert.True(Play.RunUntil(until, 300), "walking with " + key + " did not get there: " + Player.LocalPosition);
+		Input.ReleaseKey(key);
+		Play.Frames(2);
+	}
+
+	/// <summary>Whether the player faces an object offering a command of the type.</summary>
+	private static bool Faces<T>()
+	{
+		ICommandHolderObject[] holders = Player.CollisionDetector.CollidedObjects();
+		return holders != null && holders.Any(holder => holder.Commands != null && holder.Commands.OfType<T>().Any());
+	}
+
+	private static void WaitForTop(Define.UI.TypeEnum type)
+	{
+		Assert.True(Play.RunUntil(() => UI.GetUIController(type) != null && UI.CanInput() && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 600), type + " did not take input");
+	}
+
+	private static void WaitForFarm()
+	{
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && UI.GetUIStackCount() == 1 && UI.CanInput() && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 600), "the farm did not take input again");
+	}
+}
