@@ -61,16 +61,16 @@ public class HorseRacePlayerStateRun : IHorseRacePlayerState
 		}
 		else if( buttons == InputButtonModel.Value.L )
 		{
-			// L only works from lanes 0 and 1, matching the clamp in MoveLeft.
-			if( mPlayerController.LineNo == 0 || mPlayerController.LineNo == 1 )
+			// L moves to the lane below (MoveLeft decrements LineNo), so it works from lanes 1 and 2.
+			if( mPlayerController.LineNo == 2 || mPlayerController.LineNo == 1 )
 			{
 	 			mPlayerController.ChangeState( (int)Define.HorseRace.AnimalState.MoveLeft );
 			}
 		}
 		else if( buttons == InputButtonModel.Value.R )
 		{
-			// R only works from lanes 1 and 2.
-			if( mPlayerController.LineNo == 2 || mPlayerController.LineNo == 1 )
+			// R moves to the lane above (MoveRight increments LineNo), so it works from lanes 0 and 1.
+			if( mPlayerController.LineNo == 0 || mPlayerController.LineNo == 1 )
 			{
 				mPlayerController.ChangeState( (int)Define.HorseRace.AnimalState.MoveRight );
 			}

@@ -8,24 +8,24 @@ namespace Define {
 
 		/// <summary>
 		/// 家具の種類（FurnitureMasterModel.Type, E_FURNITURE_TYPE）. The numbers the code
-		/// compares as literals keep their meaning: 4 a kitchen gimmick, 5 walls, 6 floors,
-		/// 7 the sprinkler, 12 the sound collector.
+		/// compares as literals keep their meaning: 2 the bed (FloorController offers sleep), 3 the
+		/// chest, 4 a kitchen gimmick, 9 the gate, 10 the arch, 12 road parts.
 		/// </summary>
 		public enum Type {
-			BED = 1,
-			CHAIR = 2,
-			OUTDOOR = 3,
+			CHAIR = 1,
+			BED = 2,
 			FIELD_OBJECT_FARM_WATER_SPRINKLER = 7,
 			FIELD_OBJECT_FARM_SCREAME_SPRINKLER = 8,
-			OUTDOOR_CHAIR = 9,
-			EXTERIOR_CHAIR = 10,
+			OUTDOOR = 9,
 			EATABLES = 11,
+			ROAD_PARTS = 12,
 			EATABLES_CHAIR = 13,
 			LANTERN = 14,
-			ROAD_PARTS = 15,
+			OUTDOOR_CHAIR = 15,
 			JUKEBOX = 16,
 			JUKEBOX_OUTDOOR = 17,
 			MAGIC_CRAFT_BED = 18,
+			EXTERIOR_CHAIR = 19,
 		}
 
 		/// <summary>

@@ -38,6 +38,7 @@ public class FarmWorkTests
 		StartFacingField(user => { Ground(user).Cultivate(); Hold(user, 2000101, 2); });
 		Act(KeyCode.Space);
 		Assert.Equal(3000101, Front.Crop.Id);
+		Assert.True(Play.RunUntil(() => CropSprite() == "crop_30001010", 30), "no seedling shown");
 		Assert.Equal(1, User.Inventory.GetItemCount(2000101));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
@@ -209,7 +210,7 @@ public class FarmWorkTests
 		Input.ReleaseKey(KeyCode.Space);
 		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
 		Assert.Equal(Define.Ground.TypeEnum.Cultivated, Front.Type);
-		Assert.Equal(Define.Ground.TypeEnum.Cultivated, User.CurrentMap.GroundAreas[0].Grounds[FRONT - 3].Type);
+		Assert.Equal(Define.Ground.TypeEnum.Cultivated, User.CurrentMap.GroundAreas[0].Grounds[FRONT - 3].Type);	// 4_1, beyond
 		Assert.Equal(0, RangeMarks());
 		Assert.Empty(EngineLoop.Exceptions);
 	}
@@ -272,7 +273,7 @@ public class FarmWorkTests
 
 	private static void ShakeIn()
 	{
-		StartFacingField(user => { });
+		Start(user => { });
 		Play.Press(KeyCode.UpArrow);	// to the plum tree beside the start
 		Act(KeyCode.Space);
 		Assert.Equal(3, User.CurrentMap.DailyGatherings.Count(gathering => gathering.Id == 111));
@@ -317,26 +318,26 @@ public class FarmWorkTests
 
 	private static void RainIn()
 	{
-		StartFacingField(user => { Plant(user, 3000101, 0); RainToday(user); });
+		Start(user => { Plant(user, 3000101, 0); RainToday(user); });
 		Assert.True(Front.IsWet);
 		Assert.Equal(1, Front.Crop.Growth);
-		Transform icon = UI.GetUIController(Define.UI.TypeEnum.FarmTop).GetComponentInChildren<WeatherUIPartController>().transform.Find("Icon/Node2");
-		Assert.StartsWith("UI_WeatherIcon_04", icon.GetChild(0).name);	// rain
+		Assert.StartsWith("UI_WeatherIcon_04", WeatherIcon());	// rain
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	[Fact]
-	public void SleepingAfterARainyDayGrowsTheFieldsCrop()
+	public void SleepingAfterARainyDayGrowsTheFieldsCropAndBringsTheForecast()
 	{
 		Isolated.Run(typeof(FarmWorkTests), nameof(SleepIn));
 	}
 
 	private static void SleepIn()
 	{
-		Start(user => { Plant(user, 3000101, 1); RainToday(user); InBed(user); });
+		Start(user => { Plant(user, 3000101, 1); RainToday(user); user.RewriteTomorrowWeathers(Define.Weather.TypeEnum.Cloudy); InBed(user); });
 		Sleep();
 		Assert.Equal(2, Front.Crop.Growth);
 		Assert.False(Front.IsWet);
+		Assert.StartsWith("UI_WeatherIcon_03", WeatherIcon());	// the morning turns to the forecast's clouds
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -361,6 +362,56 @@ public class FarmWorkTests
 		Input.ReleaseKey(KeyCode.W);
 		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
 		Assert.Equal("pre_bg_10001", UnityEngine.Object.FindObjectOfType<MapLoader>().CurrentMapObject.transform.GetChild(0).name);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheWeatherBoxTurnsTomorrowRainyForACard()
+	{
+		Isolated.Run(typeof(FarmWorkTests), nameof(WeatherBoxIn));
+	}
+
+	private static void WeatherBoxIn()
+	{
+		Start(user => {
+			Hold(user, Define.Item.ID_CARD_WEATHER_2);
+			Assert.True(user.ImportantItemSlots.TryAddItem(Define.Item.ID_WEATHER_BOX, 1, 1, -1));
+			user.Farm.SetGoodsAnchor(Define.Goods.ID_WEATHER_BOX, true);
+		});
+		Assert.Contains("Weather box", Offered());	// the box beside the start, ahead of the player
+		Play.Press(KeyCode.Space);
+		TalkUntil(() => UI.GetUIController(Define.UI.TypeEnum.ChoicesWindow) != null);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
+		Play.Press(KeyCode.Space);	// use the card
+		Play.WaitFor(Define.UI.TypeEnum.GadgetGet, 2);
+		Play.Press(KeyCode.Space);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 300));
+		Assert.Equal(Define.Weather.TypeEnum.Rainy, User.Farm.Weather.GetWeather(Define.Time.MORNING, true));
+		Assert.Equal(0, User.Inventory.GetItemCount(Define.Item.ID_CARD_WEATHER_2));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void ACannedSeasonShowsTheFarmInItsSeason()
+	{
+		Isolated.Run(typeof(FarmWorkTests), nameof(CannedSeasonIn));
+	}
+
+	private static void CannedSeasonIn()
+	{
+		Start(user => {
+			Hold(user, Define.Item.ID_CANNED_SEASON_3);
+			user.Player.Position = new Vector3(24.5f, 0, 6);	// in front of the season point east of the start
+			user.Player.Rotation = Quaternion.LookRotation(Vector3.right);
+		});
+		Play.Press(KeyCode.Escape);	// Use, the item's key
+		Play.WaitFor(Define.UI.TypeEnum.TextDialog, 2);
+		Play.Press(KeyCode.Space);	// yes
+		Play.WaitFor(Define.UI.TypeEnum.GadgetGet, 2);
+		Play.Press(KeyCode.Space);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
+		Assert.Equal("pre_bg_10003", UnityEngine.Object.FindObjectOfType<MapLoader>().CurrentMapObject.transform.GetChild(0).name);
+		Assert.Equal(0, User.Inventory.GetItemCount(Define.Item.ID_CANNED_SEASON_3));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -477,14 +528,13 @@ public class FarmWorkTests
 
 	/// <summary>
 	/// A new game past its tutorial whose farm field is laid out from its ground prefab as the
-	/// farm's load does, changed by setup, saved to Save1 and loaded from the title.
+	/// farm's load does, changed by setup, saved again to Save1 and loaded from the title.
 	/// </summary>
 	private static void Start(Action<UserModel> setup)
 	{
 		Play.Start();
+		Play.WriteSave();
 		UserManager users = SingletonMonoBehaviour<UserManager>.Instance;
-		users.GenerateNewUserModel();
-		users.User.FinishedEvent.Register(81001003);
 		GroundUtility.InitializeGroundAreas(users.User.Farm.GetMap(Define.Map.ID_FARM), null,
 			SingletonMonoBehaviour<GroundFactory>.Instance.GetLoadedGround(Define.Map.ID_FARM).GetComponentsInChildren<GroundAreaCreator>());
 		setup(users.User);
@@ -555,11 +605,29 @@ public class FarmWorkTests
 		Play.Frames(2);	// the farm takes input again from its next update
 	}
 
+	/// <summary>Goes on through the talk with the submit key until the condition holds.</summary>
+	private static void TalkUntil(Func<bool> condition)
+	{
+		for (int i = 0; i < 20 && !condition(); i++) {
+			if (UI.CanInput() && SingletonMonoBehaviour<InputManager>.Instance.CanInput()) {
+				Play.Press(KeyCode.Space);
+			}
+			Play.Frames(10);
+		}
+		Assert.True(condition(), "the talk did not get there");
+	}
+
 	/// <summary>The names of the commands the farm's top screen offers.</summary>
 	private static string[] Offered()
 	{
 		return UI.GetUIController(Define.UI.TypeEnum.FarmTop).GetComponentInChildren<ButtonGridUIPartController>(true).GetComponentsInChildren<UnityEngine.UI.Text>()
 			.Where(text => text.isActiveAndEnabled).Select(text => text.text).ToArray();
+	}
+
+	/// <summary>The weather icon the farm's top screen shows.</summary>
+	private static string WeatherIcon()
+	{
+		return UI.GetUIController(Define.UI.TypeEnum.FarmTop).GetComponentInChildren<WeatherUIPartController>().transform.Find("Icon/Node2").GetChild(0).name;
 	}
 
 	/// <summary>The sprite the front chip shows for its crop.</summary>

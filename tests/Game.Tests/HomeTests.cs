@@ -5,32 +5,40 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The home jobs played from a loaded farm: the inventory and eating, the chest, the refrigerator
-/// and cooking in the farmhouse kitchen, a maker, and placing and removing furniture.
+/// The home jobs played from a loaded farm: the inventory and eating, a recovery item, the chest,
+/// the refrigerator and the spare pocket, cooking in the farmhouse kitchen, the seed maker, and
+/// furniture on the farmhouse floor (a lamp's gimmick, a jukebox).
 /// </summary>
 public class HomeTests
 {
 	private const int POTATO = 3000101;
 	private const int POTATO_SEED = 2000101;
-	private const int TABLE = 10100;
-	private const int DISH = 3300101;
+	private const int DISH = 3300101;	// boiled potato
 	private const int RECIPE = 201140001;
 	private const int POT = 201130001;
-	private const int TABLE_ITEM = 7110100;
+	private const int LAMP = 10100;
+	private const int LAMP_ITEM = 7110100;
+	private const int JUKEBOX = 10200;
+	private const int JUKEBOX_ITEM = 7110200;
+	private const int FARM_TUNE = 1000000;
 
 	[Fact]
-	public void TheInventoryShowsTheFoodInHandAndEatingItRecoversStamina()
+	public void TheInventorySortsTheBagAndTheFoodInHandIsEaten()
 	{
 		Isolated.Run(typeof(HomeTests), nameof(EatIn));
 	}
 
 	private static void EatIn()
 	{
-		StartOnFarm(user => { user.Inventory.TryAddItem(POTATO, 3, 2); user.Player.Stamina.Consume(20); });
+		StartOnFarm(user => { user.Inventory.Slots[2] = new ItemModel(POTATO, 3, 2); user.Player.Stamina.Consume(20); });
 		Play.Press(KeyCode.Tab);
 		Play.WaitFor(Define.UI.TypeEnum.Inventory, 2);
+		Play.Press(KeyCode.C);	// sort
+		Play.WaitFor(Define.UI.TypeEnum.TextDialog, 3);
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.Inventory, 2);
 		InventoryUIPartController inventory = UI.GetUIController(Define.UI.TypeEnum.Inventory).GetComponentInChildren<InventoryUIPartController>();
-		Assert.Equal(POTATO, inventory.CurrentItem.Id);
+		Assert.Equal(POTATO, inventory.CurrentItem.Id);	// moved up to the first slot, under the cursor
 		Assert.Equal("2", inventory.transform.Find("List/Rows/Row0/Slot0").GetComponentInChildren<ItemBlockUIPartController>().transform.Find("Num").GetComponent<Text>().text);
 		Play.Press(KeyCode.Tab);
 		WaitForFarm();
@@ -38,8 +46,27 @@ public class HomeTests
 		int stamina = User.Player.Stamina.Now;
 		Play.Press(KeyCode.Space);	// eat what is in hand
 		WaitForFarm();
-		Assert.Equal(stamina + 5, User.Player.Stamina.Now);
+		Assert.Equal(stamina + Recovery(POTATO), User.Player.Stamina.Now);
 		Assert.Equal(1, User.Inventory.GetItemCount(POTATO));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheCheerUpBombInHandRecoversStamina()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(RecoveryIn));
+	}
+
+	private static void RecoveryIn()
+	{
+		StartOnFarm(user => { user.Inventory.TryAddItem(Define.Item.ID_CHEER_UP_BOMB, 1, 1); user.Player.Stamina.Consume(40); });
+		int stamina = User.Player.Stamina.Now;
+		Play.Press(KeyCode.Space);	// use it
+		WaitForTop(Define.UI.TypeEnum.GadgetGet);
+		Play.Press(KeyCode.Space);
+		WaitForFarm();
+		Assert.Equal(stamina + Recovery(Define.Item.ID_CHEER_UP_BOMB), User.Player.Stamina.Now);
+		Assert.Equal(0, User.Inventory.GetItemCount(Define.Item.ID_CHEER_UP_BOMB));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -57,7 +84,7 @@ public class HomeTests
 		Play.Press(KeyCode.Space);
 		Play.WaitFor(Define.UI.TypeEnum.Chest, 2);
 		Play.Press(KeyCode.T);	// over to the inventory
-		Play.Press(KeyCode.V);	// send the turnips into the chest
+		Play.Press(KeyCode.V);	// send the potatoes into the chest
 		Assert.Equal(new[] { 0, 2 }, new[] { User.Inventory.GetItemCount(POTATO), User.Chest.GetItemCount(POTATO) });
 		Play.Press(KeyCode.R);	// back to the chest
 		Play.Press(KeyCode.V);	// and take them back
@@ -68,7 +95,7 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void TheRefrigeratorRefusesWhatIsNotFoodAndAFullChestRefusesEverything()
+	public void TheRefrigeratorRefusesWhatIsNotFoodAndTheFullChestOpenedFromTheSparePocketRefusesEverything()
 	{
 		Isolated.Run(typeof(HomeTests), nameof(StorageRulesIn));
 	}
@@ -80,6 +107,7 @@ public class HomeTests
 			user.Inventory.TryAddItem(Define.Item.ID_WEED, 1, 1);
 			user.Inventory.TryAddItem(POTATO, 3, 2);
 			user.Chest.TryAddItem(POTATO, 3, Define.Item.MAX_STACK * user.Chest.Slots.Length);
+			user.TryAddItemToInventory(Define.Item.ID_SPARE_POCKET, 1, 1);
 		});
 		EnterFarmhouse();
 		Walk(KeyCode.W, () => Faces<RefrigeratorCommand>());
@@ -88,15 +116,14 @@ public class HomeTests
 		Play.Press(KeyCode.T);
 		Play.Press(KeyCode.V);	// the weed stays in the bag
 		Play.Press(KeyCode.RightArrow);
-		Play.Press(KeyCode.V);	// the turnips go in
+		Play.Press(KeyCode.V);	// the potatoes go in
 		Assert.Equal(new[] { 1, 0, 2 }, new[] { User.Inventory.GetItemCount(Define.Item.ID_WEED), User.Inventory.GetItemCount(POTATO), User.Refrigerator.GetItemCount(POTATO) });
 		Play.Press(KeyCode.Escape);
 		WaitForFarm();
 
-		Walk(KeyCode.S, () => Player.LocalPosition.x <= 48.5f);
-		Walk(KeyCode.D, () => Faces<ChestCommand>());
-		Play.Press(KeyCode.Space);
-		Play.WaitFor(Define.UI.TypeEnum.Chest, 2);
+		Play.Press(KeyCode.V);	// the spare pocket
+		Choose(0);	// the chest
+		WaitForTop(Define.UI.TypeEnum.Chest);
 		Play.Press(KeyCode.T);
 		Play.Press(KeyCode.V);	// no room for the weed
 		Assert.Equal(1, User.Inventory.GetItemCount(Define.Item.ID_WEED));
@@ -104,25 +131,28 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void AFurnitureItemPlacedOnTheFarmhouseFloorCanBeRemovedIntoTheBag()
+	public void ALampPlacedOnTheFarmhouseFloorSwitchesOnAndGoesBackIntoTheBag()
 	{
 		Isolated.Run(typeof(HomeTests), nameof(FurnitureIn));
 	}
 
 	private static void FurnitureIn()
 	{
-		StartOnFarm(user => user.Inventory.TryAddItem(TABLE_ITEM, 1, 1));
+		StartOnFarm(user => user.Inventory.TryAddItem(LAMP_ITEM, 1, 1));
 		EnterFarmhouse();
 		Walk(KeyCode.W, () => Faces<FurniturePlaceCommand>());
 		Play.Press(KeyCode.Space);	// put it down
 		WaitForFarm();
-		FloorChipModel chip = User.CurrentMap.FloorChips.Single(floor => floor.HasFurniture && floor.Furniture.Id == TABLE);
-		Assert.Equal(0, User.Inventory.GetItemCount(TABLE_ITEM));
+		FloorChipModel chip = User.CurrentMap.FloorChips.Single(floor => floor.HasFurniture && floor.Furniture.Id == LAMP);
+		Assert.Equal(0, User.Inventory.GetItemCount(LAMP_ITEM));
 		Assert.True(Faces<FurnitureRemoveCommand>());
+		Play.Press(KeyCode.Space);	// switch it on
+		WaitForFarm();
+		Assert.True(chip.Furniture.IsActiveGimmick);
 		Play.Press(KeyCode.C);	// and take it up again
 		WaitForFarm();
 		Assert.False(chip.HasFurniture);
-		Assert.Equal(1, User.Inventory.GetItemCount(TABLE_ITEM));
+		Assert.Equal(1, User.Inventory.GetItemCount(LAMP_ITEM));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -143,11 +173,7 @@ public class HomeTests
 		EnterFarmhouse();
 		Walk(KeyCode.A, () => Faces<CookingCommand>());
 		Play.Press(KeyCode.Space);
-		WaitForTop(Define.UI.TypeEnum.TalkWindow);
-		Play.Frames(60);	// the question is typed out
-		Play.Press(KeyCode.Space);
-		WaitForTop(Define.UI.TypeEnum.ChoicesWindow);
-		Play.Press(KeyCode.Space);	// from a recipe
+		Choose(0);	// from a recipe
 		WaitForTop(Define.UI.TypeEnum.RecipeList);
 		Play.Press(KeyCode.Space);	// the boiled potato
 		WaitForTop(Define.UI.TypeEnum.MaterialList);
@@ -163,6 +189,43 @@ public class HomeTests
 		Play.Frames(60);
 		Play.Press(KeyCode.Space);	// the dish is shown
 		WaitForFarm();
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void CookingFreelyFindsTheRecipeOfTheChosenMaterialAndKitchenTool()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(FreeCookIn));
+	}
+
+	private static void FreeCookIn()
+	{
+		StartOnFarm(user => { user.Inventory.TryAddItem(POTATO, 3, 2); user.Farm.AddCookingTool(POT); });
+		EnterFarmhouse();
+		Walk(KeyCode.A, () => Faces<CookingCommand>());
+		Play.Press(KeyCode.Space);
+		Choose(1);	// freely
+		WaitForTop(Define.UI.TypeEnum.MaterialList);
+		Play.Press(KeyCode.Space);	// the first material
+		WaitForTop(Define.UI.TypeEnum.Chest);
+		Play.Press(KeyCode.T);	// from the bag
+		Play.Press(KeyCode.Space);	// the potato
+		WaitForTop(Define.UI.TypeEnum.MaterialList);
+		for (int i = 0; i < 5; i++) {
+			Play.Press(KeyCode.DownArrow);
+		}
+		Play.Press(KeyCode.Space);	// the kitchen tool
+		WaitForTop(Define.UI.TypeEnum.KitchenToolList);
+		Play.Press(KeyCode.DownArrow);
+		Play.Press(KeyCode.Space);	// the pot
+		WaitForTop(Define.UI.TypeEnum.MaterialList);
+		Play.Press(KeyCode.DownArrow);
+		Play.Press(KeyCode.Space);	// next
+		WaitForTop(Define.UI.TypeEnum.CookingDialog);
+		Play.Press(KeyCode.Space);
+		Play.Press(KeyCode.Space);
+		Assert.True(Play.RunUntil(() => User.Inventory.GetItemCount(DISH) == 1, 600), "no dish");
+		Assert.Equal(1, User.Inventory.GetItemCount(POTATO));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -190,6 +253,29 @@ public class HomeTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void AJukeboxPlacedInTheFarmhousePlaysAChosenTune()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(JukeboxIn));
+	}
+
+	private static void JukeboxIn()
+	{
+		StartOnFarm(user => user.Inventory.TryAddItem(JUKEBOX_ITEM, 1, 1));
+		EnterFarmhouse();
+		Walk(KeyCode.W, () => Faces<FurniturePlaceCommand>());
+		Play.Press(KeyCode.Space);	// put it down
+		WaitForFarm();
+		Play.Press(KeyCode.Space);	// its tune list
+		WaitForTop(Define.UI.TypeEnum.Jukebox);
+		Play.Press(KeyCode.Space);	// the farm's tune, the one heard so far
+		Assert.Equal(FARM_TUNE, User.GetJukeboxBgmId());
+		Assert.Equal(User.CurrentMap.FloorChips.Single(floor => floor.HasFurniture && floor.Furniture.Id == JUKEBOX).Id, User.GetJukeboxFloorChipId());
+		Play.Press(KeyCode.Escape);
+		WaitForFarm();
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	private static UserModel User { get { return SingletonMonoBehaviour<UserManager>.Instance.User; } }
 
@@ -203,6 +289,11 @@ public class HomeTests
 		setup(User);
 		Assert.True(SingletonMonoBehaviour<UserManager>.Instance.TrySaveUserModel(Define.System.Save.SlotEnum.Save1, false));
 		Play.LoadFromTitle();
+	}
+
+	private static int Recovery(int item_id)
+	{
+		return SingletonMonoBehaviour<MasterManager>.Instance.ItemMaster.GetItem(item_id).RecoveryValue;
 	}
 
 	private static FarmPlayerController Player { get { return UnityEngine.Object.FindObjectOfType<FarmPlayerController>(); } }
@@ -227,6 +318,19 @@ public class HomeTests
 	{
 		ICommandHolderObject[] holders = Player.CollisionDetector.CollidedObjects();
 		return holders != null && holders.Any(holder => holder.Commands != null && holder.Commands.OfType<T>().Any());
+	}
+
+	/// <summary>Reads the question out and takes one of its choices.</summary>
+	private static void Choose(int index)
+	{
+		WaitForTop(Define.UI.TypeEnum.TalkWindow);
+		Play.Frames(60);
+		Play.Press(KeyCode.Space);
+		WaitForTop(Define.UI.TypeEnum.ChoicesWindow);
+		for (int i = 0; i < index; i++) {
+			Play.Press(KeyCode.DownArrow);
+		}
+		Play.Press(KeyCode.Space);
 	}
 
 	private static void WaitForTop(Define.UI.TypeEnum type)
