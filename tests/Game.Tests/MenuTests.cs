@@ -37,6 +37,61 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void TheCalendarTellsOfTheCookingContestOnItsDay()
+	{
+		Isolated.Run(typeof(MenuTests), nameof(CalendarIn));
+	}
+
+	private static void CalendarIn()
+	{
+		Play.StartOnFarm();
+		Play.Press(KeyCode.M);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		for (int i = 0; i < 3; i++) {
+			Play.Press(KeyCode.Q);	// back round from the map to the calendar
+			Play.Frames(20);
+		}
+		Assert.True(UI.GetUIController(Define.UI.TypeEnum.Menu).GetComponentInChildren<CalendarMenuUIPartController>() != null);
+		Play.Press(KeyCode.DownArrow);	// spring 1 -> 8
+		Play.Press(KeyCode.DownArrow);	// -> 15
+		Play.Press(KeyCode.LeftArrow);	// -> 14
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.CalenderDialog, 3);
+		string[] dialog = Texts(Define.UI.TypeEnum.CalenderDialog);
+		Assert.Contains("Cooking Contest", dialog);
+		Assert.Contains("Bring your best dish to the town square.", dialog);
+		Play.Press(KeyCode.Escape);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheMenuReopensOnItsLastTabAndTheBagKeyOpensTheBagInItsPlace()
+	{
+		Isolated.Run(typeof(MenuTests), nameof(MenuRulesIn));
+	}
+
+	private static void MenuRulesIn()
+	{
+		Play.StartOnFarm();
+		Play.Press(KeyCode.M);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		Play.Press(KeyCode.E);
+		Play.Frames(20);
+		Play.Press(KeyCode.E);
+		Play.Frames(20);
+		Play.Press(KeyCode.M);		// the menu key closes it too
+		Assert.True(Play.RunUntil(() => UI.GetUIStackCount() == 1 && Play.FarmState() is FarmFreeState, 300));
+		Play.Press(KeyCode.M);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		Assert.Equal(2, UI.GetUIController(Define.UI.TypeEnum.Menu).GetComponentInChildren<MenuUIPartController>().TabIndex);
+		Play.Press(KeyCode.Tab);	// the bag
+		Play.WaitFor(Define.UI.TypeEnum.Inventory, 2);
+		Assert.Null(UI.GetUIController(Define.UI.TypeEnum.Menu));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
 	public void AStampReachedOnTheFarmIsLoggedAndStoredInSteam()
 	{
 		Isolated.Run(typeof(MenuTests), nameof(AchievementIn));
@@ -67,14 +122,14 @@ public class MenuTests
 	private static void BulletinBoardIn()
 	{
 		Play.StartOnFarm();
-		WalkUntilFacing<BulletinBoardCommand>(KeyCode.D);	// the board down the right of the start
+		Play.WalkUntilFacing<BulletinBoardCommand>(new Vector3(22, 0, 4));
 		Play.Press(KeyCode.Space);
 		Play.WaitFor(Define.UI.TypeEnum.BulletinBoard, 2);
 		UIController board = UI.GetUIController(Define.UI.TypeEnum.BulletinBoard);
 		string[] texts = board.GetComponentsInChildren<Text>().Select(text => text.text).ToArray();
 		Assert.Contains(texts, text => text.StartsWith("A little work") || text.StartsWith("Plants love") || text.StartsWith("Say hello") || text.StartsWith("Rest well"));
 		BulletinBoardEventCardUIPartController card = Assert.Single(board.GetComponentsInChildren<BulletinBoardEventCardUIPartController>());
-		Assert.Equal("Cooking Contest", card.transform.Find("Name").GetComponent<Text>().text);	// spring 25th, the festival of spring
+		Assert.Equal("Cooking Contest", card.transform.Find("Name").GetComponent<Text>().text);	// spring 14th, the festival of spring
 		Play.Press(KeyCode.Escape);
 		Assert.True(Play.RunUntil(() => UI.GetUIStackCount() == 1 && Play.FarmState() is FarmFreeState, 300), "the board did not close");
 		Assert.Empty(EngineLoop.Exceptions);
@@ -109,16 +164,213 @@ public class MenuTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	//------------------------------------------------------------------------------------------
-	/// <summary>Walks with the key held until the player faces an object offering a T.</summary>
-	private static void WalkUntilFacing<T>(KeyCode key)
+	[Fact]
+	public void ThePictureBookListsTheBugsAndOpensThePageOfOneCaught()
 	{
+		Isolated.Run(typeof(MenuTests), nameof(PictureBookIn));
+	}
+
+	private static void PictureBookIn()
+	{
+		Play.StartOnFarm(user => {
+			user.BugPicturebookModel.GetItemInfoUpdate(6000100, 3, 4.5f);	// a cicada caught
+			user.Player.Position = new Vector3(34, 0, 2);	// by the shelf
+		});
+		Play.WalkUntilFacing<PictureBookCommand>(new Vector3(36, 0, 2));
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.TalkWindow, 2);
+		Play.Frames(40);		// "What will you do?" typed out
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
+		Play.Press(KeyCode.Space);	// bugs
+		Play.WaitFor(Define.UI.TypeEnum.PictureBookList, 2);
+		string[] list = Texts(Define.UI.TypeEnum.PictureBookList);
+		Assert.Contains("Cicada", list);
+		Assert.Contains("100%", list);	// the only bug there is
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.PictureBookContents, 3);
+		Assert.Contains(Texts(Define.UI.TypeEnum.PictureBookContents), text => text.StartsWith("A bug that sings on the trees."));
+		Play.Press(KeyCode.Escape);
+		Play.WaitFor(Define.UI.TypeEnum.PictureBookList, 2);
+		Play.Press(KeyCode.Escape);
+		Assert.True(Play.RunUntil(() => UI.GetUIStackCount() == 1 && Play.FarmState() is FarmFreeState, 300), "the book did not close");
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheGalleryFromThePictureBookShowsThePicturesOfTheOpening()
+	{
+		Isolated.Run(typeof(MenuTests), nameof(GalleryIn));
+	}
+
+	private static void GalleryIn()
+	{
+		Play.StartOnFarm(user => {
+			user.FinishedEvent.Register(10000001);	// the opening seen
+			user.Player.Position = new Vector3(34, 0, 2);
+		});
+		Play.WalkUntilFacing<PictureBookCommand>(new Vector3(36, 0, 2));
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.TalkWindow, 2);
+		Play.Frames(40);
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
+		for (int i = 0; i < 4; i++) {
+			Play.Press(KeyCode.DownArrow);	// past the four books
+		}
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.GalleryList, 2);
+		Assert.Contains("3/" + Define.Sprite.Gallery.GALLERY_THUMBNAIL_IDS.Length, Texts(Define.UI.TypeEnum.GalleryList));	// the opening's three
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.Gallery, 3);
+		Assert.Equal("EventImage_1000", UI.GetUIController(Define.UI.TypeEnum.Gallery).GetComponentInChildren<GalleryPanelUIPartController>().GetComponent<RawImage>().texture.name);
+		Play.Press(KeyCode.Escape);
+		Play.WaitFor(Define.UI.TypeEnum.GalleryList, 2);
+		Play.Press(KeyCode.Escape);
+		Assert.True(Play.RunUntil(() => UI.GetUIStackCount() == 1 && Play.FarmState() is FarmFreeState, 300), "the gallery did not close");
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheSignReadsItsLinesAndTheDailySignTheSayingOfTheWeekday()
+	{
+		Isolated.Run(typeof(MenuTests), nameof(SignsIn));
+	}
+
+	private static void SignsIn()
+	{
+		Play.StartOnFarm(user => user.Player.Position = new Vector3(40.5f, 0, 2));	// between the album and the sign
+		Play.WalkUntilFacing<LookSignCommand>(new Vector3(42, 0, 2));
+		Play.Press(KeyCode.Space);
+		Play.Read("East field. Keep the gate shut, please.");
+		Play.Read("The valley road: town to the south.");
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && UI.GetUIStackCount() == 1, 300));
+		Assert.Equal(Define.Time.DayOfWeek.Sunday, User.Time.DayOfWeek);
 		ICollisionDetector detector = UnityEngine.Object.FindObjectOfType<FarmPlayerController>().CollisionDetector;
-		Input.PressKey(key);
-		bool found = Play.RunUntil(() => detector.CollidedObjects() != null && detector.CollidedObjects().Any(holder => holder.Commands != null && holder.Commands.OfType<T>().Any()), 300);
-		Input.ReleaseKey(key);
-		Assert.True(found, "walked past every " + typeof(T).Name);
-		Assert.True(Play.RunUntil(() => SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 60));
+		Play.WalkUntil(new Vector3(45, 0, 2), () => detector.CollidedObjects() != null && detector.CollidedObjects().OfType<DailySignController>().Any());	// on to the daily sign
+		Play.Press(KeyCode.Space);
+		Play.Read("A little work every day goes a long way.");
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && UI.GetUIStackCount() == 1, 300));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void BrushingAnOldStoneFindsItsLithographOnce()
+	{
+		Isolated.Run(typeof(MenuTests), nameof(LithographIn));
+	}
+
+	private static void LithographIn()
+	{
+		Play.StartOnFarm(user => {
+			user.FinishedEvent.Register(20010002);	// told of the old stones
+			user.Inventory.TryAddItem(Define.Item.ID_BRUSH, 0, 1);
+			user.Player.Position = new Vector3(46.5f, 0, 2);
+		});
+		Play.WalkUntilFacing<GetLithographyCommand>(new Vector3(48, 0, 2));
+		Play.Press(KeyCode.Escape);	// the B button
+		Play.WaitFor(Define.UI.TypeEnum.TalkWindow, 2);
+		Play.Frames(60);
+		Play.Press(KeyCode.Space);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && UI.GetUIStackCount() == 1, 300));
+		Assert.True(User.IsGotLithography(1));
+		Assert.Equal(1, User.ImportantItemSlots.GetItemCount(Define.Item.ID_LITHOGRAPHY));
+		Assert.False(GameObject.Find("Lithograph_1").GetComponent<GetLithographyController>().Commands[0].IsValid());
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheStoneHatGoesOnUntilTakenOff()
+	{
+		Isolated.Run(typeof(MenuTests), nameof(ToolGadgetIn));
+	}
+
+	private static void ToolGadgetIn()
+	{
+		Play.StartOnFarm();
+		Assert.True(User.Inventory.TryAddItem(Define.Item.ID_STONE_HAT, 0, 1));	// in hand
+		Play.Press(KeyCode.Space);	// put it on
+		Play.WaitFor(Define.UI.TypeEnum.GadgetGet, 2);
+		Play.Press(KeyCode.Space);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmUsingGadgetState, 600));
+		Assert.Equal(Define.Item.ID_STONE_HAT, User.GetUsingToolGadget().ItemId);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<StoneHatController>());
+		Play.Press(KeyCode.Escape);	// take it off
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 300));
+		Assert.Null(User.GetUsingToolGadget());
+		Assert.Equal(1, User.Inventory.GetItemCount(Define.Item.ID_STONE_HAT));	// a tool, kept
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheAnywhereDoorInTheFarmhouseTakesThePlayerToTown()
+	{
+		Isolated.Run(typeof(MenuTests), nameof(AnywhereDoorIn));
+	}
+
+	private static void AnywhereDoorIn()
+	{
+		Play.StartOnFarm(user => {
+			Assert.True(user.TryAddItemToInventory(Define.Item.ID_DOKODEMO_DOOR, 0, 1));
+			user.InitDokodemoDoorData();
+			user.DokodemoDoor.SetAreaIds(new[] { 1, 2 });	// set up at home (area 1) and in town (2)
+		});
+		Input.PressKey(KeyCode.W);	// into the farmhouse
+		Assert.True(Play.RunUntil(() => User.CurrentMapId == 12000, 120));
+		Input.ReleaseKey(KeyCode.W);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
+		Play.WalkUntilFacing<DokodemoDoorCommand>(new Vector3(54, 0, 53.5f));
+		Play.Press(KeyCode.Escape);	// the B button opens it
+		Play.WaitFor(Define.UI.TypeEnum.DokodemoDoor, 2);
+		Play.Press(KeyCode.RightArrow);	// from the farm to the town on the map
+		Play.Press(KeyCode.Space);
+		Assert.True(Play.RunUntil(() => User.CurrentMapId == 11200 && Play.FarmState() is FarmFreeState && UI.GetUIStackCount() == 1, 600), "the door did not lead to town");
+		Assert.Equal(new Vector3(138.5f, 0, 14.5f), UnityEngine.Object.FindObjectOfType<FarmPlayerController>().transform.position);	// before the town's door
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void AFullStampCardIsLoggedAndItsRewardGivenTheNextMorning()
+	{
+		Isolated.Run(typeof(MenuTests), nameof(StampCardIn));
+	}
+
+	private static void StampCardIn()
+	{
+		int[] secret_tools = { Define.Item.ID_SL_CHIMNEY, Define.Item.ID_SEARCH_STICK, Define.Item.ID_STONE_HAT, Define.Item.ID_DOKODEMO_DOOR, Define.Item.ID_SUPER_GLOVES, Define.Item.ID_WEATHER_BOX };
+		Play.StartOnFarm(user => {
+			foreach (int tool in secret_tools) {
+				Assert.True(user.TryAddItemToInventory(tool, 0, 1));
+			}
+		});
+		AchievementModel card = User.GetAchievementModel(44);	// secret tools, 45-50
+		Assert.True(card.IsClear);
+		Assert.False(card.CanReward);
+		Assert.Contains("44", Steamworks.SteamUserStats.GetStoredAchievementsForTest());
+		Assert.True(Play.RunUntil(() => Texts(Define.UI.TypeEnum.FarmTop).Contains("All stamps: Secret tools"), 1500), "the full card was not logged");	// after the six stamps
+
+		Input.PressKey(KeyCode.W);	// to bed in the farmhouse
+		Assert.True(Play.RunUntil(() => User.CurrentMapId == 12000, 120));
+		Input.ReleaseKey(KeyCode.W);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && UI.CanInput() && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 2);
+		Play.Press(KeyCode.Space);	// sleep until morning
+		Assert.True(Play.RunUntil(() => User.Time.Day == 2 && UI.GetUIStackCount() == 1 && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 1500));
+		Play.Press(KeyCode.Space);	// up again
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 300));
+		Play.WalkUntil(new Vector3(49, 0, 58), () => SingletonMonoBehaviour<SceneManager>.Instance.Scene == Define.Scene.NameEnum.Event);	// out of the door
+		Play.Read("Your stamp card is full: Secret tools!", Define.UI.TypeEnum.EventTalk);
+		Play.Read("Here is your reward. Well done!", Define.UI.TypeEnum.EventTalk);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 600));
+		Assert.Equal(1, User.Inventory.GetItemCount(Define.Item.ID_GOODLUCK_MOON));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	//------------------------------------------------------------------------------------------
+	private static string[] Texts(Define.UI.TypeEnum type)
+	{
+		return UI.GetUIController(type).GetComponentsInChildren<Text>().Select(text => text.text).ToArray();
 	}
 
 	private static UserModel User { get { return SingletonMonoBehaviour<UserManager>.Instance.User; } }
