@@ -101,11 +101,13 @@ public class NpcGroupController : MonoBehaviour
 
 	/// <summary>
 	/// End-of-day step for every villager of the user: the day's talk, present and work flags are
-	/// cleared and the wait before the next quest counts down a day.
+	/// cleared, the wait before the next quest counts down a day and a quest whose due date has
+	/// passed ends undelivered (its wait then starts in full).
 	/// </summary>
 	public void ResetNpcs()
 	{
-		NpcModel[] npcs = SingletonMonoBehaviour<UserManager>.Instance.User.Npcs;
+		UserModel user = SingletonMonoBehaviour<UserManager>.Instance.User;
+		NpcModel[] npcs = user.Npcs;
 		if (npcs == null)
 		{
 			return;
@@ -119,6 +121,10 @@ public class NpcGroupController : MonoBehaviour
 			}
 			npcs[i].ResetFlags();
 			npcs[i].ReduceQuestInterval();
+			if (npcs[i].HasQuest && npcs[i].Quest.IsExpiration(user.Time))
+			{
+				npcs[i].FinishQuest();
+			}
 		}
 	}
 

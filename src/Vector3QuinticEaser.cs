@@ -42,21 +42,6 @@ public class Vector3QuinticEaser
 	}
 
 	/// <summary>
-	/// EaseInで値を取得する
-	/// </summary>
-	public Vector3 EaseIn()
-	{
-		if (IsEnd()) {
-			return mTargetValue;
-		}
-
-		// IsEnd has already returned when the transition time is 0 or less, so there is no
-		// division by zero here.
-		float time = mElapsedTime / mTransitionTime;
-		return (mTargetValue - mStartValue) * Mathf.Pow(time, 5.0f) + mStartValue;
-	}
-
-	/// <summary>
 	/// EaseOutで値を取得する
 	/// </summary>
 	public Vector3 EaseOut()
@@ -65,6 +50,8 @@ public class Vector3QuinticEaser
 			return mTargetValue;
 		}
 
+		// IsEnd has already returned when the transition time is 0 or less, so there is no
+		// division by zero here.
 		float time = mElapsedTime / mTransitionTime;
 		// Shifts t into [-1, 0), so t^5 + 1 rises fast and then slows.
 		--time;

@@ -239,10 +239,6 @@ namespace Define
             public static readonly int END_OF_ASSIST_LOG_TEXT_ID = Define.Text.UI.ID_1207_0105;
         }
         /// <summary>
-        /// Item IDs fall in blocks of 100000 by kind, so an ID's kind can be told by range checks
-        /// against these start and end values.
-        /// </summary>
-        /// <summary>
         /// 料理屋の売り切れのテキストID（Restaurant と同じ）
         /// </summary>
         public static class CookingShop
@@ -253,6 +249,10 @@ namespace Define
             public const int NOTHING_ON_SALE_COOKING_TOOL_TEXT_ID = Restaurant.NOTHING_SALE_COOKING_TOOL_ITEM_TEXT_ID;
         }
 
+        /// <summary>
+        /// Item IDs fall in blocks of 100000 by kind, so an ID's kind can be told by range checks
+        /// against these start and end values.
+        /// </summary>
         public static class Restaurant
         {
             /// <summary>

@@ -275,11 +275,12 @@ namespace UnityEngine
 				object value = field.GetValue(source);
 				Type type = field.FieldType;
 				// Like Unity, a null field of a serializable class is written as a new instance, and
-				// that instance is put into the field.
+				// that instance is put into the field; its fields keep their zero values (no
+				// constructor runs), so a model that was never set reads back as such (IsNull).
 				if (value == null && depth < kMaxDepth && !type.IsValueType && !type.IsAbstract && type != typeof(string)
 					&& !typeof(Object).IsAssignableFrom(type) && ElementType(type) == null)
 				{
-					value = CreateInstance(type);
+					value = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 					field.SetValue(source, value);
 				}
 				WriteValue(builder, value, type, depth + 1);

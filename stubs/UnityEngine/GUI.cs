@@ -6,7 +6,6 @@ namespace UnityEngine
 	[Serializable]
 	public class GUIStyle
 	{
-		public int fontSize;
 	}
 
 	public static class GUI

@@ -38,14 +38,5 @@ namespace UnityEngine
 		{
 			return System.Array.IndexOf(sLayerNames, layerName);
 		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer >= sLayerNames.Length)
-			{
-				return "";
-			}
-			return sLayerNames[layer] ?? "";
-		}
 	}
 }

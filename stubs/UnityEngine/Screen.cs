@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
 	}
 
 	public static class Screen
@@ -40,7 +39,6 @@ namespace UnityEngine
 				Resolution resolution = new Resolution();
 				resolution.width = MONITOR_WIDTH;
 				resolution.height = MONITOR_HEIGHT;
-				resolution.refreshRate = 60;
 				return resolution;
 			}
 		}

@@ -8,22 +8,15 @@ namespace UnityEngine
 		static int sFrameCount;
 		static float sTime;
 		static float sUnscaledTime;
-		static float sTimeScale = 1.0f;
 
 		public static float deltaTime
 		{
-			get { return kFixedStep * sTimeScale; }
+			get { return kFixedStep; }
 		}
 
 		public static float unscaledDeltaTime
 		{
 			get { return kFixedStep; }
-		}
-
-		public static float timeScale
-		{
-			get { return sTimeScale; }
-			set { sTimeScale = value < 0.0f ? 0.0f : value; }
 		}
 
 		public static int frameCount
@@ -54,7 +47,6 @@ namespace UnityEngine
 			sFrameCount = 0;
 			sTime = 0.0f;
 			sUnscaledTime = 0.0f;
-			sTimeScale = 1.0f;
 		}
 	}
 }

@@ -99,6 +99,61 @@ public class EventTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void TheYearsEndRollsTheCreditsThenSavesTheGameAsCleared()
+	{
+		Isolated.Run(typeof(EventTests), nameof(EndRollIn));
+	}
+
+	private static void EndRollIn()
+	{
+		Play.StartOnFarm(user => {
+			user.FinishedEvent.Register(10000001);
+			user.Time.AdvanceDays(119);		// winter 30
+			user.Time.AdvanceHours(11);
+			user.Time.AdvanceMinutes(59);	// 17:59, on the farm when the evening comes
+		});
+		EndRollUIPartController roll = null;
+		Assert.True(Play.RunUntil(() => UI.GetUIController(Define.UI.TypeEnum.EndRoll) != null
+			&& (roll = UI.GetUIController(Define.UI.TypeEnum.EndRoll).GetComponentInChildren<EndRollUIPartController>()) != null, 600), "the year's end rolled no credits");
+		Assert.True(Play.RunUntil(() => roll.GetComponentsInChildren<Text>().Any(text => text.text == "<size=16>Farm</size>\nEveryone in the valley\n\n<size=16>Animals</size>\nThe barn and the coop"), 60));
+		Assert.True(Play.RunUntil(() => UI.GetUIController(Define.UI.TypeEnum.EndRoll) == null, 1200), "the roll did not end");
+		Play.WaitFor(Define.UI.TypeEnum.TextDialog, 2);	// save?
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.Save, 2);
+		Play.Press(KeyCode.Space);	// Save1
+		Play.WaitFor(Define.UI.TypeEnum.TextDialog, 3);
+		Play.Press(KeyCode.Space);	// overwrite
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 600), "the event did not return to the farm");
+		SaveTitleModel title;
+		Assert.Equal(SaveDataManager.Result.Success, SingletonMonoBehaviour<SaveDataManager>.Instance.Load(out title, Define.System.Save.TITLE_FILE_NAME));
+		Assert.True(title.IsAfterGameCleared);
+		Assert.True(title.IsGameCleareds[(int)Define.System.Save.SlotEnum.Save1]);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheNewYearPlaysTheMovieAndGoesBackToTheFarm()
+	{
+		Isolated.Run(typeof(EventTests), nameof(MovieIn));
+	}
+
+	private static void MovieIn()
+	{
+		Play.StartOnFarm(user => {
+			user.FinishedEvent.Register(10000001);
+			user.FinishedEvent.Register(10000010);	// the year's end is over; spring 1 again
+		});
+		UnityEngine.Video.VideoPlayer video = null;
+		Assert.True(Play.RunUntil(() => (video = Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>()) != null && video.isPlaying, 900), "no movie played");
+		Assert.Equal(Define.Scene.NameEnum.Movie, Scene);
+		Assert.EndsWith("/Movie/movie_000.mp4", video.url);
+		Assert.True(System.IO.File.Exists(video.url));
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 900), "the movie did not return to the farm");
+		Assert.True(User.FinishedEvent.CheckEventFinished(10000011));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	private static UserModel User { get { return SingletonMonoBehaviour<UserManager>.Instance.User; } }
 

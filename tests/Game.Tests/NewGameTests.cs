@@ -66,6 +66,29 @@ public class NewGameTests
 	}
 
 	[Fact]
+	public void ThePrivacyPolicyOpensFromTheConsentDialogOnTheLanguagesTabAndClosesBackToIt()
+	{
+		Isolated.Run(typeof(NewGameTests), nameof(PrivacyPolicyIn));
+	}
+
+	private static void PrivacyPolicyIn()
+	{
+		StartAndWaitForConsent();
+		Play.Press(KeyCode.Space);	// the privacy policy button, under the cursor
+		WaitFor(Define.UI.TypeEnum.PP, 3);
+		EndUserLicenseAgreementUIPartController policy = SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.PP).GetComponentInChildren<EndUserLicenseAgreementUIPartController>();
+		Assert.Equal(11, policy.TabValue);	// English, the player's language
+		Assert.Contains(policy.GetComponentsInChildren<Text>(), text => text.text == "English");
+		Assert.Contains(policy.GetComponentsInChildren<RawImage>(), page => page.texture != null && page.texture.name == "tex_ui_pp_1101");
+		Assert.True(Play.RunUntil(() => !policy.IsMoving(), 60));	// the tabs scroll to English; keys wait for it
+		Play.Press(KeyCode.Escape);
+		WaitFor(Define.UI.TypeEnum.ParentalControl, 2);
+		Assert.Null(SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.PP));
+		Assert.False(SingletonMonoBehaviour<UserManager>.Instance.SaveTitle.EndUserLicenseAgreement);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
 	public void TheOpeningRefusesAnEmptyOrBannedFarmName()
 	{
 		Isolated.Run(typeof(NewGameTests), nameof(RefusesNamesIn));

@@ -311,9 +311,9 @@ public class TownTests
 	}
 
 	//------------------------------------------------------------------------------------------
-	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
+	internal static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
 
-	private static string Text(int id)
+	internal static string Text(int id)
 	{
 		return SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(id);
 	}
@@ -329,13 +329,13 @@ public class TownTests
 		Play.WaitFor(Define.UI.TypeEnum.ShopList, 2);
 	}
 
-	private static string DialogText()
+	internal static string DialogText()
 	{
 		return UI.GetUIController(Define.UI.TypeEnum.TextDialog).GetComponentInChildren<DialogUIPartController>().transform.Find("FullText").GetComponent<Text>().text;
 	}
 
 	/// <summary>On until the talk window has opened and typed this line (or one of these).</summary>
-	private static void WaitForLine(params string[] lines)
+	internal static void WaitForLine(params string[] lines)
 	{
 		Assert.True(Play.RunUntil(() => lines.Contains(TalkText()) && ((TalkWindowUIController)UI.GetUIController(Define.UI.TypeEnum.TalkWindow)).IsOpened
 			&& UI.CanInput() && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 600), "not said: " + lines[0]);
@@ -343,7 +343,7 @@ public class TownTests
 	}
 
 	/// <summary>Presses a key at what the player faces, once the farm is free and takes input.</summary>
-	private static void Act(KeyCode key)
+	internal static void Act(KeyCode key)
 	{
 		FarmPlayerController player = UnityEngine.Object.FindObjectOfType<FarmPlayerController>();
 		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && player.CollisionDetector.CollidedObjects() != null
@@ -363,7 +363,7 @@ public class TownTests
 	/// A new game past its tutorial, the player put on a map at a place and facing (y degrees) and
 	/// given what the job needs, saved to Save1 by the game and loaded from the title.
 	/// </summary>
-	private static UserModel StartAt(int map_id, Vector3 position, float facing, Action<UserModel> setup = null)
+	internal static UserModel StartAt(int map_id, Vector3 position, float facing, Action<UserModel> setup = null)
 	{
 		Play.Start();
 		UserManager users = SingletonMonoBehaviour<UserManager>.Instance;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.AI.NavMesh and its query types. The stand-in's navigation mesh is everywhere and all of the Walkable area, so queries give straight-line answers.
+// Stand-in for the Unity engine: UnityEngine.AI.NavMesh and its query types. The stand-in's navigation mesh is everywhere, of the Walkable area but inside NavMeshModifierVolumes, so queries give straight-line answers.
 namespace UnityEngine.AI
 {
 	public enum NavMeshPathStatus
@@ -60,7 +60,7 @@ namespace UnityEngine.AI
 			"NoAnimalCanPetGrass", "NoAnimalCanPetSoil", "NoHorseGrass", "NoRideHorseGrass",
 		};
 
-		// The area every point of the stand-in's mesh belongs to.
+		// The area of the stand-in's mesh outside the modifier volumes.
 		internal const int WALKABLE_MASK = 1 << 0;
 
 		// -1 for a name that is not an area of the project.
@@ -74,17 +74,18 @@ namespace UnityEngine.AI
 			return (area_mask & WALKABLE_MASK) != 0;
 		}
 
-		// The point itself, when the mask lets the agent stand on the mesh.
+		// The point itself, when the mask takes in the area of the mesh there.
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
 			hit = new NavMeshHit();
-			if (!AllowsMesh(areaMask))
+			int area_mask = 1 << NavMeshModifierVolume.AreaAt(sourcePosition);
+			if ((areaMask & area_mask) == 0)
 			{
 				hit.position = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
 				return false;
 			}
 			hit.position = sourcePosition;
-			hit.mask = WALKABLE_MASK;
+			hit.mask = area_mask;
 			hit.hit = true;
 			return true;
 		}

@@ -59,17 +59,6 @@ namespace UnityEngine
 		List<StateDef> mStates;
 		readonly List<Layer> mLayers = new List<Layer>();
 
-		public RuntimeAnimatorController runtimeAnimatorController
-		{
-			get { return mController; }
-			set
-			{
-				mController = value;
-				mStates = null;
-				ResetLayers();
-			}
-		}
-
 		public float speed
 		{
 			get { return mSpeed; }

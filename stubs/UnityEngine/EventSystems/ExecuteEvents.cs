@@ -33,26 +33,6 @@ namespace UnityEngine.EventSystems
 			get { return (handler, data) => handler.OnPointerClick(ValidateEventData<PointerEventData>(data)); }
 		}
 
-		public static EventFunction<IBeginDragHandler> beginDragHandler
-		{
-			get { return (handler, data) => handler.OnBeginDrag(ValidateEventData<PointerEventData>(data)); }
-		}
-
-		public static EventFunction<IDragHandler> dragHandler
-		{
-			get { return (handler, data) => handler.OnDrag(ValidateEventData<PointerEventData>(data)); }
-		}
-
-		public static EventFunction<IEndDragHandler> endDragHandler
-		{
-			get { return (handler, data) => handler.OnEndDrag(ValidateEventData<PointerEventData>(data)); }
-		}
-
-		public static EventFunction<IScrollHandler> scrollHandler
-		{
-			get { return (handler, data) => handler.OnScroll(ValidateEventData<PointerEventData>(data)); }
-		}
-
 		public static EventFunction<ISubmitHandler> submitHandler
 		{
 			get { return (handler, data) => handler.OnSubmit(data); }

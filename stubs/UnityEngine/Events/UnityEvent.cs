@@ -32,11 +32,6 @@ namespace UnityEngine.Events
 			mListeners.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			mListeners.Remove(call);
-		}
-
 		public void Invoke()
 		{
 			foreach (Delegate listener in Snapshot())
@@ -52,11 +47,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call)
 		{
 			mListeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			mListeners.Remove(call);
 		}
 
 		public void Invoke(T0 arg0)

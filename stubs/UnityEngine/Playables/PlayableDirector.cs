@@ -35,12 +35,6 @@ namespace UnityEngine.Playables
 		double mTime;
 		List<ClipRun> mClips;
 
-		public PlayableAsset playableAsset
-		{
-			get { return mPlayableAsset; }
-			set { mPlayableAsset = value; }
-		}
-
 		public PlayState state
 		{
 			get { return mState; }

@@ -127,12 +127,6 @@ namespace UnityEngine
 			mColorArrays[nameID] = values.ToArray();
 		}
 
-		public float GetFloat(int nameID)
-		{
-			float value;
-			return mFloats.TryGetValue(nameID, out value) ? value : 0.0f;
-		}
-
 		public void SetFloat(int nameID, float value)
 		{
 			mFloats[nameID] = value;
@@ -146,12 +140,6 @@ namespace UnityEngine
 		public void SetInt(int nameID, int value)
 		{
 			SetFloat(nameID, value);
-		}
-
-		public Vector4 GetVector(int nameID)
-		{
-			Vector4 value;
-			return mVectors.TryGetValue(nameID, out value) ? value : new Vector4(0.0f, 0.0f, 0.0f, 0.0f);
 		}
 
 		public void SetVector(int nameID, Vector4 value)

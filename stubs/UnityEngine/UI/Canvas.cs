@@ -8,14 +8,13 @@ namespace UnityEngine
 		WorldSpace = 2,
 	}
 
-	/// Serialized state (prefab fields): mRenderMode, mWorldCamera, mScaleFactor (1), mSortingOrder.
+	/// Serialized state (prefab fields): mRenderMode, mScaleFactor (1), mSortingOrder.
 	/// A screen-space canvas with no canvas above it covers the screen: its rect is the screen's
 	/// size divided by the scale factor, centred on its pivot.
 	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : Behaviour
 	{
 		[SerializeField] RenderMode mRenderMode = RenderMode.ScreenSpaceOverlay;
-		[SerializeField] Camera mWorldCamera;
 		[SerializeField] float mScaleFactor = 1.0f;
 		[SerializeField] int mSortingOrder;
 
@@ -23,12 +22,6 @@ namespace UnityEngine
 		{
 			get { return mRenderMode; }
 			set { mRenderMode = value; }
-		}
-
-		public Camera worldCamera
-		{
-			get { return mWorldCamera; }
-			set { mWorldCamera = value; }
 		}
 
 		public float scaleFactor

@@ -5,8 +5,8 @@ namespace UnityEngine
 {
 	/// Serialized state (prefab fields): mAnchorMin, mAnchorMax, mAnchoredPosition, mSizeDelta,
 	/// mPivot, with Unity's meaning and defaults. The x and y of the local position are derived
-	/// from them (the z is kept).
-	public sealed class RectTransform : Transform
+	/// from them (the z is kept), from the time the prefab is read.
+	public sealed class RectTransform : Transform, ISerializationCallbackReceiver
 	{
 		[SerializeField] Vector2 mAnchorMin = new Vector2(0.5f, 0.5f);
 		[SerializeField] Vector2 mAnchorMax = new Vector2(0.5f, 0.5f);
@@ -31,9 +31,24 @@ namespace UnityEngine
 			mSynced = true;
 		}
 
+		// Prefab data: the fields are read after the object's "position", so the local position is
+		// worked out now (a "position" given apart from the default still wins, as in Sync).
+		void ISerializationCallbackReceiver.OnBeforeSerialize()
+		{
+		}
+
+		void ISerializationCallbackReceiver.OnAfterDeserialize()
+		{
+			Sync();
+		}
+
+		// A copy keeps its original's layout as it was, not what OnAfterDeserialize worked out
+		// before the copy had its place under its parent.
 		internal override void AfterClone(Object original)
 		{
 			RectTransform source = (RectTransform)original;
+			mAnchoredPosition = source.mAnchoredPosition;
+			mLocalPosition = source.mLocalPosition;
 			mSynced = source.mSynced;
 			mSyncedLocal = source.mSyncedLocal;
 		}

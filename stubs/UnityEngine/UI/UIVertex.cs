@@ -6,7 +6,6 @@ namespace UnityEngine
 		public Vector3 position;
 		public Vector3 normal;
 		public Color32 color;
-		public Vector2 uv0;
 
 		public static UIVertex simpleVert
 		{

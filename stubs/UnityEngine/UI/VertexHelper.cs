@@ -7,11 +7,6 @@ namespace UnityEngine.UI
 	{
 		readonly List<UIVertex> mStream = new List<UIVertex>();
 
-		public int currentVertCount
-		{
-			get { return mStream.Count; }
-		}
-
 		public void Clear()
 		{
 			mStream.Clear();
