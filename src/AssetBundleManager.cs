@@ -82,7 +82,7 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>, ID
     }
 
     // The cache check happens before any yield, so two loads of the same uncached bundle started
-    // together both load it; the later one replaces the cached bundle.
+    // together may both try to add it.
     if (!mDictionaryAssetBundle.ContainsKey(bundle_path)) {
       foreach (var dependence in mManifest.GetAllDependencies(bundle_path)) {
         if (!mDictionaryAssetBundle.ContainsKey(dependence)) {
@@ -109,7 +109,7 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>, ID
       while (!asset_bundle_create_request.isDone) { yield return null; }
       asset_bundle = asset_bundle_create_request.assetBundle;
 
-      mDictionaryAssetBundle[bundle_path] = asset_bundle;
+      mDictionaryAssetBundle.Add(bundle_path, asset_bundle);
     } else {
       asset_bundle = mDictionaryAssetBundle[bundle_path];
     }

@@ -161,11 +161,12 @@ public class TimeModel : INullableModel
     // INullableModel
     //========================================
     /// <summary>
-    /// A time that has neither year nor day is what a save gives back for a time that was not set.
+    /// A time that was not set comes back from a save as a new TimeModel, the start of a new game;
+    /// a condition time may also hold neither year nor day.
     /// </summary>
     public bool IsNull()
     {
-        return mYear <= 0 && mDay <= 0;
+        return IsDefault() || (mYear <= 0 && mDay <= 0);
     }
 
     public void CleanupNullModel()

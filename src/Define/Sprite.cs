@@ -36,6 +36,10 @@ namespace Define
 		public const int COOKING_RECIPE_ATLAS_ID = 20114;
 		//! アイテムのアトラスID（アイテムマスターの AtlasId）.
 		public const int ITEM_ATLAS_ID = 20120;
+		//! 作物のアトラスID.
+		public const int CROP_ATLAS_ID = 20121;
+		//! 採取物のアトラスID.
+		public const int GATHERING_ATLAS_ID = 20122;
 
 		/// <summary>
 		/// 全シーン共通で読み込むアトラス. The other atlases are loaded on their first LoadSprite.
@@ -50,6 +54,9 @@ namespace Define
 			COOKING_TOOL_ATLAS_ID,
 			COOKING_RECIPE_ATLAS_ID,
 			ITEM_ATLAS_ID,
+			GROUND_ATLAS_ID,
+			CROP_ATLAS_ID,
+			GATHERING_ATLAS_ID,
 		};
 
 		/// <summary>

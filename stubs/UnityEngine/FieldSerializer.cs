@@ -275,12 +275,11 @@ namespace UnityEngine
 				object value = field.GetValue(source);
 				Type type = field.FieldType;
 				// Like Unity, a null field of a serializable class is written as a new instance, and
-				// that instance is put into the field; its fields keep their zero values (no
-				// constructor runs), so a model that was never set reads back as such (IsNull).
+				// that instance is put into the field.
 				if (value == null && depth < kMaxDepth && !type.IsValueType && !type.IsAbstract && type != typeof(string)
 					&& !typeof(Object).IsAssignableFrom(type) && ElementType(type) == null)
 				{
-					value = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+					value = CreateInstance(type);
 					field.SetValue(source, value);
 				}
 				WriteValue(builder, value, type, depth + 1);

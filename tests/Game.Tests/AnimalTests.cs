@@ -402,6 +402,101 @@ public class AnimalTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void ShearingASheepPutsItsWoolInTheBag()
+	{
+		Isolated.Run(typeof(AnimalTests), nameof(ShearIn));
+	}
+
+	private static void ShearIn()
+	{
+		StartWith(user => {
+			user.AddAnimal(112);
+			Assert.True(user.Inventory.TryAddItem(Define.Item.ID_SHEARS, 0, 1));
+		});
+		Enter(12100, KeyCode.A);
+		Use(Animal(112), KeyCode.Space);
+		WaitFree();
+		Assert.Equal(1, User.GetItemCountFromInventory(4100100));	// wool
+		Assert.True(Animal(112).AnimalModel.IsHarvested);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void ACowGrabbedAndPushedOutOfTheBarnDoorGoesOutToTheFarm()
+	{
+		Isolated.Run(typeof(AnimalTests), nameof(GrabIn));
+	}
+
+	private static void GrabIn()
+	{
+		StartWith(user => user.AddAnimal(110));
+		Enter(12100, KeyCode.A);
+		AnimalController cow = Animal(110);
+		Use(cow, KeyCode.V);	// grab
+		Assert.IsType<FarmAnimalGrabState>(Play.FarmState());
+		Assert.True(Play.RunUntil(() => Shows("Let go") && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 120), "not held");
+		Vector3 door = new Vector3(-103, 0, -106.5f);
+		Transform player = Player;
+		Assert.True(Play.RunUntil(() => {	// turn with A/D and push on with W, the cow ahead to the door
+			Vector3 to = door - cow.transform.position;
+			float turn = (player.forward.z * to.x - player.forward.x * to.z) / to.magnitude;	// the sine of the angle to the right
+			Hold(KeyCode.D, turn > 0.05f);
+			Hold(KeyCode.A, turn < -0.05f);
+			Hold(KeyCode.W, Vector3.Dot(player.forward, to) > 0.7f * to.magnitude);
+			return cow.AnimalModel.CurrentMapId == Define.Map.ID_FARM;
+		}, 1200), "the cow did not go out");
+		Array.ForEach(new[] { KeyCode.A, KeyCode.D, KeyCode.W }, Input.ReleaseKey);
+		WaitFree();
+		Assert.Equal(12100, User.CurrentMapId);
+		Assert.True(cow.AnimalModel.IsGrazing);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void FeedTakenOutOfTheStorageGoesIntoTheBag()
+	{
+		Isolated.Run(typeof(AnimalTests), nameof(TakeOutIn));
+	}
+
+	private static void TakeOutIn()
+	{
+		StartWith(user => Assert.True(user.Farm.PutInFeed((int)Define.Animal.FeedTroughIdEnum.CattleAndSheep, 5)));
+		Enter(12100, KeyCode.A);
+		Assert.True(WalkUpTo(UnityEngine.Object.FindObjectOfType<FeedStorageController>()));
+		Play.Press(KeyCode.C);	// take out
+		Play.WaitFor(Define.UI.TypeEnum.SelectItemCountDialog, 2);
+		Play.Press(KeyCode.RightArrow);
+		Play.Press(KeyCode.Space);	// two
+		WaitFree();
+		Assert.Equal(3, User.Farm.GetFeedStockCount((int)Define.Animal.FeedTroughIdEnum.CattleAndSheep));
+		Assert.Equal(2, User.GetItemCountFromInventory(Define.Item.ID_ANIMAL_FEED_1));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheStoragesLastFeedComesOutWithoutAskingAndAnEmptyStorageGivesNone()
+	{
+		Isolated.Run(typeof(AnimalTests), nameof(LastFeedIn));
+	}
+
+	private static void LastFeedIn()
+	{
+		StartWith(user => Assert.True(user.Farm.PutInFeed((int)Define.Animal.FeedTroughIdEnum.CattleAndSheep, 1)));
+		Enter(12100, KeyCode.A);
+		Assert.True(WalkUpTo(UnityEngine.Object.FindObjectOfType<FeedStorageController>()));
+		Play.Press(KeyCode.C);	// take out, no count asked
+		WaitFree();
+		Assert.Equal(1, UI.GetUIStackCount());
+		Assert.Equal(1, User.GetItemCountFromInventory(Define.Item.ID_ANIMAL_FEED_1));
+		Play.Press(KeyCode.C);	// nothing left
+		Play.Frames(30);
+		Assert.IsType<FarmFreeState>(Play.FarmState());
+		Assert.Equal(0, User.Farm.GetFeedStockCount((int)Define.Animal.FeedTroughIdEnum.CattleAndSheep));
+		Assert.Equal(1, User.GetItemCountFromInventory(Define.Item.ID_ANIMAL_FEED_1));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	/// <summary>Goes on through the talk until the UI is open at the stack depth.</summary>
 	private static void TalkUntil(Define.UI.TypeEnum type, int depth)
 	{
@@ -511,6 +606,11 @@ public class AnimalTests
 	{
 		ICollisionDetector detector = UnityEngine.Object.FindObjectOfType<FarmPlayerController>().CollisionDetector;
 		return WalkTo(() => target.LocalPosition, () => detector.CollidedObjects() != null && detector.CollidedObjects().Contains(target));
+	}
+
+	private static void Hold(KeyCode key, bool held)
+	{
+		if (held) Input.PressKey(key); else Input.ReleaseKey(key);
 	}
 
 	/// <summary>Whistles the dog over, away from its digging.</summary>

@@ -21,6 +21,8 @@ public class HomeTests
 	private const int JUKEBOX = 10200;
 	private const int JUKEBOX_ITEM = 7110200;
 	private const int FARM_TUNE = 1000000;
+	private const int GATE_ITEM = 7120100;
+	private const int HIVE_ITEM = 7120200;
 
 	[Fact]
 	public void TheInventorySortsTheBagAndTheFoodInHandIsEaten()
@@ -276,6 +278,99 @@ public class HomeTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void AGatePutInTheFarmYardOpensAndShuts()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(GateIn));
+	}
+
+	private static void GateIn()
+	{
+		StartOnFarm(user => { user.Inventory.TryAddItem(GATE_ITEM, 1, 1); InYard(user); });
+		Assert.True(Faces<FurniturePlaceCommand>());
+		Play.Press(KeyCode.Space);	// put it down
+		WaitForFarm();
+		FloorChipModel chip = User.CurrentMap.FloorChips.Single(floor => floor.HasFurniture);
+		Assert.Equal(0, User.Inventory.GetItemCount(GATE_ITEM));
+		Play.Frames(60);	// while it is put down it does not move
+		Play.Press(KeyCode.Space);	// open
+		WaitForFarm();
+		Assert.True(chip.Furniture.IsActiveGimmick);
+		Play.Frames(60);
+		Play.Press(KeyCode.Space);	// shut
+		WaitForFarm();
+		Assert.False(chip.Furniture.IsActiveGimmick);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void ABeeSetInAYardHiveGivesHoneyTwoDaysLater()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(BeehiveIn));
+	}
+
+	private static void BeehiveIn()
+	{
+		StartOnFarm(user => {
+			user.Inventory.TryAddItem(HIVE_ITEM, 1, 1);
+			user.Inventory.TryAddItem(Define.Item.ID_BEE, 1, 1);
+			user.Time.TrySkip(6, 20);
+			InYard(user);
+		});
+		Play.Press(KeyCode.Space);	// put the hive down
+		WaitForFarm();
+		BeehiveModel hive = User.CurrentMap.FloorChips.Single(floor => floor.HasFurniture).Beehive;
+		Play.Press(KeyCode.E);	// the bee in hand
+		Assert.Equal(Define.Item.ID_BEE, User.Inventory.GetItemIdInHand());
+		Assert.True(Faces<FurnitureBeehiveSetCommand>());
+		Play.Press(KeyCode.Space);	// set it
+		WaitForFarm();
+		Assert.Equal(0, User.Inventory.GetItemCount(Define.Item.ID_BEE));
+		int set_at = hive.StartBeekeepingTime.Hour * 60 + hive.StartBeekeepingTime.Minute;
+
+		Play.WalkUntil(new Vector3(23, 0, 9), () => User.CurrentMapId == 12000);	// in at the farmhouse door, before the bed
+		WaitForFarm();
+		Sleep();
+		Sleep();
+		Play.WalkUntil(new Vector3(49, 0, 58), () => User.CurrentMapId == Define.Map.ID_FARM);
+		WaitForFarm();
+		Play.WalkUntil(new Vector3(21, 0, 11), () => Player.LocalPosition.z > 10.5f);
+		Play.WalkUntilFacing<FurnitureBeehiveCollectCommand>(new Vector3(25.5f, 0, 13.5f));
+		Assert.True(User.Time.Hour * 60 + User.Time.Minute < set_at, "too late for the hive's hour");
+		Assert.True(Play.RunUntil(() => UI.GetUIController(Define.UI.TypeEnum.FarmTop).GetComponentsInChildren<Text>().Any(text => text.text == "Collect"), 3000), "no honey offered");
+		Play.Press(KeyCode.Space);	// collect
+		WaitForFarm();
+		Assert.Equal(1, User.Inventory.GetItemCount(Define.Item.ID_HONEY));
+		Assert.Equal(Define.Furniture.COLLECTABLE_HONEY_COUNT - 1, hive.HoneyCount);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheYardRefusesIndoorFurnitureAndTheFarmhouseOutdoorFurniture()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(OutdoorRuleIn));
+	}
+
+	private static void OutdoorRuleIn()
+	{
+		StartOnFarm(user => { user.Inventory.TryAddItem(LAMP_ITEM, 1, 1); user.Inventory.TryAddItem(GATE_ITEM, 1, 1); InYard(user); });
+		Assert.True(Faces<FurniturePlaceCommand>());
+		Play.Press(KeyCode.Space);	// the lamp stays in hand
+		Play.Frames(30);
+		Assert.False(User.CurrentMap.FloorChips.Any(floor => floor.HasFurniture));
+		Play.Press(KeyCode.E);	// the gate
+		Assert.Equal(GATE_ITEM, User.Inventory.GetItemIdInHand());
+		Play.WalkUntil(new Vector3(23, 0, 9), () => User.CurrentMapId == 12000);
+		WaitForFarm();
+		int placed = User.CurrentMap.FloorChips.Count(floor => floor.HasFurniture);	// the bed and the chest
+		Walk(KeyCode.W, () => Faces<FurniturePlaceCommand>());
+		Play.Press(KeyCode.Space);	// it stays in hand
+		Play.Frames(30);
+		Assert.Equal(placed, User.CurrentMap.FloorChips.Count(floor => floor.HasFurniture));
+		Assert.Equal(new[] { 1, 1 }, new[] { User.Inventory.GetItemCount(LAMP_ITEM), User.Inventory.GetItemCount(GATE_ITEM) });
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	private static UserModel User { get { return SingletonMonoBehaviour<UserManager>.Instance.User; } }
 
@@ -289,6 +384,26 @@ public class HomeTests
 		setup(User);
 		Assert.True(SingletonMonoBehaviour<UserManager>.Instance.TrySaveUserModel(Define.System.Save.SlotEnum.Save1, false));
 		Play.LoadFromTitle();
+	}
+
+	/// <summary>The player on the farm north of its yard (floor chips 2413-2613 at z 13.5), facing the middle chip.</summary>
+	private static void InYard(UserModel user)
+	{
+		user.Player.Position = new Vector3(25.5f, 0, 15);
+		user.Player.Rotation = Quaternion.LookRotation(Vector3.back);
+	}
+
+	/// <summary>Turns to the bed beside, sleeps until the next morning, and up again.</summary>
+	private static void Sleep()
+	{
+		int day = User.Time.Day;
+		Play.Press(KeyCode.RightArrow);	// to -z
+		Play.Press(KeyCode.Space);
+		WaitForTop(Define.UI.TypeEnum.ChoicesWindow);
+		Play.Press(KeyCode.Space);
+		Assert.True(Play.RunUntil(() => User.Time.Day == day + 1 && UI.GetUIStackCount() == 1 && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 1500), "no morning");
+		Play.Press(KeyCode.Space);
+		WaitForFarm();
 	}
 
 	private static int Recovery(int item_id)
