@@ -14,4 +14,19 @@ public class VilleagerListCommand : AbstractCommand
 
         return false;
     }
+
+    public override Define.Scene.Farm.StateEnum GetState()
+    {
+        return Define.Scene.Farm.StateEnum.UI;
+    }
+
+    public override string GetCommandName()
+    {
+        return MasterManager.Instance.TextMaster.GetText(Define.Text.Command.ID_5052_0000);
+    }
+
+    public override int GetButton()
+    {
+        return 12;
+    }
 }

@@ -193,6 +193,32 @@ public class TownTests
 	}
 
 	[Fact]
+	public void TheVillagerBoardInTownListsTheVillagersAndKeepsTheOneChosen()
+	{
+		Isolated.Run(typeof(TownTests), nameof(VillagerBoardIn));
+	}
+
+	private static void VillagerBoardIn()
+	{
+		UserModel user = StartAt(11200, new Vector3(145, 0, 14.5f), 0);	// facing the villager board at (145, 0, 16)
+		for (int i = 0; i < 2; i++) {
+			Act(KeyCode.Space);
+			Play.WaitFor(Define.UI.TypeEnum.GadgetVillagerList, 2);
+			Assert.IsType<FarmUIState>(Play.FarmState());
+			Play.Frames(30);
+			if (i == 0) {
+				Play.Press(KeyCode.Escape);	// closed, no one chosen
+			} else {
+				Play.Press(KeyCode.RightArrow);	// Anna, then Ben
+				Play.Press(KeyCode.Space);
+			}
+			Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && UI.GetUIStackCount() == 1, 300), "the list did not close");
+			Assert.Equal(i == 0 ? null : user.GetNpc(102), user.SearchNpc);
+		}
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
 	public void AVillagerWalksToHerNextHookWhenHerAIChangesOnTheHour()
 	{
 		Isolated.Run(typeof(TownTests), nameof(AIIn));
