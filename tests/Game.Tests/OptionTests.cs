@@ -237,7 +237,7 @@ public class OptionTests
 	}
 
 	/// <summary>Starts on the save folder of that test (a fresh one without) and waits for the title menu.</summary>
-	private static void StartAtTitle(string test = null)
+	internal static void StartAtTitle(string test = null)
 	{
 		Play.Start(save_folder: test == null ? null : SaveFolder(test));
 		// A saved window mode keeps the first scene back a frame, while the graphics are applied.
@@ -264,7 +264,7 @@ public class OptionTests
 	}
 
 	/// <summary>Moves the title cursor down to the entry of that text and submits it.</summary>
-	private static void ChooseOnTitle(int text_id)
+	internal static void ChooseOnTitle(int text_id)
 	{
 		for (int i = 0; i < 6 && SelectedTitleText() != Text(text_id); i++) {
 			Play.Press(KeyCode.S);
