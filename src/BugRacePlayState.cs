@@ -130,8 +130,8 @@ public class BugRacePlayState : IMiniGameState
 		comparison.is_goal = mBugRaceEnemyControllers[2].IsGoal;
 		dic.Add(mBugRaceEnemyControllers[2].Ranking,comparison);
 		
-		// Bubble sort on the previous ranking order; racers further toward lower x rank higher, so
-		// the course runs toward negative x.
+		// Bubble sort on the previous ranking order; racers further toward higher x rank higher, so
+		// the course runs toward positive x.
 		while(true)
 		{
 			bool shouldSwap = false;

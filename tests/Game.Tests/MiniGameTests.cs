@@ -24,15 +24,55 @@ public class MiniGameTests
 		BugRacePlayerController player = UnityEngine.Object.FindObjectOfType<BugRacePlayerController>();
 		Assert.True(Play.RunUntil(() => State() is BugRacePlayState, 600), "the count down did not end");
 		BugRacePlayState play = (BugRacePlayState)State();
+		RunToTheGoal(player);
+		Assert.True(Play.RunUntil(() => State() is BugRaceResultUIState && Input().CanInput(), 600), "no result to leave");
+		Assert.Equal(play.DeltaTime, User.MiniGameRecordModel.BugRaceRecord);
+		LeaveToTheFarm(KeyCode.Escape);
+	}
+
+	[Fact]
+	public void BugRaceFirstAtTheGoalIsRankedFirstAndRivalsStillRunningAreTimedByTheirWayLeft()
+	{
+		Isolated.Run(typeof(MiniGameTests), nameof(BugRaceRankingIn));
+	}
+
+	private static void BugRaceRankingIn()
+	{
+		EnterFromTheFarmOnDay(21, Define.Scene.NameEnum.BugRace);
+		BugRacePlayerController player = UnityEngine.Object.FindObjectOfType<BugRacePlayerController>();
+		Assert.True(Play.RunUntil(() => State() is BugRacePlayState, 600), "the count down did not end");
+		BugRacePlayState play = (BugRacePlayState)State();
+		RunToTheGoal(player);
+		BugRaceEnemyController[] rivals = Contents<BugRaceContentsController>().GetComponentsInChildren<BugRaceEnemyController>();
+		Assert.All(rivals, rival => Assert.False(rival.IsGoal));	// the player is there first
+		Assert.True(Play.RunUntil(() => State() is BugRaceResultUIState, 600), "no result");
+		ResultTypeAPanelUIPartController[] rows = UnityEngine.Object.FindObjectOfType<ResultTypeAUIPartController>().GetComponentsInChildren<ResultTypeAPanelUIPartController>();
+		Assert.Equal(player.Name, rows[0].transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text);
+		float goal = Contents<BugRaceContentsController>().transform.Find("Goal").GetComponent<Collider>().bounds.min.x;
+		foreach (BugRaceEnemyController rival in rivals) {
+			// the way left to the goal line, each 0.25 of it 0.125 s after the player's time
+			float expected = play.DeltaTime + (goal - rival.transform.position.x) / 0.25f * 0.125f;
+			Assert.Equal(rival.Name, rows[rival.Ranking].transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.InRange(Seconds(rows[rival.Ranking].transform.Find("Time").GetComponent<UnityEngine.UI.Text>().text), expected - 0.011f, expected + 0.011f);
+		}
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>Every command shown pressed until the player's bug is at the goal.</summary>
+	private static void RunToTheGoal(BugRacePlayerController player)
+	{
 		for (int i = 0; i < 200 && !player.IsGoal; i++) {
 			foreach (int button in Define.BugRace.GetCommandPattern(player.CurrentCommandPattern)) {
 				Play.Press(KEYS[button]);	// the legs' command shown
 			}
 			Assert.True(Play.RunUntil(() => player.Turbo <= 0f || player.IsGoal, 120));	// a turbo runs out before the next command
 		}
-		Assert.True(Play.RunUntil(() => State() is BugRaceResultUIState && Input().CanInput(), 600), "no result to leave");
-		Assert.Equal(play.DeltaTime, User.MiniGameRecordModel.BugRaceRecord);
-		LeaveToTheFarm(KeyCode.Escape);
+	}
+
+	/// <summary>A result time, mm'ss"cc, in seconds.</summary>
+	private static float Seconds(string shown)
+	{
+		return int.Parse(shown.Substring(0, 2)) * 60 + int.Parse(shown.Substring(3, 2)) + int.Parse(shown.Substring(6, 2)) / 100f;
 	}
 
 	[Fact]

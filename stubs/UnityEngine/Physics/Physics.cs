@@ -32,7 +32,8 @@ namespace UnityEngine
 			return Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
 		}
 
-		// The nearest collider (triggers too, as Unity's default) on the layers of the mask.
+		// The nearest collider (triggers too, as Unity's default) on the layers of the mask; one the
+		// origin is inside is not hit, as in Unity.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
@@ -47,7 +48,7 @@ namespace UnityEngine
 				}
 				float distance;
 				Vector3 normal;
-				if (collider.IntersectRay(origin, unit, out distance, out normal) && distance <= nearest)
+				if (collider.IntersectRay(origin, unit, out distance, out normal) && distance > 0.0f && distance <= nearest)
 				{
 					nearest = distance;
 					hitInfo.SetHit(collider, origin + unit * distance, normal, distance);
