@@ -106,6 +106,8 @@ namespace UnityEngine
 				}
 			}
 
+			Camera.RenderImages();
+
 			foreach (Coroutine coroutine in new List<Coroutine>(sCoroutines))
 			{
 				if (!coroutine.mDone && coroutine.mWaitKind == Coroutine.WaitKind.EndOfFrame)

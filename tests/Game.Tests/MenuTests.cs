@@ -165,6 +165,37 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void TheUpsideOilTurnsTheViewUpsideDown()
+	{
+		Isolated.Run(typeof(MenuTests), nameof(UpsideOilIn));
+	}
+
+	private static void UpsideOilIn()
+	{
+		Play.StartOnFarm();
+		Assert.True(User.Inventory.TryAddItem(Define.Item.ID_INVERT_OIL, 0, 1));	// in hand
+		Assert.NotEqual(-1f, VerticalDirection());	// the top post effect has rendered, the right way up
+		Play.Press(KeyCode.Space);	// use it
+		Play.WaitFor(Define.UI.TypeEnum.GadgetGet, 2);
+		Play.Press(KeyCode.Space);
+		Assert.True(Play.RunUntil(() => VerticalDirection() == -1f, 600), "the view was not turned upside down");
+		Assert.NotNull(User.GetUsingGadget(Define.Item.ID_INVERT_OIL));
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 600));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>_VerticalDirection as the main camera's top post effect last set it on its material (0 unset).</summary>
+	private static float VerticalDirection()
+	{
+		const System.Reflection.BindingFlags FIELDS = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+		Material material = (Material)typeof(TopPostEffectController).GetField("mTopPostEffectMaterial", FIELDS).GetValue(Camera.main.GetComponent<TopPostEffectController>());
+		Assert.NotNull(material);
+		System.Collections.Generic.Dictionary<int, float> floats = (System.Collections.Generic.Dictionary<int, float>)typeof(Material).GetField("mFloats", FIELDS).GetValue(material);
+		float direction;
+		return floats.TryGetValue(Shader.PropertyToID("_VerticalDirection"), out direction) ? direction : 0f;
+	}
+
+	[Fact]
 	public void ThePictureBookListsTheBugsAndOpensThePageOfOneCaught()
 	{
 		Isolated.Run(typeof(MenuTests), nameof(PictureBookIn));

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: Camera (its settings, and the projection between world and screen points; nothing is rendered).
+// Stand-in for the Unity engine: Camera (its settings, the projection between world and screen points, and OnRenderImage each frame; nothing is rendered).
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -25,6 +26,7 @@ namespace UnityEngine
 
 		RenderBuffer[] mColorBuffers;
 		RenderBuffer mDepthBuffer;
+		RenderTexture mImage;
 
 		static Camera()
 		{
@@ -73,6 +75,38 @@ namespace UnityEngine
 				}
 			}
 			return false;
+		}
+
+		// Once a frame after LateUpdate: each enabled camera gives its image to OnRenderImage of the
+		// enabled scripts on its object, in component order. Nothing is drawn, so there is no chain:
+		// each gets the camera's image and its target (null, the screen).
+		internal static void RenderImages()
+		{
+			sCameras.RemoveAll(camera => camera.mDestroyed);
+			foreach (Camera camera in sCameras.ToArray())
+			{
+				if (camera.mDestroyed || !camera.isActiveAndEnabled)
+				{
+					continue;
+				}
+				if (camera.mImage == null)
+				{
+					Rect pixel_rect = camera.PixelRect();
+					camera.mImage = new RenderTexture((int)pixel_rect.width, (int)pixel_rect.height, 24);
+				}
+				foreach (MonoBehaviour behaviour in camera.GetComponents<MonoBehaviour>())
+				{
+					if (behaviour.mDestroyed || !behaviour.enabled)
+					{
+						continue;
+					}
+					MethodInfo method = behaviour.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+					if (method != null)
+					{
+						EngineLoop.Call(behaviour, method, new object[] { camera.mImage, camera.mTargetTexture });
+					}
+				}
+			}
 		}
 
 		public bool orthographic
