@@ -1,0 +1,41 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// What the farm menu's pages show: the mini map, the helper list, the stamp list to its end and
+/// the tab labels, opened with the menu key from a loaded farm.
+/// </summary>
+public class MenuPageTests
+{
+	[Fact]
+	public void TheStampListScrollsDownToTheEventsCard()
+	{
+		Isolated.Run(typeof(MenuPageTests), nameof(StampListIn));
+	}
+
+	private static void StampListIn()
+	{
+		Play.StartOnFarm();
+		Play.Press(KeyCode.M);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		Play.Press(KeyCode.Q);	// back round from the map to the system page
+		Play.Frames(20);
+		Play.Press(KeyCode.Q);	// the stamps
+		Play.Frames(20);
+		Transform list = UI.GetUIController(Define.UI.TypeEnum.Menu).GetComponentInChildren<AchievementListMenuUIPartController>().transform.Find("List");
+		for (int i = 0; i < 62; i++) {
+			Play.Press(KeyCode.DownArrow);
+			Play.Frames(16);	// a quarter second's scroll
+		}
+		string[] shown = list.GetComponentsInChildren<Text>().Select(text => text.text).ToArray();
+		Assert.Contains("Events", shown);	// the last card, 56-61
+		Assert.Contains("Event seen: 10000014", shown);
+		Assert.DoesNotContain("Villagers", shown);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	//------------------------------------------------------------------------------------------
+	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
+}
