@@ -351,13 +351,13 @@ namespace Define
                     textMasterCollection.GetText(Text.UI.ID_1200_0000), // マップ
                     textMasterCollection.GetText(Text.UI.ID_1200_0010), // ステータス
                     textMasterCollection.GetText(Text.UI.ID_1200_0001), // 動物
+                    textMasterCollection.GetText(Text.UI.ID_1200_0001), // 動物
                     textMasterCollection.GetText(Text.UI.ID_1200_0002), // 村人
                     textMasterCollection.GetText(Text.UI.ID_1200_0003), // 助っ人
                     textMasterCollection.GetText(Text.UI.ID_1200_0004), // クエスト
                     textMasterCollection.GetText(Text.UI.ID_1200_0008),
                     textMasterCollection.GetText(Text.UI.ID_1200_0005), // カレンダー
                     textMasterCollection.GetText(Text.UI.ID_1200_0007), // スタンプ
-                    textMasterCollection.GetText(Text.UI.ID_1200_0011), // 挨拶帳
                     textMasterCollection.GetText(Text.UI.ID_1200_0006),
                 };
 

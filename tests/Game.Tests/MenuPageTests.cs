@@ -36,6 +36,31 @@ public class MenuPageTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void EachMenuTabIsLabelledWithItsPage()
+	{
+		Isolated.Run(typeof(MenuPageTests), nameof(TabLabelsIn));
+	}
+
+	private static void TabLabelsIn()
+	{
+		Play.StartOnFarm();
+		Play.Press(KeyCode.M);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		MenuUIPartController menu = UI.GetUIController(Define.UI.TypeEnum.Menu).GetComponentInChildren<MenuUIPartController>();
+		Transform contents = menu.ContentsRoot;
+		string[] shown = new string[contents.childCount];
+		for (int tab = 0; tab < shown.Length; tab++) {
+			TabController label = menu.GetComponentsInChildren<TabController>().Single(cell => cell.IsActive());
+			string page = Enumerable.Range(0, contents.childCount).Select(i => contents.GetChild(i)).Single(child => child.gameObject.activeSelf).name;
+			shown[tab] = page + ":" + label.transform.Find("Text").GetComponent<Text>().text;
+			Play.Press(KeyCode.E);
+			Play.Frames(20);
+		}
+		Assert.Equal(new[] { "Map:Map", "Status:Status", "Animals1:Animals", "Animals2:Animals", "Villagers:Villagers", "Helpers:Helpers", "Quests:Quests", "Important:Important", "Calendar:Calendar", "Achievements:Stamps", "System:System" }, shown);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
 }
