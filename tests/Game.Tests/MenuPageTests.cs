@@ -61,6 +61,27 @@ public class MenuPageTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void TheHelperPageListsTheFiveHelpers()
+	{
+		Isolated.Run(typeof(MenuPageTests), nameof(HelperListIn));
+	}
+
+	private static void HelperListIn()
+	{
+		Play.StartOnFarm();
+		Play.Press(KeyCode.M);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		for (int i = 0; i < 5; i++) {
+			Play.Press(KeyCode.E);	// on to the helpers
+			Play.Frames(20);
+		}
+		HelperListMenuUIPartController page = UI.GetUIController(Define.UI.TypeEnum.Menu).GetComponentInChildren<HelperListMenuUIPartController>();
+		string[] names = page.GetComponentsInChildren<HelperListItemController>().Select(row => row.transform.Find("Name").GetComponent<Text>().text).ToArray();
+		Assert.Equal(new[] { "Red Helper", "Blue Helper", "Green Helper", "Yellow Helper", "White Helper" }, names);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
 }
