@@ -82,6 +82,33 @@ public class MenuPageTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void TheMiniMapNamesTheAreasAndShowsTheVillagersInTown()
+	{
+		Isolated.Run(typeof(MenuPageTests), nameof(MiniMapIn));
+	}
+
+	private static void MiniMapIn()
+	{
+		Play.StartOnFarm();
+		Play.Press(KeyCode.M);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		Transform map = UI.GetUIController(Define.UI.TypeEnum.Menu).GetComponentInChildren<MiniMapMenuUIPartController>().transform;
+		Assert.Equal("Farm", map.Find("Names/1").GetComponentInChildren<Text>().text);
+		Assert.Equal("Town", map.Find("Names/2").GetComponentInChildren<Text>().text);
+		string[] farm = Shown(map.Find("Areas/1"));
+		string[] town = Shown(map.Find("Areas/2"));
+		Assert.Equal(new[] { "character_201041000" }, farm);	// the player
+		Assert.Equal(30, town.Length);	// every villager is in town at six
+		Assert.Contains("character_201041010", town);	// Anna
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
+
+	private static string[] Shown(Transform area)
+	{
+		return area.GetComponentsInChildren<MiniMapCharacterIconUIPartController>().Where(icon => icon.GetComponentInChildren<CanvasGroup>() == null || icon.GetComponentInChildren<CanvasGroup>().alpha == 1).Select(icon => icon.GetComponentInChildren<Image>().sprite.name.Replace("(Clone)", "")).ToArray();
+	}
 }
