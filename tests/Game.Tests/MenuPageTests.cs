@@ -104,6 +104,30 @@ public class MenuPageTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void TheVillagerListScrollsDownToTheWildAnimals()
+	{
+		Isolated.Run(typeof(MenuPageTests), nameof(VillagerListIn));
+	}
+
+	private static void VillagerListIn()
+	{
+		Play.StartOnFarm();
+		Play.Press(KeyCode.M);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		for (int i = 0; i < 4; i++) {
+			Play.Press(KeyCode.E);	// on to the villagers
+			Play.Frames(20);
+		}
+		Transform list = UI.GetUIController(Define.UI.TypeEnum.Menu).GetComponentInChildren<VillagerListMenuUIPartController>().transform.Find("List");
+		for (int i = 0; i < 32; i++) {
+			Play.Press(KeyCode.DownArrow);
+			Play.Frames(16);
+		}
+		Assert.Contains("Wild animals", list.GetComponentsInChildren<Text>().Select(text => text.text));	// the last header, after the thirty villagers
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
 
