@@ -4,8 +4,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// What the farm menu's pages show: the mini map, the helper list, the stamp list to its end and
-/// the tab labels, opened with the menu key from a loaded farm.
+/// What the farm menu's pages show: the mini map, the helper list, the stamp and villager lists
+/// to their ends and the tab labels, opened with the menu key from a loaded farm.
 /// </summary>
 public class MenuPageTests
 {
