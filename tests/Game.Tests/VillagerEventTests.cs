@@ -1,0 +1,80 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Events a villager or a map object starts: Carl's talk queues his event at once, Emma asks for a
+/// potato before hers, the old well in west town offers its event; and the opening's tutorial,
+/// where the player walks, talks and gives a present inside the event.
+/// </summary>
+public class VillagerEventTests
+{
+	[Fact]
+	public void TalkingToCarlPlaysHisEventThenHisTalkIsOrdinaryAgain()
+	{
+		Isolated.Run(typeof(VillagerEventTests), nameof(NpcEventIn));
+	}
+
+	private static void NpcEventIn()
+	{
+		UserModel user = TownTests.StartAt(11200, new Vector3(109, 0, 7.5f), 180);	// Carl's doorstep hook is (109, 0, 6)
+		TownTests.Act(KeyCode.Space);
+		Assert.True(Play.RunUntil(() => Scene == Define.Scene.NameEnum.Event, 300), "talking to Carl queued no event");
+		Play.Read("Oh, hello! You must be the new farmer.", Define.UI.TypeEnum.EventTalk);
+		Play.Read("I lost my kite in the wind this morning. If you see it, let me know!", Define.UI.TypeEnum.EventTalk);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 600), "the event did not return to the town");
+		Assert.True(user.FinishedEvent.CheckEventFinished(20003001));
+		Assert.Equal(11200, user.CurrentMapId);
+		TownTests.Act(KeyCode.Space);
+		TownTests.WaitForLine(Enumerable.Range(1, 40).Select(n => TownTests.Text(1310300000 + n)).ToArray());
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void EmmaAsksForThePotatoAndHandingItOverPlaysHerEvent()
+	{
+		Isolated.Run(typeof(VillagerEventTests), nameof(HaveItemEventIn));
+	}
+
+	private static void HaveItemEventIn()
+	{
+		UserModel user = TownTests.StartAt(11200, new Vector3(114, 0, 7.5f), 180, u => Assert.True(u.Inventory.TryAddItem(3000101, 0, 1)));	// Emma's doorstep hook is (114, 0, 6)
+		TownTests.Act(KeyCode.Space);
+		TownTests.WaitForLine("Hand over the Potato?");
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
+		Play.Press(KeyCode.Space);	// hand it over
+		Assert.True(Play.RunUntil(() => Scene == Define.Scene.NameEnum.Event, 300), "handing the potato over queued no event");
+		Play.Read("Thank you! A potato is just what my stew was missing.", Define.UI.TypeEnum.EventTalk);
+		Play.Read("Come by at supper and have a bowl.", Define.UI.TypeEnum.EventTalk);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 600), "the event did not return to the town");
+		Assert.True(user.FinishedEvent.CheckEventFinished(20005001));
+		Assert.Equal(0, user.Inventory.GetItemCount(3000101));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheOldWellInWestTownOffersItsEventOnce()
+	{
+		Isolated.Run(typeof(VillagerEventTests), nameof(EventObjectIn));
+	}
+
+	private static void EventObjectIn()
+	{
+		UserModel user = TownTests.StartAt(11200, new Vector3(145, 0, 5.5f), 180);	// the well is at (145, 0, 4)
+		FarmPlayerController player = Object.FindObjectOfType<FarmPlayerController>();
+		Assert.True(Play.RunUntil(() => player.CollisionDetector.CollidedObjects() != null && player.CollisionDetector.CollidedObjects().Any(holder => holder.Commands != null && holder.Commands.OfType<ExecuteEventCommand>().Any()), 60), "the well offers no event");
+		TownTests.Act(KeyCode.Escape);	// B, check
+		Assert.True(Play.RunUntil(() => Scene == Define.Scene.NameEnum.Event, 300), "the well started no event");
+		Play.Read("An old well. A coin glints far down in the dark.", Define.UI.TypeEnum.EventImage);
+		Play.Read("Someone must have made a wish here long ago.", Define.UI.TypeEnum.EventImage);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 600), "the event did not return to the town");
+		Assert.True(user.FinishedEvent.CheckEventFinished(20012001));
+		player = Object.FindObjectOfType<FarmPlayerController>();
+		Assert.DoesNotContain(player.CollisionDetector.CollidedObjects() ?? new ICommandHolderObject[0], holder => holder.Commands != null && holder.Commands.OfType<ExecuteEventCommand>().Any(command => command.IsValid()));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	//------------------------------------------------------------------------------------------
+	private static Define.Scene.NameEnum Scene { get { return SingletonMonoBehaviour<SceneManager>.Instance.Scene; } }
+}
