@@ -5,7 +5,8 @@ using Xunit;
 
 /// <summary>
 /// A new game from the title of a fresh install: the consent dialog, the opening event 10000001
-/// that names the farm through the software keyboard, and the way on to the farm.
+/// that names the farm through the software keyboard, the tutorial's events, and the way on to
+/// the farm.
 /// </summary>
 public class NewGameTests
 {
@@ -35,6 +36,8 @@ public class NewGameTests
 		Play.Press(KeyCode.Space);					// yes
 		Assert.True(Play.RunUntil(() => SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.SoftwareKeyboard) == null, 60));
 		Assert.Equal(string.Format(Text(Define.Text.Common.ID_0000_0045), "Sunny"), SingletonMonoBehaviour<UserManager>.Instance.User.Farm.Name);
+		Assert.True(SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.IsTutorial());
+		VillagerEventTests.PlayTheTutorial();		// the tutorial's events, which found the farm
 		Assert.False(SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.IsTutorial());
 
 		WaitFor(Define.UI.TypeEnum.FarmTop, 1);		// the event has ended and the farm is built
@@ -124,8 +127,26 @@ public class NewGameTests
 	}
 
 	//------------------------------------------------------------------------------------------
+	/// <summary>A fresh install's new game: consent, then the opening names the farm.</summary>
+	internal static void NameTheFarm(string name)
+	{
+		StartAndWaitForConsent();
+		Play.Press(KeyCode.S);		// privacy policy -> Disagree
+		Play.Press(KeyCode.D);		// Disagree -> Agree
+		Play.Press(KeyCode.Space);
+		InputField field = WaitForNameInput();
+		field.text = name;
+		Play.Press(KeyCode.Return);
+		WaitFor(Define.UI.TypeEnum.TalkWindow, 3);	// "Call it ...?"
+		Play.Press(KeyCode.Space);					// the whole line at once
+		Play.Press(KeyCode.Space);
+		WaitFor(Define.UI.TypeEnum.ChoicesWindow, 4);
+		Play.Press(KeyCode.Space);					// yes
+		Assert.True(Play.RunUntil(() => SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.SoftwareKeyboard) == null, 60));
+	}
+
 	/// <summary>Starts a fresh install, waits for the title menu and chooses Start.</summary>
-	private static void StartAndWaitForConsent()
+	internal static void StartAndWaitForConsent()
 	{
 		Play.Start();
 		WaitFor(Define.UI.TypeEnum.TitleTop, 1);
@@ -142,7 +163,7 @@ public class NewGameTests
 	}
 
 	/// <summary>Runs until the opening's software keyboard has its name field focused.</summary>
-	private static InputField WaitForNameInput()
+	internal static InputField WaitForNameInput()
 	{
 		InputField field = null;
 		Assert.True(Play.RunUntil(() => {

@@ -75,6 +75,54 @@ public class VillagerEventTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void TheOpeningsTutorialWalksTalksAndGivesAPresentInsideTheEventThenFoundsTheFarm()
+	{
+		Isolated.Run(typeof(VillagerEventTests), nameof(TutorialIn));
+	}
+
+	private static void TutorialIn()
+	{
+		NewGameTests.NameTheFarm("Sunny");
+		UserModel user = SingletonMonoBehaviour<UserManager>.Instance.User;
+		Assert.True(user.FinishedEvent.IsTutorial());
+		int[] items = user.Inventory.Slots.Select(item => item == null ? 0 : item.Id).ToArray();
+		PlayTheTutorial();
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 600), "the tutorial did not go on to the farm");
+		Assert.False(user.FinishedEvent.IsTutorial());
+		Assert.True(user.FinishedEvent.CheckEventFinished(81001001));
+		Assert.True(user.FinishedEvent.CheckEventFinished(81001002));
+		Assert.InRange(Vector3.Distance(new Vector3(26, 0, 3), Object.FindObjectOfType<FarmPlayerController>().transform.position), 0, 2);	// the farm goes on where the player walked to
+		Assert.Equal(items, user.Inventory.Slots.Select(item => item == null ? 0 : item.Id).ToArray());	// the practice potato was the tutorial's own
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>
+	/// From the end of the opening: Anna calls, the player walks to her and talks (Space), takes
+	/// her potato and gives it back (C); she founds the farm.
+	/// </summary>
+	internal static void PlayTheTutorial()
+	{
+		Play.Read("Hello! I'm Anna from the village. Walk over here and talk to me!");
+		Assert.Equal(Define.Scene.NameEnum.Event, Scene);
+		EventContentsController contents = Object.FindObjectOfType<EventContentsController>();
+		Assert.True(Play.RunUntil(() => contents.CurrentState == Define.Scene.Farm.StateEnum.Free && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 120), "the player is not free in the event");
+		Play.Press(KeyCode.Space);	// not at Anna yet: the event waits on
+		Assert.True(Play.RunUntil(() => contents.CurrentState == Define.Scene.Farm.StateEnum.Free && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 120), "a press away from Anna ended the free walk");
+		Play.WalkUntilFacing<TutorialTalkCommand>(new Vector3(26, 0, 3));
+		Play.Press(KeyCode.Space);
+		Play.Read("Well done! That is how you talk to people in the valley.");
+		Play.Read("Here, have a potato. Now try giving it to me!");
+		Play.WalkUntilFacing<TutorialPresentCommand>(new Vector3(26, 0, 3));
+		Assert.Equal(3000101, User.Inventory.GetItemIdInHand());
+		Play.Press(KeyCode.C);
+		Assert.True(Play.RunUntil(() => User.Inventory.GetItemCount(3000101) == 0, 120), "the potato was not given");
+		Play.Read("Thank you! Villagers love a present, so give them often.");
+		Play.Read("The farm is yours now. Good luck, farmer!", Define.UI.TypeEnum.EventTalk);
+	}
+
 	//------------------------------------------------------------------------------------------
+	private static UserModel User { get { return SingletonMonoBehaviour<UserManager>.Instance.User; } }
+
 	private static Define.Scene.NameEnum Scene { get { return SingletonMonoBehaviour<SceneManager>.Instance.Scene; } }
 }
