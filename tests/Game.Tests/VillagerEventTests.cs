@@ -109,6 +109,8 @@ public class VillagerEventTests
 		Assert.True(Play.RunUntil(() => contents.CurrentState == Define.Scene.Farm.StateEnum.Free && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 120), "the player is not free in the event");
 		Play.Press(KeyCode.Space);	// not at Anna yet: the event waits on
 		Assert.True(Play.RunUntil(() => contents.CurrentState == Define.Scene.Farm.StateEnum.Free && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 120), "a press away from Anna ended the free walk");
+		Play.Press(KeyCode.Tab);	// nor is the tutorial skipped
+		Assert.Null(SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.TextDialog));
 		Play.WalkUntilFacing<TutorialTalkCommand>(new Vector3(26, 0, 3));
 		Play.Press(KeyCode.Space);
 		Play.Read("Well done! That is how you talk to people in the valley.");
