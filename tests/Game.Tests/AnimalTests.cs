@@ -550,7 +550,7 @@ public class AnimalTests
 	private static UserModel User { get { return SingletonMonoBehaviour<UserManager>.Instance.User; } }
 
 	/// <summary>A new game past its tutorial on the farm, with the given setup, saved and loaded.</summary>
-	private static void StartWith(Action<UserModel> setup)
+	internal static void StartWith(Action<UserModel> setup)
 	{
 		Play.Start();
 		UserManager users = SingletonMonoBehaviour<UserManager>.Instance;
@@ -562,7 +562,7 @@ public class AnimalTests
 		Play.LoadFromTitle();
 	}
 
-	private static Transform Player { get { return UnityEngine.Object.FindObjectOfType<FarmPlayerController>().transform; } }
+	internal static Transform Player { get { return UnityEngine.Object.FindObjectOfType<FarmPlayerController>().transform; } }
 
 	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
 
@@ -572,12 +572,12 @@ public class AnimalTests
 	}
 
 	/// <summary>Whether some text on the screen reads the line (wrapped or not).</summary>
-	private static bool Shows(string line)
+	internal static bool Shows(string line)
 	{
 		return GameObject.Find("Canvas").GetComponentsInChildren<Text>().Any(text => text.gameObject.activeInHierarchy && text.text.Replace("\n", " ") == line);
 	}
 
-	private static AnimalController Animal(int animal_id, int id = -1)
+	internal static AnimalController Animal(int animal_id, int id = -1)
 	{
 		AnimalGroupController animals = UnityEngine.Object.FindObjectOfType<AnimalGroupController>();
 		return id == -1 ? animals.GetAnimalControllerFromAnimalId(animal_id) : animals.GetAnimalController(id);
@@ -585,7 +585,7 @@ public class AnimalTests
 
 	/// <summary>From the player's start, through the farm door the keys lead to; on into the
 	/// farm's free play, or the animal news or event that entering starts.</summary>
-	private static void Enter(int map_id, params KeyCode[] keys)
+	internal static void Enter(int map_id, params KeyCode[] keys)
 	{
 		Array.ForEach(keys, Input.PressKey);
 		Assert.True(Play.RunUntil(() => User.CurrentMapId == map_id, 300), "no door to " + map_id);
@@ -596,13 +596,13 @@ public class AnimalTests
 	}
 
 	/// <summary>Until the farm is free again and takes the next key.</summary>
-	private static void WaitFree()
+	internal static void WaitFree()
 	{
 		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 600));
 		Play.Frames(2);
 	}
 
-	private static bool WalkUpTo(ICommandHolderObject target)
+	internal static bool WalkUpTo(ICommandHolderObject target)
 	{
 		ICollisionDetector detector = UnityEngine.Object.FindObjectOfType<FarmPlayerController>().CollisionDetector;
 		return WalkTo(() => target.LocalPosition, () => detector.CollidedObjects() != null && detector.CollidedObjects().Contains(target));
@@ -622,7 +622,7 @@ public class AnimalTests
 	}
 
 	/// <summary>Walks up to a moving animal and presses the key until its command has begun.</summary>
-	private static void Use(AnimalController animal, KeyCode key, Func<bool> done = null)
+	internal static void Use(AnimalController animal, KeyCode key, Func<bool> done = null)
 	{
 		done = done ?? (() => !(Play.FarmState() is FarmFreeState));
 		for (int i = 0; i < 5 && !done(); i++) {
@@ -632,7 +632,7 @@ public class AnimalTests
 		Assert.True(done(), "nothing done with the " + animal.name);
 	}
 
-	private static bool WalkTo(Vector3 point, Func<bool> arrived)
+	internal static bool WalkTo(Vector3 point, Func<bool> arrived)
 	{
 		return WalkTo(() => point, arrived);
 	}
@@ -641,7 +641,7 @@ public class AnimalTests
 	/// Holds the move keys that lead toward the point (W, A, S, D go diagonally on the farm's
 	/// camera) until arrived.
 	/// </summary>
-	private static bool WalkTo(Func<Vector3> point, Func<bool> arrived)
+	internal static bool WalkTo(Func<Vector3> point, Func<bool> arrived)
 	{
 		Transform player = UnityEngine.Object.FindObjectOfType<FarmPlayerController>().transform;
 		KeyCode[] keys = { KeyCode.W, KeyCode.S, KeyCode.D, KeyCode.A };

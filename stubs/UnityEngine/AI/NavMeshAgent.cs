@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine: UnityEngine.AI.NavMeshAgent (moves straight toward its destination each frame at its speed), NavMeshObstacle, OffMeshLink and OffMeshLinkData.
+// Stand-in for the Unity engine: UnityEngine.AI.NavMeshAgent (moves straight toward its destination each frame at its speed, through an off-mesh link whose start it reaches when its destination lies nearer the link's end), NavMeshObstacle, OffMeshLink and OffMeshLinkData.
+using System.Collections.Generic;
+
 namespace UnityEngine.AI
 {
 	/// Serialized state (prefab fields), Unity's defaults: mSpeed (3.5), mAngularSpeed (120),
@@ -25,6 +27,7 @@ namespace UnityEngine.AI
 		bool mIsStopped;
 		Vector3 mVelocity;
 		NavMeshPathStatus mPathStatus = NavMeshPathStatus.PathComplete;
+		OffMeshLink mLink;
 
 		public NavMeshAgent()
 		{
@@ -100,15 +103,14 @@ namespace UnityEngine.AI
 			get { return isActiveAndEnabled; }
 		}
 
-		// The stand-in's mesh has no links.
 		public bool isOnOffMeshLink
 		{
-			get { return false; }
+			get { return mLink != null; }
 		}
 
 		public OffMeshLinkData currentOffMeshLinkData
 		{
-			get { return new OffMeshLinkData(); }
+			get { return new OffMeshLinkData(mLink); }
 		}
 
 		public bool hasPath
@@ -188,6 +190,7 @@ namespace UnityEngine.AI
 		{
 			mHasPath = false;
 			mVelocity = Vector3.zero;
+			mLink = null;
 		}
 
 		public bool Warp(Vector3 newPosition)
@@ -229,8 +232,20 @@ namespace UnityEngine.AI
 		}
 
 
+		// To the link's end, on along the path.
 		public void CompleteOffMeshLink()
 		{
+			if (mLink == null)
+			{
+				return;
+			}
+			Vector3 end = mLink.endTransform.position;
+			mLink = null;
+			mSimulatedPosition = end;
+			if (mUpdatePosition)
+			{
+				transform.position = end;
+			}
 		}
 
 		Vector3 CurrentPosition()
@@ -268,6 +283,20 @@ namespace UnityEngine.AI
 			if (!mHasPath || mIsStopped)
 			{
 				mVelocity = Vector3.zero;
+				return;
+			}
+			if (mLink == null)
+			{
+				mLink = OffMeshLink.Entered(position, mDestination);
+			}
+			if (mLink != null)
+			{
+				// Waits on the link until it is completed, by the agent itself or by hand.
+				mVelocity = Vector3.zero;
+				if (mAutoTraverseOffMeshLink)
+				{
+					CompleteOffMeshLink();
+				}
 				return;
 			}
 			float delta_time = Time.deltaTime;
@@ -323,11 +352,26 @@ namespace UnityEngine.AI
 		}
 	}
 
-	/// Serialized state (prefab fields): mStartTransform, mEndTransform.
+	/// Serialized state (prefab fields): mStartTransform, mEndTransform. One way, from start to end.
 	public sealed class OffMeshLink : Behaviour
 	{
+		// How near its start an agent enters a link.
+		const float REACH = 0.5f;
+
+		static readonly List<OffMeshLink> sLinks = new List<OffMeshLink>();
+
 		[SerializeField] Transform mStartTransform;
 		[SerializeField] Transform mEndTransform;
+
+		static OffMeshLink()
+		{
+			EngineLoop.EngineReset += () => sLinks.Clear();
+		}
+
+		public OffMeshLink()
+		{
+			sLinks.Add(this);
+		}
 
 		public Transform startTransform
 		{
@@ -340,11 +384,40 @@ namespace UnityEngine.AI
 			get { return mEndTransform; }
 			set { mEndTransform = value; }
 		}
+
+		// The live link whose start the position is at and whose end lies nearest the
+		// destination, nearer than the position does; null when none.
+		internal static OffMeshLink Entered(Vector3 position, Vector3 destination)
+		{
+			sLinks.RemoveAll(link => link.mDestroyed);
+			OffMeshLink entered = null;
+			float best = (destination - position).sqrMagnitude;
+			foreach (OffMeshLink link in sLinks)
+			{
+				if (!link.isActiveAndEnabled || link.mStartTransform == null || link.mEndTransform == null
+					|| (link.mStartTransform.position - position).sqrMagnitude > REACH * REACH)
+				{
+					continue;
+				}
+				float remaining = (destination - link.mEndTransform.position).sqrMagnitude;
+				if (remaining < best)
+				{
+					best = remaining;
+					entered = link;
+				}
+			}
+			return entered;
+		}
 	}
 
 	public struct OffMeshLinkData
 	{
 		OffMeshLink mLink;
+
+		internal OffMeshLinkData(OffMeshLink link)
+		{
+			mLink = link;
+		}
 
 		public OffMeshLink offMeshLink
 		{
