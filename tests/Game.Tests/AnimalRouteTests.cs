@@ -66,7 +66,7 @@ public class AnimalRouteTests
 		AnimalController hen = AnimalTests.Animal(114);
 		AnimalTests.Use(hen, KeyCode.V);	// lift
 		Assert.True(Play.RunUntil(() => AnimalTests.Shows("Put down"), 120));
-		Assert.True(AnimalTests.WalkTo(new Vector3(-86.5f, 0, -122), () => AnimalTests.Shows("Move")), "the hatchery was not offered");
+		Assert.True(AnimalTests.WalkTo(new Vector3(-88, 0, -122), () => AnimalTests.Shows("Move")), "the hatchery was not offered");	// up to the egg
 		Assert.True(Play.RunUntil(() => SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 60));
 		Play.Press(KeyCode.Space);	// set her on the egg
 		AnimalTests.WaitFree();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.AI.NavMesh and its query types. The stand-in's navigation mesh is everywhere, of the Walkable area but inside NavMeshModifierVolumes, so queries give straight-line answers.
+// Stand-in for the Unity engine: UnityEngine.AI.NavMesh and its query types. The stand-in's navigation mesh is the ground, the plane y = 0 everywhere, of the Walkable area but inside NavMeshModifierVolumes, so queries give straight-line answers on it.
 namespace UnityEngine.AI
 {
 	public enum NavMeshPathStatus
@@ -74,7 +74,7 @@ namespace UnityEngine.AI
 			return (area_mask & WALKABLE_MASK) != 0;
 		}
 
-		// The point itself, when the mask takes in the area of the mesh there.
+		// The point of the mesh under or over the source, when the mask takes in the area there.
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
 			hit = new NavMeshHit();
@@ -84,7 +84,7 @@ namespace UnityEngine.AI
 				hit.position = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
 				return false;
 			}
-			hit.position = sourcePosition;
+			hit.position = OnMesh(sourcePosition);
 			hit.mask = area_mask;
 			hit.hit = true;
 			return true;
@@ -98,7 +98,7 @@ namespace UnityEngine.AI
 			return found;
 		}
 
-		// The straight line from source to target.
+		// The straight line from source to target, both put onto the mesh.
 		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
 		{
 			if (!AllowsMesh(areaMask))
@@ -107,9 +107,14 @@ namespace UnityEngine.AI
 				path.mStatus = NavMeshPathStatus.PathInvalid;
 				return false;
 			}
-			path.mCorners = new Vector3[] { sourcePosition, targetPosition };
+			path.mCorners = new Vector3[] { OnMesh(sourcePosition), OnMesh(targetPosition) };
 			path.mStatus = NavMeshPathStatus.PathComplete;
 			return true;
+		}
+
+		static Vector3 OnMesh(Vector3 position)
+		{
+			return new Vector3(position.x, 0.0f, position.z);
 		}
 	}
 }
