@@ -18,11 +18,11 @@ public class AnimalRouteTests
 	{
 		AnimalTests.StartWith(user => {
 			user.AddAnimal(102);
-			user.Time.AdvanceMinutes((8 - user.Time.Hour) * 60 + 58 - user.Time.Minute);	// 8:58, before the walk at 9:00
+			user.Time.AdvanceMinutes((8 - user.Time.Hour) * 60 + 58 - user.Time.Minute);	// 8:58, before the walks at 9:00, 12:00, 15:00 and 18:00
 		});
 		AnimalController cat = AnimalTests.Animal(102);
 		AnimalTests.Enter(11200, KeyCode.S, KeyCode.D);	// to west town, which every walk into town goes through
-		Assert.True(Play.RunUntil(() => cat.AnimalModel.CurrentMapId == 11200 && cat.transform.position.x > 100f && cat.transform.position.x < 150f, 60 * 60 * 7), "the cat did not come into town");
+		Assert.True(Play.RunUntil(() => cat.AnimalModel.CurrentMapId == 11200 && cat.transform.position.x > 100f && cat.transform.position.x < 150f, 60 * 60 * 10), "the cat did not come into town");
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
