@@ -25,7 +25,7 @@ public class FarmTests
 		FarmPlayerController player = UnityEngine.Object.FindObjectOfType<FarmPlayerController>();
 		Assert.NotNull(player.UnitController);
 		Assert.Equal(Define.Map.ID_FARM, User.CurrentMapId);
-		Assert.Equal("pre_bg_10000", UnityEngine.Object.FindObjectOfType<MapLoader>().CurrentMapObject.transform.GetChild(0).name);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<MapLoader>().CurrentMapObject.transform.Find("pre_bg_10000"));
 
 		int minutes = Minutes(User.Time);
 		Play.Frames(125);	// a game minute a second

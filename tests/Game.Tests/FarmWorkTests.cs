@@ -361,7 +361,7 @@ public class FarmWorkTests
 		Input.ReleaseKey(KeyCode.A);
 		Input.ReleaseKey(KeyCode.W);
 		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
-		Assert.Equal("pre_bg_10001", UnityEngine.Object.FindObjectOfType<MapLoader>().CurrentMapObject.transform.GetChild(0).name);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<MapLoader>().CurrentMapObject.transform.Find("pre_bg_10001"));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -410,7 +410,7 @@ public class FarmWorkTests
 		Play.WaitFor(Define.UI.TypeEnum.GadgetGet, 2);
 		Play.Press(KeyCode.Space);
 		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
-		Assert.Equal("pre_bg_10003", UnityEngine.Object.FindObjectOfType<MapLoader>().CurrentMapObject.transform.GetChild(0).name);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<MapLoader>().CurrentMapObject.transform.Find("pre_bg_10003"));
 		Assert.Equal(0, User.Inventory.GetItemCount(Define.Item.ID_CANNED_SEASON_3));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
