@@ -1,10 +1,9 @@
-using System;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Animals walking between the maps and the anywhere door into the farm, from a save loaded at
-/// the title, as a player plays them.
+/// Animals walking between the maps, a hen carried onto an egg and the anywhere door into the
+/// farm, from a save loaded at the title, as a player plays them.
 /// </summary>
 public class AnimalRouteTests
 {
