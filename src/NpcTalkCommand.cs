@@ -5,6 +5,11 @@ using UnityEngine;
 /// </summary>
 public class NpcTalkCommand : AbstractCommand
 {
+    // Carnival types from ShootingGame on, in order, and the scene each minigame is played in.
+    private static readonly Define.Scene.NameEnum[] MINIGAME_SCENES = { Define.Scene.NameEnum.Shooting, Define.Scene.NameEnum.Watermelon, Define.Scene.NameEnum.BugRace, Define.Scene.NameEnum.Treasure, Define.Scene.NameEnum.HorseRace };
+    // Contest types from CowContest on, in order, and the animals each contest takes.
+    private static readonly int[] CONTEST_ANIMAL_IDS = { (int)Define.Animal.IdEnum.Cow, (int)Define.Animal.IdEnum.Sheep, (int)Define.Animal.IdEnum.Hen };
+
     protected NpcModel mNpc;
 
     private System.Func<bool> mIsValidFunc;
@@ -63,6 +68,13 @@ public class NpcTalkCommand : AbstractCommand
                 return true;
             }
             return false;
+        }
+
+        // カーニバル中はカーニバルの会話.
+        if (SingletonMonoBehaviour<UserManager>.Instance.User.Farm.HoldCarnivalData != null)
+        {
+            response = CarnivalTalk(SingletonMonoBehaviour<UserManager>.Instance.User);
+            return true;
         }
 
         response = Talk(true);
@@ -157,5 +169,39 @@ public class NpcTalkCommand : AbstractCommand
             SingletonMonoBehaviour<UserManager>.Instance.User.Time.Minute,
             is_allowed_quest
             );
+    }
+
+    /// <summary>
+    /// The carnival's host, the villager of its begin event, offers the minigame while it is held,
+    /// or, before an animal contest begins, the choice of the animal to enter.
+    /// </summary>
+    private ResponseModel CarnivalTalk(UserModel user)
+    {
+        CarnivalMasterModel carnival = user.Farm.HoldCarnivalData;
+        ResponseModel response = mNpc.CarnivalTalk(carnival.Id, user.GetCurrentWeather(), user.Time.Season, user.Time.Hour, user.Time.Minute);
+        EventMasterModel begin_event = SingletonMonoBehaviour<MasterManager>.Instance.EventMaster.GetEvent(carnival.BeginEventId);
+        if (begin_event == null || begin_event.NpcId != mNpc.Id)
+        {
+            return response;
+        }
+
+        if (Define.Carnival.IsMiniGame(carnival.Type) && user.Farm.IsHeldCarnival)
+        {
+            ResponseUtility.SetMiniGameTutorialChoiceResponse(response, MINIGAME_SCENES[carnival.Type - Define.Carnival.TypeEnum.ShootingGame], carnival.Type, carnival.BeginEventId, mNpc.Id);
+        }
+        else if (Define.Carnival.IsContest(carnival.Type) && carnival.Type <= Define.Carnival.TypeEnum.HenContest && user.Farm.CarnivalState == Define.Carnival.StateEnum.Begin)
+        {
+            AnimalModel[] animals = user.GetAnimals(new int[] { CONTEST_ANIMAL_IDS[carnival.Type - Define.Carnival.TypeEnum.CowContest] });
+            response.AddNextResponse(new ResponseModel(Define.UI.TypeEnum.SelectAnimal, new SelectAnimalUIController.Argument(animals, animal =>
+            {
+                // 取り消しは画面が自分で閉じる.
+                if (animal != null)
+                {
+                    user.Farm.RegisterCarnivalExhibitAnimal(animal);
+                    SingletonMonoBehaviour<UIManager>.Instance.Pop();
+                }
+            })));
+        }
+        return response;
     }
 }

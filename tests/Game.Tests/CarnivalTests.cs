@@ -94,15 +94,22 @@ public class CarnivalTests
 
 	private static void CowContestIn()
 	{
-		UserModel user = TownTests.StartAt(11200, new Vector3(120, 0, 9), 0, u => {
+		UserModel user = TownTests.StartAt(11200, new Vector3(104, 0, 7.5f), 180, u => {	// facing Anna, the contest's host, on her doorstep (104, 0, 6)
 			u.Time.AdvanceDays(45);	// summer 16
 			u.Time.AdvanceMinutes(3 * 60 + 58);	// 9:58
 			AnimalModel bess = u.AddAnimal(110);
 			bess.SetNickName("Bess");
 			bess.AddAffection(200);	// 5 hearts
+			Assert.True(u.GetNpc(101).TryChangeAI(101001));
+			u.GetNpc(101).HookId = 1120010;
 		});
 		AnimalModel cow = user.GetAnimals(new[] { 110 }).Single();
-		user.Farm.RegisterCarnivalExhibitAnimal(cow);	// the entry: src has no caller that enters an animal
+		TownTests.Act(KeyCode.Space);	// the entry: Anna asks for a cow, the player picks Bess
+		TownTests.WaitForLine("Show your finest cow in the town square.");
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.SelectAnimal, 2);
+		Play.Press(KeyCode.Space);
+		Assert.Same(cow, user.Farm.CarnivalExhibitAnimal);
 		Assert.True(Play.RunUntil(() => Scene == Define.Scene.NameEnum.Event, 600), "the contest did not begin at 10:00");
 		Play.Read("Welcome to the cow contest!", Define.UI.TypeEnum.EventTalk);
 		Play.Read("The winner is Bess!", Define.UI.TypeEnum.EventTalk);
