@@ -74,6 +74,32 @@ public class ContestTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void AVillagerSitsDownToLunchAtNoonNapsAtOneAndGetsUpAtTwo()
+	{
+		Isolated.Run(typeof(ContestTests), nameof(VillagersDayIn));
+	}
+
+	private static void VillagersDayIn()
+	{
+		UserModel user = TownTests.StartAt(11200, new Vector3(104, 0, 13.5f), 180, u => {	// facing Anna's street hook (104, 0, 12)
+			u.Time.AdvanceMinutes(5 * 60 + 58);	// 11:58
+			Assert.True(u.GetNpc(101).TryChangeAI(101001));	// on her doorstep (104, 0, 6) as the load puts her
+			u.GetNpc(101).HookId = 1120010;
+		});
+		NpcModel anna = user.GetNpc(101);
+		Assert.True(Play.RunUntil(() => anna.Status.Has(Define.Character.Npc.AI.StatusEnum.Eat), 4000), "Anna did not sit down to lunch");
+		Assert.True(anna.Status.Has(Define.Character.Npc.AI.StatusEnum.Sit));
+		Assert.True(Play.RunUntil(() => anna.Status.Has(Define.Character.Npc.AI.StatusEnum.Nap), 4000), "Anna did not nap at one");
+		Assert.False(anna.Status.Has(Define.Character.Npc.AI.StatusEnum.Eat | Define.Character.Npc.AI.StatusEnum.Sit));	// finished eating and stood up
+		TownTests.Act(KeyCode.Space);
+		TownTests.WaitForLine(TownTests.Text(Define.Text.Narration.ID_6000_0037));	// no talk while she naps
+		Play.Press(KeyCode.Space);
+		Assert.True(Play.RunUntil(() => user.Time.Hour == 14 && !anna.Status.Has(Define.Character.Npc.AI.StatusEnum.Nap), 4000), "Anna did not get up at two");
+		Assert.Equal(101012, anna.AIId);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	private static Define.Scene.NameEnum Scene { get { return SingletonMonoBehaviour<SceneManager>.Instance.Scene; } }
 }
