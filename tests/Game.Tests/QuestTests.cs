@@ -250,7 +250,7 @@ public class QuestTests
 	/// Talks to the shopkeeper faced, says yes to the work and, where the work offers a list of
 	/// shops, picks the one at this index (-1: the work is the shop).
 	/// </summary>
-	private static void AskForWork(int npc_id, int choice)
+	internal static void AskForWork(int npc_id, int choice)
 	{
 		TownTests.Act(KeyCode.Space);
 		TownTests.WaitForLine(TownTests.Text(SingletonMonoBehaviour<UserManager>.Instance.User.GetNpc(npc_id).Master.WorkStartTextId));
