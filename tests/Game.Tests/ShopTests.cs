@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +9,7 @@ using Xunit;
 /// </summary>
 public class ShopTests
 {
-	private const int LUMBER = 4002000, GATE_ITEM = 7120100, POT = 201130001, FINE_FODDER = 1101010;
+	private const int LUMBER = 4002000, GATE_ITEM = 7120100, POT = 201130001, FINE_FODDER = 1101010, WHEAT = 3000501, FLOUR = 3400105;
 
 	[Fact]
 	public void TheCarpenterMakesAnOutdoorGate()
@@ -73,7 +72,7 @@ public class ShopTests
 		int money = user.Player.Money;
 		QuestTests.AskForWork(115, 0);	// tools
 		Play.WaitFor(Define.UI.TypeEnum.CraftList, 2);
-		Play.Press(KeyCode.Space);	// the better hoe: the hoe, 2 ore and 1000
+		Play.Press(KeyCode.Space);	// the copper hoe: the hoe, 2 iron ore and 1000
 		Play.WaitFor(Define.UI.TypeEnum.CraftListTradeDialog, 3);
 		Play.Press(KeyCode.Space);
 		Play.Press(KeyCode.Space);	// yes, make it
@@ -142,6 +141,41 @@ public class ShopTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void TheMillMadeByTheBlacksmithGrindsWheatIntoFlour()
+	{
+		Isolated.Run(typeof(ShopTests), nameof(MillIn));
+	}
+
+	private static void MillIn()
+	{
+		UserModel user = TownTests.StartAt(11300, new Vector3(228, 0, 18.5f), 0, u => {
+			Assert.True(u.TryAddItemToInventory(Define.Item.ID_HATSUMAKER, 0, 1));
+			Assert.True(u.Inventory.TryAddItem(WHEAT, 0, 2));
+		});
+		QuestTests.AskForWork(115, 2);	// makers
+		Play.WaitFor(Define.UI.TypeEnum.CraftList, 2);
+		Play.Press(KeyCode.DownArrow);	// the seed maker, then the mill at 2000
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.CraftListTradeDialog, 3);
+		Play.Press(KeyCode.Space);
+		Play.Press(KeyCode.Space);	// yes, make it
+		TalkUntil(() => user.FinishedEvent.CheckEventFinished(81170011));	// the mill's tutorial
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 1200), "not back from the tutorial");
+		Assert.Equal(0, user.Farm.GetBuildingModel(Define.Building.FLOUR_MILL_PARENT_BUILD_ID).Level);	// building 13100
+
+		Play.WalkUntil(new Vector3(200, 0, 10), () => user.CurrentMapId == 11200);	// home through west town
+		Play.WalkUntil(new Vector3(100, 0, 10), () => user.CurrentMapId == Define.Map.ID_FARM);
+		Play.WalkUntilFacing<MillMakerCommand>(new Vector3(38, 0, 10));
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.SelectItemCountDialog, 2);
+		Play.Press(KeyCode.Space);	// one wheat
+		Play.Press(KeyCode.Space);	// yes
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && user.Inventory.GetItemCount(FLOUR) == 1, 600), "no flour");
+		Assert.Equal(1, user.Inventory.GetItemCount(WHEAT));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
 
@@ -155,6 +189,6 @@ public class ShopTests
 			Play.Press(KeyCode.Space);
 			Play.Frames(20);
 			return false;
-		}, 60), "the talk did not come to its end ");
+		}, 60), "the talk did not come to its end");
 	}
 }
