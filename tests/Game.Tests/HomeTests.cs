@@ -394,7 +394,7 @@ public class HomeTests
 	}
 
 	/// <summary>Turns to the bed beside, sleeps until the next morning, and up again.</summary>
-	private static void Sleep()
+	internal static void Sleep()
 	{
 		int day = User.Time.Day;
 		Play.Press(KeyCode.RightArrow);	// to -z
@@ -453,7 +453,7 @@ public class HomeTests
 		Assert.True(Play.RunUntil(() => UI.GetUIController(type) != null && UI.CanInput() && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 600), type + " did not take input");
 	}
 
-	private static void WaitForFarm()
+	internal static void WaitForFarm()
 	{
 		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && UI.GetUIStackCount() == 1 && UI.CanInput() && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 600), "the farm did not take input again");
 	}
