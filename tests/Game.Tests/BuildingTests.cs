@@ -62,11 +62,111 @@ public class BuildingTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void TheBarnAndHenHouseUpgradesPutTheBellsOnSale()
+	{
+		Isolated.Run(typeof(BuildingTests), nameof(BellsIn));
+	}
+
+	private static void BellsIn()
+	{
+		UserModel user = TownTests.StartAt(11300, new Vector3(216, 0, 18.5f), 0, u => {	// the cattle shop's counter is (216, 0, 20)
+			Built(u, Define.Building.BARN_PARENT_BUILD_ID, 2);
+			Built(u, Define.Building.CHICK_COOP_BUILD_ID, 2);
+		});
+		OpenShop(user.GetNpc(112), 2);	// a cow, a sheep, the shop
+		Assert.Subset(ShopListNames().ToHashSet(), new[] { Define.Item.ID_CATTLE_BELL, Define.Item.ID_SHEEP_BELL }.Select(ItemName).ToHashSet());
+		for (int i = 0; i < 9; i++) {
+			Play.Press(KeyCode.DownArrow);	// down the list to its last row
+			Play.Frames(30);	// the list scrolls
+		}
+		Assert.Contains(ItemName(Define.Item.ID_LEAD_BELL), ShopListNames());
+		Play.Press(KeyCode.Escape);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
+		Play.Press(KeyCode.DownArrow);	// from the shop on to never mind
+		Play.Press(KeyCode.Space);
+		TownTests.WaitForLine(TownTests.Text(user.GetNpc(112).Master.WorkEndTextId2));
+		Play.Press(KeyCode.Space);
+		FarmPlayerController player = UnityEngine.Object.FindObjectOfType<FarmPlayerController>();
+		Play.WalkUntil(new Vector3(210, 0, 18.5f), () => player.transform.position.x < 210.2f);	// the chicken shop's counter is (210, 0, 20)
+		Play.Frames(10);
+		Play.Press(KeyCode.LeftArrow);	// to +z
+		OpenShop(user.GetNpc(108), 1);	// a hen, the shop
+		Assert.Contains(ItemName(Define.Item.ID_HEN_BELL), ShopListNames());
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheSparePocketOffersTheKitchensFridgeAndTheStorageSite()
+	{
+		Isolated.Run(typeof(BuildingTests), nameof(SparePocketIn));
+	}
+
+	private static void SparePocketIn()
+	{
+		Play.StartOnFarm(user => {
+			Built(user, Define.Building.MY_HOME_PARENT_BUILD_ID, 1);
+			Built(user, Define.Building.MATERIALSTORAGE_PARENT_BUILD_ID, 1);
+			Assert.True(user.TryAddItemToInventory(Define.Item.ID_SPARE_POCKET, 1, 1));
+			Assert.True(user.MaterialStorage.TryAddItem(4002000, 0, 3));	// lumber
+		});
+		Play.Press(KeyCode.V);	// the spare pocket
+		TownTests.WaitForLine(TownTests.Text(Define.Text.Command.ID_5067_0001));
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
+		string[] choices = TownTests.UI.GetUIController(Define.UI.TypeEnum.ChoicesWindow).GetComponentsInChildren<Text>().Select(text => text.text).ToArray();
+		Assert.Equal(new[] { Define.Text.Command.ID_5067_0002, Define.Text.Command.ID_5067_0003, Define.Text.Command.ID_5067_0004, Define.Text.Command.ID_5067_0005, Define.Text.Command.ID_5067_0006 }.Select(TownTests.Text), choices.Take(5));
+		Play.Press(KeyCode.DownArrow);
+		Play.Press(KeyCode.DownArrow);	// the storage site
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.Chest, 2);
+		Assert.Contains(TownTests.Text(1000000000 + 4002000), TownTests.UI.GetUIController(Define.UI.TypeEnum.Chest).GetComponentsInChildren<Text>().Select(text => text.text));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	/// <summary>Whether the farm's building anchor holds the building (parent building / building).</summary>
 	private static bool Stands(string anchor, string building)
 	{
 		GameObject anchor_object = GameObject.Find(anchor);
 		return anchor_object != null && anchor_object.transform.Find(building) != null;
+	}
+
+	/// <summary>The building raised to the level by the carpenter's construction, a day each.</summary>
+	private static void Built(UserModel user, int parent_id, int level)
+	{
+		while (user.Farm.GetBuildingModel(parent_id).Level < level) {
+			user.Farm.ConstructionStart(parent_id, user.Time);
+			TimeModel next_day = new TimeModel(user.Time);
+			next_day.AdvanceDays(1);
+			user.Farm.ConstructionProgress(next_day);
+		}
+		user.Farm.ClearConstructionEndEventId();
+	}
+
+	/// <summary>Talk to the shopkeeper at the counter, yes, and the menu's choice (0 first) that opens the shop list.</summary>
+	private static void OpenShop(NpcModel npc, int choice)
+	{
+		TownTests.Act(KeyCode.Space);
+		TownTests.WaitForLine(TownTests.Text(npc.Master.WorkStartTextId));
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
+		Play.Press(KeyCode.Space);	// yes
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
+		for (int i = 0; i < choice; i++) {
+			Play.Press(KeyCode.DownArrow);
+		}
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.ShopList, 2);
+	}
+
+	private static string[] ShopListNames()
+	{
+		return TownTests.UI.GetUIController(Define.UI.TypeEnum.ShopList).GetComponentsInChildren<Text>().Select(text => text.text).ToArray();
+	}
+
+	private static string ItemName(int item_id)
+	{
+		return TownTests.Text(1000000000 + item_id);
 	}
 }
