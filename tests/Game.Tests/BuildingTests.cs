@@ -124,6 +124,40 @@ public class BuildingTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void TheUpgradedHenHouseTakesItsHensAndItsDoorLeadsIntoIt()
+	{
+		Isolated.Run(typeof(BuildingTests), nameof(HenHouseIn));
+	}
+
+	private static void HenHouseIn()
+	{
+		Play.StartOnFarm(u => {
+			u.AddAnimal(114);
+			u.Time.AdvanceDays(1);
+			u.Farm.ConstructionStart(Define.Building.CHICK_COOP_BUILD_ID, u.Time);	// bought on spring 2 at 6:00
+			u.CurrentMapId = 12000;	// in the farmhouse, before the bed
+			u.Player.Position = new Vector3(48, 0, 53.5f);
+			u.Player.Rotation = Quaternion.LookRotation(Vector3.back);
+		});
+		UserModel user = SingletonMonoBehaviour<UserManager>.Instance.User;
+		HomeTests.Sleep();
+		Assert.Equal(12210, user.Farm.GetBuildingModel(Define.Building.CHICK_COOP_BUILD_ID).Id);
+		AnimalModel hen = user.GetAnimals(new[] { 114 })[0];
+		Assert.Equal(12210, hen.CurrentMapId);
+		Assert.Equal(12210, hen.BarnHookId / 100);
+
+		Play.WalkUntil(new Vector3(49, 0, 58), () => user.CurrentMapId == Define.Map.ID_FARM);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && user.Farm.GetConstructionEndEventId() == -1
+			&& Stands("BuildingAnchor_122", "pre_parent_build_1221/pre_build_12210"), 1200), "the hen house does not stand");
+		FarmPlayerController player = UnityEngine.Object.FindObjectOfType<FarmPlayerController>();
+		Play.WalkUntil(new Vector3(11, 0, 6), () => player.transform.position.x < 11.5f);
+		Play.WalkUntil(new Vector3(8, 0, 6), () => user.CurrentMapId != Define.Map.ID_FARM);	// its door, from the field
+		Assert.Equal(12210, user.CurrentMapId);
+		Assert.True(Play.RunUntil(() => UnityEngine.Object.FindObjectOfType<AnimalGroupController>().GetAnimalControllerFromAnimalId(114) != null, 300), "no hen in the hen house");
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	/// <summary>Whether the farm's building anchor holds the building (parent building / building).</summary>
 	private static bool Stands(string anchor, string building)
