@@ -136,9 +136,7 @@ public class BuildingTests
 			u.AddAnimal(114);
 			u.Time.AdvanceDays(1);
 			u.Farm.ConstructionStart(Define.Building.CHICK_COOP_BUILD_ID, u.Time);	// bought on spring 2 at 6:00
-			u.CurrentMapId = 12000;	// in the farmhouse, before the bed
-			u.Player.Position = new Vector3(48, 0, 53.5f);
-			u.Player.Rotation = Quaternion.LookRotation(Vector3.back);
+			InFarmhouse(u);
 		});
 		UserModel user = SingletonMonoBehaviour<UserManager>.Instance.User;
 		HomeTests.Sleep();
@@ -155,6 +153,33 @@ public class BuildingTests
 		Play.WalkUntil(new Vector3(8, 0, 6), () => user.CurrentMapId != Define.Map.ID_FARM);	// its door, from the field
 		Assert.Equal(12210, user.CurrentMapId);
 		Assert.True(Play.RunUntil(() => UnityEngine.Object.FindObjectOfType<AnimalGroupController>().GetAnimalControllerFromAnimalId(114) != null, 300), "no hen in the hen house");
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheFarmhouseWithAKitchenTakesItsFurnitureAndItsDoorLeadsIntoIt()
+	{
+		Isolated.Run(typeof(BuildingTests), nameof(KitchenIn));
+	}
+
+	private static void KitchenIn()
+	{
+		Play.StartOnFarm(u => {
+			u.Time.AdvanceDays(1);
+			u.Farm.ConstructionStart(Define.Building.MY_HOME_PARENT_BUILD_ID, u.Time);	// bought on spring 2 at 6:00
+			InFarmhouse(u);
+		});
+		UserModel user = SingletonMonoBehaviour<UserManager>.Instance.User;
+		HomeTests.Sleep();
+		Assert.Equal(12010, user.Farm.GetBuildingModel(Define.Building.MY_HOME_PARENT_BUILD_ID).Id);
+		Play.WalkUntil(new Vector3(49, 0, 58), () => user.CurrentMapId == Define.Map.ID_FARM);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && user.Farm.GetConstructionEndEventId() == -1
+			&& Stands("BuildingAnchor_120", "pre_parent_build_1201/pre_build_12010"), 1200), "the farmhouse with a kitchen does not stand");
+		Play.WalkUntil(new Vector3(23, 0, 9), () => user.CurrentMapId != Define.Map.ID_FARM);
+		Assert.Equal(12010, user.CurrentMapId);
+		HomeTests.WaitForFarm();
+		HomeTests.Sleep();	// in the bed brought over from the old farmhouse
+		Assert.Equal(4, user.Time.Day);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -202,5 +227,13 @@ public class BuildingTests
 	private static string ItemName(int item_id)
 	{
 		return TownTests.Text(1000000000 + item_id);
+	}
+
+	/// <summary>The player in the farmhouse, before the bed.</summary>
+	private static void InFarmhouse(UserModel user)
+	{
+		user.CurrentMapId = 12000;
+		user.Player.Position = new Vector3(48, 0, 53.5f);
+		user.Player.Rotation = Quaternion.LookRotation(Vector3.back);
 	}
 }
