@@ -1,13 +1,13 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The carpenter's buildings: one bought at his counter, built by his days of work and standing on
-/// the farm, and what the farm's buildings unlock (the bells for sale, the spare pocket's storages,
-/// the material storing site).
+/// The carpenter's buildings: one bought at his counter, built by his day of work and standing on
+/// the farm; upgrades that move the hens and the furniture into the bigger building behind the same
+/// door; and what the buildings unlock (the bells for sale, the spare pocket's storages, the
+/// material storing site).
 /// </summary>
 public class BuildingTests
 {
