@@ -93,7 +93,7 @@ public class AnimalRouteTests
 		Play.Press(KeyCode.LeftArrow);	// from the town to the farm on the map
 		Play.Press(KeyCode.Space);
 		Assert.True(Play.RunUntil(() => user.CurrentMapId == Define.Map.ID_FARM && Play.FarmState() is FarmFreeState && TownTests.UI.GetUIStackCount() == 1, 600), "the door did not lead to the farm");
-		Assert.Equal(new Vector3(36.5f, 0, 8.5f), AnimalTests.Player.position);	// before the farm's door
+		Assert.Equal(new Vector3(42.5f, 0, 8.5f), AnimalTests.Player.position);	// before the farm's door
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 }
