@@ -43,12 +43,7 @@ public class ContestTests
 
 	private static void MiniGameHostIn()
 	{
-		UserModel user = TownTests.StartAt(11200, new Vector3(104, 0, 7.5f), 180, u => {	// facing Anna, the host, on her doorstep (104, 0, 6)
-			u.Time.AdvanceDays(110);	// winter 21, the shooting gallery
-			u.Time.AdvanceHours(4);	// 10:00
-			Assert.True(u.GetNpc(101).TryChangeAI(101001));
-			u.GetNpc(101).HookId = 1120010;
-		});
+		UserModel user = MiniGameTests.StartFacingTheHost(21);	// winter 21, the shooting gallery
 		Assert.True(user.Farm.IsHeldCarnival);
 		TownTests.Act(KeyCode.Space);
 		TownTests.WaitForLine("Test your aim at the shooting gallery.");

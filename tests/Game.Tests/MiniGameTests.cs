@@ -5,10 +5,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The minigames entered the way the game enters them: on its spring day the farm's clock starts
-/// the minigame's event, whose script goes to the minigame scene (the lithograph: the stone east of
-/// the house once the seven tablets are got). Each is played with keys to its result, its record
-/// kept, and left back to the farm. Then the record rules.
+/// The minigames entered the way the game enters them: on its carnival's winter day in west town
+/// the host, Anna, is talked to and play (or practice) chosen, her start event going to the
+/// minigame scene (the lithograph: the stone east of the house once the seven tablets are got).
+/// Each is played with keys to its result, its record kept, and left back to the farm. Then the
+/// record rules.
 /// </summary>
 public class MiniGameTests
 {
@@ -20,7 +21,7 @@ public class MiniGameTests
 
 	private static void BugRaceIn()
 	{
-		EnterFromTheFarmOnDay(21, Define.Scene.NameEnum.BugRace);
+		EnterFromTheHost(23, Define.Scene.NameEnum.BugRace, "Into the ring with your bug!");
 		BugRacePlayerController player = UnityEngine.Object.FindObjectOfType<BugRacePlayerController>();
 		Assert.True(Play.RunUntil(() => State() is BugRacePlayState, 600), "the count down did not end");
 		BugRacePlayState play = (BugRacePlayState)State();
@@ -38,7 +39,7 @@ public class MiniGameTests
 
 	private static void BugRaceRankingIn()
 	{
-		EnterFromTheFarmOnDay(21, Define.Scene.NameEnum.BugRace);
+		EnterFromTheHost(23, Define.Scene.NameEnum.BugRace, "Into the ring with your bug!");
 		BugRacePlayerController player = UnityEngine.Object.FindObjectOfType<BugRacePlayerController>();
 		Assert.True(Play.RunUntil(() => State() is BugRacePlayState, 600), "the count down did not end");
 		BugRacePlayState play = (BugRacePlayState)State();
@@ -55,6 +56,22 @@ public class MiniGameTests
 			Assert.Equal(rival.Name, rows[rival.Ranking].transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text);
 			Assert.InRange(Seconds(rows[rival.Ranking].transform.Find("Time").GetComponent<UnityEngine.UI.Text>().text), expected - 0.011f, expected + 0.011f);
 		}
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void BugRacePracticeChosenAtTheHostStartsThePlayerNearerTheGoalWithoutRivals()
+	{
+		Isolated.Run(typeof(MiniGameTests), nameof(BugRacePracticeIn));
+	}
+
+	private static void BugRacePracticeIn()
+	{
+		UserModel user = EnterFromTheHost(23, Define.Scene.NameEnum.BugRace, "Into the ring with your bug!", 1);
+		Assert.True(user.IsMiniGamePracticeMode);
+		BugRacePlayerController player = UnityEngine.Object.FindObjectOfType<BugRacePlayerController>();
+		Assert.Equal(Define.BugRace.TUTORIAL_START_POSITION_OFFSET, player.transform.position);	// the race's start line is at the origin
+		Assert.Empty(Contents<BugRaceContentsController>().GetComponentsInChildren<BugRaceEnemyController>());	// the rivals are hidden
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -83,7 +100,7 @@ public class MiniGameTests
 
 	private static void ShootingIn()
 	{
-		EnterFromTheFarmOnDay(22, Define.Scene.NameEnum.Shooting);
+		EnterFromTheHost(21, Define.Scene.NameEnum.Shooting, "Take aim and shoot!");
 		Assert.True(Play.RunUntil(() => State() is ShootingPlayState, 600), "the count down did not end");
 		for (int i = 0; i < 3000 && (State() is ShootingPlayState || State() is ShootingBonusState); i++) {
 			Play.Press(KeyCode.Space);	// fire at the target under the sight, the centre one
@@ -103,7 +120,7 @@ public class MiniGameTests
 
 	private static void WatermelonIn()
 	{
-		EnterFromTheFarmOnDay(23, Define.Scene.NameEnum.Watermelon);
+		EnterFromTheHost(22, Define.Scene.NameEnum.Watermelon, "Blindfold on, and split them!");
 		Assert.True(Play.RunUntil(() => State() is WatermelonPlayState, 600), "the count down did not end");
 		WatermelonPlayState play = (WatermelonPlayState)State();
 		Transform player = UnityEngine.Object.FindObjectOfType<WatermelonPlayerController>().transform;
@@ -133,7 +150,7 @@ public class MiniGameTests
 
 	private static void TreasureIn()
 	{
-		EnterFromTheFarmOnDay(24, Define.Scene.NameEnum.Treasure);
+		EnterFromTheHost(24, Define.Scene.NameEnum.Treasure, "Off you go, and dig well!");
 		Assert.True(Play.RunUntil(() => State() is TreasurePlayState, 600), "the count down did not end");
 		Transform player = UnityEngine.Object.FindObjectOfType<TreasurePlayerController>().transform;
 		TreasureDogController dog = UnityEngine.Object.FindObjectOfType<TreasureDogController>();
@@ -162,7 +179,7 @@ public class MiniGameTests
 
 	private static void HorseRaceIn()
 	{
-		EnterFromTheFarmOnDay(25, Define.Scene.NameEnum.HorseRace);
+		EnterFromTheHost(25, Define.Scene.NameEnum.HorseRace, "To the starting line!");
 		HorseRacePlayerController player = UnityEngine.Object.FindObjectOfType<HorseRacePlayerController>();
 		HorseRaceContentsController contents = Contents<HorseRaceContentsController>();
 		Assert.True(Play.RunUntil(() => State() is HorseRaceStatePlay, 600), "the count down did not end");
@@ -283,10 +300,32 @@ public class MiniGameTests
 		Play.LoadFromTitle();
 	}
 
-	private static void EnterFromTheFarmOnDay(int day, Define.Scene.NameEnum minigame)
+	/// <summary>West town at 10:00 on a carnival's winter day, facing Anna, the host, on her doorstep.</summary>
+	internal static UserModel StartFacingTheHost(int day)
 	{
-		StartOnFarm(user => user.Time.AdvanceDays(day - 1));
+		return TownTests.StartAt(11200, new Vector3(104, 0, 7.5f), 180, u => {	// her doorstep is (104, 0, 6)
+			u.Time.AdvanceDays(89 + day);	// winter
+			u.Time.AdvanceHours(4);	// 10:00
+			Assert.True(u.GetNpc(101).TryChangeAI(101001));
+			u.GetNpc(101).HookId = 1120010;
+		});
+	}
+
+	/// <summary>The host's choice taken (1 practice, 2 play), her start line read and the minigame's scene entered.</summary>
+	private static UserModel EnterFromTheHost(int day, Define.Scene.NameEnum minigame, string start_line, int choice = 2)
+	{
+		UserModel user = StartFacingTheHost(day);
+		TownTests.Act(KeyCode.Space);
+		TownTests.WaitForLine(TownTests.Text(user.Farm.HoldCarnivalData.InfoTextId));
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
+		for (int i = 0; i < choice; i++) {
+			Play.Press(KeyCode.DownArrow);
+		}
+		Play.Press(KeyCode.Space);
+		Play.Read(start_line, Define.UI.TypeEnum.EventTalk);
 		Assert.True(Play.RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.Scene == minigame && State() != null, 1200), minigame + " was not entered");
+		return user;
 	}
 
 	private static void LeaveToTheFarm(KeyCode key)
