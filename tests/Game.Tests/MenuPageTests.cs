@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// What the farm menu's pages show: the mini map, the helper list, the stamp and villager lists
-/// to their ends and the tab labels, opened with the menu key from a loaded farm.
+/// to their ends, opened with the menu key from a loaded farm.
 /// </summary>
 public class MenuPageTests
 {
@@ -33,31 +33,6 @@ public class MenuPageTests
 		Assert.Contains("Events", shown);	// the last card, 56-61
 		Assert.Contains("Event seen: 10000014", shown);
 		Assert.DoesNotContain("Villagers", shown);
-		Assert.Empty(EngineLoop.Exceptions);
-	}
-
-	[Fact]
-	public void EachMenuTabIsLabelledWithItsPage()
-	{
-		Isolated.Run(typeof(MenuPageTests), nameof(TabLabelsIn));
-	}
-
-	private static void TabLabelsIn()
-	{
-		Play.StartOnFarm();
-		Play.Press(KeyCode.M);
-		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
-		MenuUIPartController menu = UI.GetUIController(Define.UI.TypeEnum.Menu).GetComponentInChildren<MenuUIPartController>();
-		Transform contents = menu.ContentsRoot;
-		string[] shown = new string[contents.childCount];
-		for (int tab = 0; tab < shown.Length; tab++) {
-			TabController label = menu.GetComponentsInChildren<TabController>().Single(cell => cell.IsActive());
-			string page = Enumerable.Range(0, contents.childCount).Select(i => contents.GetChild(i)).Single(child => child.gameObject.activeSelf).name;
-			shown[tab] = page + ":" + label.transform.Find("Text").GetComponent<Text>().text;
-			Play.Press(KeyCode.E);
-			Play.Frames(20);
-		}
-		Assert.Equal(new[] { "Map:Map", "Status:Status", "Animals1:Animals", "Animals2:Animals", "Villagers:Villagers", "Helpers:Helpers", "Quests:Quests", "Important:Important", "Calendar:Calendar", "Achievements:Stamps", "System:System" }, shown);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -25,11 +25,12 @@ public class MenuTests
 		string[] shown = new string[contents.childCount];
 		for (int tab = 0; tab < shown.Length; tab++) {
 			Assert.Equal(tab, menu.TabIndex);
-			shown[tab] = string.Join(",", Enumerable.Range(0, contents.childCount).Select(i => contents.GetChild(i)).Where(page => page.gameObject.activeSelf).Select(page => page.name));
+			TabController label = menu.GetComponentsInChildren<TabController>().Single(cell => cell.IsActive());
+			shown[tab] = string.Join(",", Enumerable.Range(0, contents.childCount).Select(i => contents.GetChild(i)).Where(page => page.gameObject.activeSelf).Select(page => page.name)) + ":" + label.transform.Find("Text").GetComponent<Text>().text;
 			Play.Press(KeyCode.E);
 			Play.Frames(20);	// the tab row scrolls a quarter second
 		}
-		Assert.Equal(new[] { "Map", "Status", "Animals1", "Animals2", "Villagers", "Helpers", "Quests", "Important", "Calendar", "Achievements", "System" }, shown);
+		Assert.Equal(new[] { "Map:Map", "Status:Status", "Animals1:Animals", "Animals2:Animals", "Villagers:Villagers", "Helpers:Helpers", "Quests:Quests", "Important:Important", "Calendar:Calendar", "Achievements:Stamps", "System:System" }, shown);
 		Assert.Equal(0, menu.TabIndex);		// round again to the map
 		Play.Press(KeyCode.Escape);
 		Assert.True(Play.RunUntil(() => UI.GetUIStackCount() == 1 && Play.FarmState() is FarmFreeState, 300), "the menu did not close");
