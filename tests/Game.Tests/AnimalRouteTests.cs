@@ -65,7 +65,10 @@ public class AnimalRouteTests
 		AnimalController hen = AnimalTests.Animal(114);
 		AnimalTests.Use(hen, KeyCode.V);	// lift
 		Assert.True(Play.RunUntil(() => AnimalTests.Shows("Put down"), 120));
-		Assert.True(AnimalTests.WalkTo(new Vector3(-88, 0, -122), () => AnimalTests.Shows("Move")), "the hatchery was not offered");	// up to the egg
+		for (int i = 0; i < 5 && !AnimalTests.Shows("Move"); i++) {	// up to the egg; the offer is looked at only while moving, so on until it holds standing
+			AnimalTests.WalkTo(new Vector3(-88, 0, -122), () => AnimalTests.Shows("Move"));
+		}
+		Assert.True(AnimalTests.Shows("Move"), "the hatchery was not offered");
 		Assert.True(Play.RunUntil(() => SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 60));
 		Play.Press(KeyCode.Space);	// set her on the egg
 		AnimalTests.WaitFree();

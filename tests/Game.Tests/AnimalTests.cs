@@ -441,6 +441,7 @@ public class AnimalTests
 		Assert.True(Play.RunUntil(() => {	// turn with A/D and push on with W, the cow ahead to the door
 			Vector3 to = door - cow.transform.position;
 			float turn = (player.forward.z * to.x - player.forward.x * to.z) / to.magnitude;	// the sine of the angle to the right
+			if (Vector3.Dot(player.forward, to) < 0) turn = turn < 0 ? -1f : 1f;	// the door behind: round whichever way is nearer
 			Hold(KeyCode.D, turn > 0.05f);
 			Hold(KeyCode.A, turn < -0.05f);
 			Hold(KeyCode.W, Vector3.Dot(player.forward, to) > 0.7f * to.magnitude);
