@@ -82,6 +82,7 @@ public static class Play
 	public static void LoadFromTitle()
 	{
 		WaitFor(Define.UI.TypeEnum.TitleTop, 1);
+		UnityEngine.Random.InitState(0);	// the title seeds it from the clock (DateTime.Now) for its voice; the same seed every run
 		Press(KeyCode.Space);
 		WaitFor(Define.UI.TypeEnum.Save, 2);
 		Press(KeyCode.Space);
