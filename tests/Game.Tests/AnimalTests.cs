@@ -505,7 +505,7 @@ public class AnimalTests
 		Play.WaitFor(type, depth);
 	}
 
-	private static void TalkUntil(Func<bool> done)
+	internal static void TalkUntil(Func<bool> done, int presses = 30)
 	{
 		Assert.True(Play.RunUntil(() => {
 			if (done()) {
@@ -514,7 +514,7 @@ public class AnimalTests
 			Play.Press(KeyCode.Space);
 			Play.Frames(20);
 			return false;
-		}, 30), "the talk did not come to its end");
+		}, presses), "the talk did not come to its end");
 	}
 
 	/// <summary>Names the newborn at the event's software keyboard, then back to the farm.</summary>

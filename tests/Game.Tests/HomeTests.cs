@@ -32,7 +32,7 @@ public class HomeTests
 
 	private static void EatIn()
 	{
-		StartOnFarm(user => { user.Inventory.Slots[2] = new ItemModel(POTATO, 3, 2); user.Player.Stamina.Consume(20); });
+		Play.StartOnFarm(user => { user.Inventory.Slots[2] = new ItemModel(POTATO, 3, 2); user.Player.Stamina.Consume(20); });
 		Play.Press(KeyCode.Tab);
 		Play.WaitFor(Define.UI.TypeEnum.Inventory, 2);
 		Play.Press(KeyCode.C);	// sort
@@ -61,7 +61,7 @@ public class HomeTests
 
 	private static void RecoveryIn()
 	{
-		StartOnFarm(user => { user.Inventory.TryAddItem(Define.Item.ID_CHEER_UP_BOMB, 1, 1); user.Player.Stamina.Consume(40); });
+		Play.StartOnFarm(user => { user.Inventory.TryAddItem(Define.Item.ID_CHEER_UP_BOMB, 1, 1); user.Player.Stamina.Consume(40); });
 		int stamina = User.Player.Stamina.Now;
 		Play.Press(KeyCode.Space);	// use it
 		WaitForTop(Define.UI.TypeEnum.GadgetGet);
@@ -80,7 +80,7 @@ public class HomeTests
 
 	private static void ChestIn()
 	{
-		StartOnFarm(user => user.Inventory.TryAddItem(POTATO, 3, 2));
+		Play.StartOnFarm(user => user.Inventory.TryAddItem(POTATO, 3, 2));
 		EnterFarmhouse();
 		Walk(KeyCode.D, () => Faces<ChestCommand>());
 		Play.Press(KeyCode.Space);
@@ -104,7 +104,7 @@ public class HomeTests
 
 	private static void StorageRulesIn()
 	{
-		StartOnFarm(user =>
+		Play.StartOnFarm(user =>
 		{
 			user.Inventory.TryAddItem(Define.Item.ID_WEED, 1, 1);
 			user.Inventory.TryAddItem(POTATO, 3, 2);
@@ -140,7 +140,7 @@ public class HomeTests
 
 	private static void FurnitureIn()
 	{
-		StartOnFarm(user => user.Inventory.TryAddItem(LAMP_ITEM, 1, 1));
+		Play.StartOnFarm(user => user.Inventory.TryAddItem(LAMP_ITEM, 1, 1));
 		EnterFarmhouse();
 		Walk(KeyCode.W, () => Faces<FurniturePlaceCommand>());
 		Play.Press(KeyCode.Space);	// put it down
@@ -166,7 +166,7 @@ public class HomeTests
 
 	private static void CookIn()
 	{
-		StartOnFarm(user =>
+		Play.StartOnFarm(user =>
 		{
 			user.Inventory.TryAddItem(POTATO, 3, 2);
 			user.Farm.AddCookingRecipe(RECIPE);
@@ -202,7 +202,7 @@ public class HomeTests
 
 	private static void FreeCookIn()
 	{
-		StartOnFarm(user => { user.Inventory.TryAddItem(POTATO, 3, 2); user.Farm.AddCookingTool(POT); });
+		Play.StartOnFarm(user => { user.Inventory.TryAddItem(POTATO, 3, 2); user.Farm.AddCookingTool(POT); });
 		EnterFarmhouse();
 		Walk(KeyCode.A, () => Faces<CookingCommand>());
 		Play.Press(KeyCode.Space);
@@ -239,7 +239,7 @@ public class HomeTests
 
 	private static void MakerIn()
 	{
-		StartOnFarm(user =>
+		Play.StartOnFarm(user =>
 		{
 			user.Inventory.TryAddItem(POTATO, 3, 2);
 			user.Farm.AddBuildingModel(Define.Building.SEEDS_MAKER_PARENT_BUILD_ID);
@@ -263,7 +263,7 @@ public class HomeTests
 
 	private static void JukeboxIn()
 	{
-		StartOnFarm(user => user.Inventory.TryAddItem(JUKEBOX_ITEM, 1, 1));
+		Play.StartOnFarm(user => user.Inventory.TryAddItem(JUKEBOX_ITEM, 1, 1));
 		EnterFarmhouse();
 		Walk(KeyCode.W, () => Faces<FurniturePlaceCommand>());
 		Play.Press(KeyCode.Space);	// put it down
@@ -286,7 +286,7 @@ public class HomeTests
 
 	private static void GateIn()
 	{
-		StartOnFarm(user => { user.Inventory.TryAddItem(GATE_ITEM, 1, 1); InYard(user); });
+		Play.StartOnFarm(user => { user.Inventory.TryAddItem(GATE_ITEM, 1, 1); InYard(user); });
 		Assert.True(Faces<FurniturePlaceCommand>());
 		Play.Press(KeyCode.Space);	// put it down
 		WaitForFarm();
@@ -311,7 +311,7 @@ public class HomeTests
 
 	private static void BeehiveIn()
 	{
-		StartOnFarm(user => {
+		Play.StartOnFarm(user => {
 			user.Inventory.TryAddItem(HIVE_ITEM, 1, 1);
 			user.Inventory.TryAddItem(Define.Item.ID_BEE, 1, 1);
 			user.Time.TrySkip(6, 20);
@@ -353,7 +353,7 @@ public class HomeTests
 
 	private static void OutdoorRuleIn()
 	{
-		StartOnFarm(user => { user.Inventory.TryAddItem(LAMP_ITEM, 1, 1); user.Inventory.TryAddItem(GATE_ITEM, 1, 1); InYard(user); });
+		Play.StartOnFarm(user => { user.Inventory.TryAddItem(LAMP_ITEM, 1, 1); user.Inventory.TryAddItem(GATE_ITEM, 1, 1); InYard(user); });
 		Assert.True(Faces<FurniturePlaceCommand>());
 		Play.Press(KeyCode.Space);	// the lamp stays in hand
 		Play.Frames(30);
@@ -375,16 +375,6 @@ public class HomeTests
 	private static UserModel User { get { return SingletonMonoBehaviour<UserManager>.Instance.User; } }
 
 	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
-
-	/// <summary>A new game past its tutorial with the setup's items, saved to Save1 and loaded from the title.</summary>
-	private static void StartOnFarm(Action<UserModel> setup)
-	{
-		Play.Start();
-		Play.WriteSave();
-		setup(User);
-		Assert.True(SingletonMonoBehaviour<UserManager>.Instance.TrySaveUserModel(Define.System.Save.SlotEnum.Save1, false));
-		Play.LoadFromTitle();
-	}
 
 	/// <summary>The player on the farm north of its yard (floor chips 2413-2613 at z 13.5), facing the middle chip.</summary>
 	private static void InYard(UserModel user)

@@ -214,7 +214,7 @@ public class MiniGameTests
 
 	private static void LithographyIn()
 	{
-		StartOnFarm(user => {
+		Play.StartOnFarm(user => {
 			for (int id = 1; id <= 7; id++) {	// the seven tablets, as GetLithographyCommand gives them
 				Assert.True(user.TryAddItemToInventory(Define.Item.ID_LITHOGRAPHY, 0, 1));
 				user.AddGotLithographyId(id);
@@ -289,16 +289,6 @@ public class MiniGameTests
 	private static InputManager Input() { return SingletonMonoBehaviour<InputManager>.Instance; }
 
 	private static T Contents<T>() where T : Component { return UnityEngine.Object.FindObjectOfType<T>(); }
-
-	/// <summary>A new game, set up through the model before it is saved, loaded onto the farm.</summary>
-	private static void StartOnFarm(Action<UserModel> setup)
-	{
-		Play.Start();
-		Play.WriteSave();
-		setup(User);
-		Assert.True(SingletonMonoBehaviour<UserManager>.Instance.TrySaveUserModel(Define.System.Save.SlotEnum.Save1, false));
-		Play.LoadFromTitle();
-	}
 
 	/// <summary>West town at 10:00 on a carnival's winter day, facing Anna, the host, on her doorstep.</summary>
 	internal static UserModel StartFacingTheHost(int day)

@@ -50,7 +50,7 @@ public class ShopTests
 		Play.WaitFor(Define.UI.TypeEnum.CraftListTradeDialog, 3);
 		Play.Press(KeyCode.Space);
 		Play.Press(KeyCode.Space);	// yes, make it
-		TalkUntil(() => user.FinishedEvent.CheckEventFinished(81170010));	// shown, "it's yours", then its tutorial
+		AnimalTests.TalkUntil(() => user.FinishedEvent.CheckEventFinished(81170010), 60);	// shown, "it's yours", then its tutorial
 		Assert.Equal(money - 1500, user.Player.Money);
 		Assert.NotNull(user.Farm.GetBuildingModel(Define.Building.SEEDS_MAKER_PARENT_BUILD_ID));
 		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 1200), "not back from the tutorial");
@@ -76,7 +76,7 @@ public class ShopTests
 		Play.WaitFor(Define.UI.TypeEnum.CraftListTradeDialog, 3);
 		Play.Press(KeyCode.Space);
 		Play.Press(KeyCode.Space);	// yes, make it
-		TalkUntil(() => user.FinishedEvent.CheckEventFinished(81170002));
+		AnimalTests.TalkUntil(() => user.FinishedEvent.CheckEventFinished(81170002), 60);
 		Assert.Equal(money - 1000, user.Player.Money);
 		Assert.Equal(1, user.Inventory.GetItemCount(1001001));
 		Assert.Empty(EngineLoop.Exceptions);
@@ -98,7 +98,7 @@ public class ShopTests
 		Play.WaitFor(Define.UI.TypeEnum.ShopListTradeDialog, 3);
 		Play.Press(KeyCode.Space);
 		Play.Press(KeyCode.Space);	// yes, buy
-		TalkUntil(() => UI.GetUIController(Define.UI.TypeEnum.ChoicesWindow) != null && UI.GetUIStackCount() == 3);	// shown, put away, back to what else to buy
+		AnimalTests.TalkUntil(() => UI.GetUIController(Define.UI.TypeEnum.ChoicesWindow) != null && UI.GetUIStackCount() == 3, 60);	// shown, put away, back to what else to buy
 		Assert.Equal(money - 1500, user.Player.Money);
 		Assert.Contains(user.Farm.CookingTools, tool => tool.Id == POT);
 		Assert.Empty(EngineLoop.Exceptions);
@@ -129,7 +129,7 @@ public class ShopTests
 		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
 		Play.Press(KeyCode.DownArrow);	// from the goods on to goodbye
 		Play.Press(KeyCode.Space);
-		TalkUntil(() => Play.FarmState() is FarmFreeState);
+		AnimalTests.TalkUntil(() => Play.FarmState() is FarmFreeState, 60);
 
 		Play.WalkUntil(new Vector3(200, 0, 10), () => user.CurrentMapId == 11200);	// home through west town
 		Play.WalkUntil(new Vector3(100, 0, 10), () => user.CurrentMapId == Define.Map.ID_FARM);
@@ -160,7 +160,7 @@ public class ShopTests
 		Play.WaitFor(Define.UI.TypeEnum.CraftListTradeDialog, 3);
 		Play.Press(KeyCode.Space);
 		Play.Press(KeyCode.Space);	// yes, make it
-		TalkUntil(() => user.FinishedEvent.CheckEventFinished(81170011));	// the mill's tutorial
+		AnimalTests.TalkUntil(() => user.FinishedEvent.CheckEventFinished(81170011), 60);	// the mill's tutorial
 		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 1200), "not back from the tutorial");
 		Assert.Equal(0, user.Farm.GetBuildingModel(Define.Building.FLOUR_MILL_PARENT_BUILD_ID).Level);	// building 13100
 
@@ -178,17 +178,4 @@ public class ShopTests
 
 	//------------------------------------------------------------------------------------------
 	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
-
-	/// <summary>Goes on through the talk with Space until done.</summary>
-	private static void TalkUntil(Func<bool> done)
-	{
-		Assert.True(Play.RunUntil(() => {
-			if (done()) {
-				return true;
-			}
-			Play.Press(KeyCode.Space);
-			Play.Frames(20);
-			return false;
-		}, 60), "the talk did not come to its end");
-	}
 }
