@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -301,7 +302,7 @@ public class MiniGameTests
 		});
 	}
 
-	/// <summary>The host's choice taken (1 practice, 2 play), her start line read and the minigame's scene entered.</summary>
+	/// <summary>The host's choice taken by its label (1 practice, 2 play), her start line read and the minigame's scene entered.</summary>
 	private static UserModel EnterFromTheHost(int day, Define.Scene.NameEnum minigame, string start_line, int choice = 2)
 	{
 		UserModel user = StartFacingTheHost(day);
@@ -309,6 +310,7 @@ public class MiniGameTests
 		TownTests.WaitForLine(TownTests.Text(user.Farm.HoldCarnivalData.InfoTextId));
 		Play.Press(KeyCode.Space);
 		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
+		Assert.Equal(choice == 1 ? "Practice" : "Play", TownTests.UI.GetUIController(Define.UI.TypeEnum.ChoicesWindow).GetComponentsInChildren<Text>()[choice].text);
 		for (int i = 0; i < choice; i++) {
 			Play.Press(KeyCode.DownArrow);
 		}
