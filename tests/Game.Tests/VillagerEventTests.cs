@@ -3,9 +3,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Events a villager or a map object starts: Carl's talk queues his event at once, Emma asks for a
-/// potato before hers, the old well in west town offers its event; and the opening's tutorial,
-/// where the player walks, talks and gives a present inside the event.
+/// Events a villager or a map object starts: Carl's talk queues his event at once, Emma's plays on
+/// the potato presented to her (one of the two carried is taken), the old well in west town offers
+/// its event; and the opening's tutorial, where the player walks, talks and gives a present inside
+/// the event.
 /// </summary>
 public class VillagerEventTests
 {
@@ -31,25 +32,22 @@ public class VillagerEventTests
 	}
 
 	[Fact]
-	public void EmmaAsksForThePotatoAndHandingItOverPlaysHerEvent()
+	public void PresentingEmmaAPotatoPlaysHerEventAndTakesOnlyThatOne()
 	{
-		Isolated.Run(typeof(VillagerEventTests), nameof(HaveItemEventIn));
+		Isolated.Run(typeof(VillagerEventTests), nameof(PresentItemEventIn));
 	}
 
-	private static void HaveItemEventIn()
+	private static void PresentItemEventIn()
 	{
-		UserModel user = TownTests.StartAt(11200, new Vector3(114, 0, 7.5f), 180, u => Assert.True(u.Inventory.TryAddItem(3000101, 0, 1)));	// Emma's doorstep hook is (114, 0, 6)
-		TownTests.Act(KeyCode.Space);
-		TownTests.WaitForLine("Hand over the Potato?");
-		Play.Press(KeyCode.Space);
-		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
-		Play.Press(KeyCode.Space);	// hand it over
-		Assert.True(Play.RunUntil(() => Scene == Define.Scene.NameEnum.Event, 300), "handing the potato over queued no event");
+		UserModel user = TownTests.StartAt(11200, new Vector3(114, 0, 7.5f), 180, u => Assert.True(u.Inventory.TryAddItem(3000101, 0, 2)));	// Emma's doorstep hook is (114, 0, 6)
+		Assert.Equal(3000101, user.Inventory.GetItemIdInHand());
+		TownTests.Act(KeyCode.C);	// present the potato in hand
+		Assert.True(Play.RunUntil(() => Scene == Define.Scene.NameEnum.Event, 300), "presenting the potato queued no event");
 		Play.Read("Thank you! A potato is just what my stew was missing.", Define.UI.TypeEnum.EventTalk);
 		Play.Read("Come by at supper and have a bowl.", Define.UI.TypeEnum.EventTalk);
 		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 600), "the event did not return to the town");
 		Assert.True(user.FinishedEvent.CheckEventFinished(20005001));
-		Assert.Equal(0, user.Inventory.GetItemCount(3000101));
+		Assert.Equal(1, user.Inventory.GetItemCount(3000101));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
