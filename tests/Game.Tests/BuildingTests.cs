@@ -192,7 +192,7 @@ public class BuildingTests
 	}
 
 	/// <summary>The building raised to the level by the carpenter's construction, a day each.</summary>
-	private static void Built(UserModel user, int parent_id, int level)
+	internal static void Built(UserModel user, int parent_id, int level)
 	{
 		while (user.Farm.GetBuildingModel(parent_id).Level < level) {
 			user.Farm.ConstructionStart(parent_id, user.Time);

@@ -5,11 +5,12 @@ using Xunit;
 /// <summary>
 /// What the town's makers and shops sell, bought as a player does and put to use: the carpenter's
 /// outdoor furniture, the blacksmith's makers and their tutorials, the restaurant's cooking tool,
-/// the poultry farmer's fine fodder for the hen trough, and the mill's flour.
+/// the poultry farmer's fine fodder for the hen trough, the mill's flour and the mayonnaise maker's
+/// mayonnaise.
 /// </summary>
 public class ShopTests
 {
-	private const int LUMBER = 4002000, GATE_ITEM = 7120100, POT = 201130001, FINE_FODDER = 1101010, WHEAT = 3000501, FLOUR = 3400105;
+	private const int LUMBER = 4002000, GATE_ITEM = 7120100, POT = 201130001, FINE_FODDER = 1101010, WHEAT = 3000501, FLOUR = 3400105, EGG = 3200100, MAYONNAISE = 3400107;
 
 	[Fact]
 	public void TheCarpenterMakesAnOutdoorGate()
@@ -176,6 +177,62 @@ public class ShopTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void TheMayonnaiseMakerIsOfferedOnceTheHenHouseIsBiggestAndTurnsAnEggIntoMayonnaise()
+	{
+		Isolated.Run(typeof(ShopTests), nameof(MayonnaiseMakerIn));
+	}
+
+	private static void MayonnaiseMakerIn()
+	{
+		UserModel user = TownTests.StartAt(11300, new Vector3(228, 0, 18.5f), 0, u => {
+			Assert.True(u.TryAddItemToInventory(Define.Item.ID_HATSUMAKER, 0, 1));
+			Assert.True(u.Inventory.TryAddItem(EGG, 0, 2));
+			u.Player.AddMoney(1000);	// 3000, the maker's 2500 over the new game's 2000
+		});
+		QuestTests.AskForWork(115, 2);	// makers, the hen house at level 0
+		Play.WaitFor(Define.UI.TypeEnum.CraftList, 2);
+		Assert.Equal(new[] { "Seed Maker", "Mill" }, MakerNames());
+		Play.Press(KeyCode.Escape);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
+		Play.Press(KeyCode.DownArrow);	// from the makers on to goodbye
+		Play.Press(KeyCode.Space);
+		AnimalTests.TalkUntil(() => Play.FarmState() is FarmFreeState, 60);
+
+		BuildingTests.Built(user, Define.Building.CHICK_COOP_BUILD_ID, 2);
+		int money = user.Player.Money;
+		QuestTests.AskForWork(115, 2);
+		Play.WaitFor(Define.UI.TypeEnum.CraftList, 2);
+		Assert.Equal(new[] { "Seed Maker", "Mill", "Mayonnaise Maker" }, MakerNames());
+		Play.Press(KeyCode.DownArrow);
+		Play.Press(KeyCode.DownArrow);	// the mayonnaise maker at 2500
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.CraftListTradeDialog, 3);
+		Play.Press(KeyCode.Space);
+		Play.Press(KeyCode.Space);	// yes, make it
+		AnimalTests.TalkUntil(() => user.FinishedEvent.CheckEventFinished(81170012), 60);	// its tutorial
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 1200), "not back from the tutorial");
+		Assert.Equal(money - 2500, user.Player.Money);
+		Assert.Equal(0, user.Farm.GetBuildingModel(Define.Building.MAYONNAISE_MAKER_PARENT_BUILD_ID).Level);	// building 13200
+
+		Play.WalkUntil(new Vector3(200, 0, 10), () => user.CurrentMapId == 11200);	// home through west town
+		Play.WalkUntil(new Vector3(100, 0, 10), () => user.CurrentMapId == Define.Map.ID_FARM);
+		Play.WalkUntilFacing<MakerCommand>(new Vector3(37, 0, 14));
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.SelectItemCountDialog, 2);
+		Play.Press(KeyCode.Space);	// one egg
+		Play.Press(KeyCode.Space);	// yes
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && user.Inventory.GetItemCount(MAYONNAISE) == 1, 600), "no mayonnaise");
+		Assert.Equal(1, user.Inventory.GetItemCount(EGG));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
+
+	/// <summary>The names of the makers the blacksmith's list offers.</summary>
+	private static string[] MakerNames()
+	{
+		return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(UI.GetUIController(Define.UI.TypeEnum.CraftList).GetComponentsInChildren<CraftListItemController>(), row => row.transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text));
+	}
 }
