@@ -47,14 +47,9 @@ public class ShopTests
 		int money = user.Player.Money;
 		QuestTests.AskForWork(115, 2);	// tools, ores, makers
 		Play.WaitFor(Define.UI.TypeEnum.CraftList, 2);
-		Play.Press(KeyCode.Space);	// the seed maker, 1500
-		Play.WaitFor(Define.UI.TypeEnum.CraftListTradeDialog, 3);
-		Play.Press(KeyCode.Space);
-		Play.Press(KeyCode.Space);	// yes, make it
-		AnimalTests.TalkUntil(() => user.FinishedEvent.CheckEventFinished(81170010), 60);	// shown, "it's yours", then its tutorial
+		BuyTheChosenMaker(user, 81170010);	// the seed maker, 1500
 		Assert.Equal(money - 1500, user.Player.Money);
 		Assert.NotNull(user.Farm.GetBuildingModel(Define.Building.SEEDS_MAKER_PARENT_BUILD_ID));
-		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 1200), "not back from the tutorial");
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -157,23 +152,10 @@ public class ShopTests
 		QuestTests.AskForWork(115, 2);	// makers
 		Play.WaitFor(Define.UI.TypeEnum.CraftList, 2);
 		Play.Press(KeyCode.DownArrow);	// the seed maker, then the mill at 2000
-		Play.Press(KeyCode.Space);
-		Play.WaitFor(Define.UI.TypeEnum.CraftListTradeDialog, 3);
-		Play.Press(KeyCode.Space);
-		Play.Press(KeyCode.Space);	// yes, make it
-		AnimalTests.TalkUntil(() => user.FinishedEvent.CheckEventFinished(81170011), 60);	// the mill's tutorial
-		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 1200), "not back from the tutorial");
+		BuyTheChosenMaker(user, 81170011);
 		Assert.Equal(0, user.Farm.GetBuildingModel(Define.Building.FLOUR_MILL_PARENT_BUILD_ID).Level);	// building 13100
 
-		Play.WalkUntil(new Vector3(200, 0, 10), () => user.CurrentMapId == 11200);	// home through west town
-		Play.WalkUntil(new Vector3(100, 0, 10), () => user.CurrentMapId == Define.Map.ID_FARM);
-		Play.WalkUntilFacing<MillMakerCommand>(new Vector3(38, 0, 10));
-		Play.Press(KeyCode.Space);
-		Play.WaitFor(Define.UI.TypeEnum.SelectItemCountDialog, 2);
-		Play.Press(KeyCode.Space);	// one wheat
-		Play.Press(KeyCode.Space);	// yes
-		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && user.Inventory.GetItemCount(FLOUR) == 1, 600), "no flour");
-		Assert.Equal(1, user.Inventory.GetItemCount(WHEAT));
+		MakeOneAtHome<MillMakerCommand>(user, new Vector3(38, 0, 10), WHEAT, FLOUR);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -206,29 +188,41 @@ public class ShopTests
 		Assert.Equal(new[] { "Seed Maker", "Mill", "Mayonnaise Maker" }, MakerNames());
 		Play.Press(KeyCode.DownArrow);
 		Play.Press(KeyCode.DownArrow);	// the mayonnaise maker at 2500
-		Play.Press(KeyCode.Space);
-		Play.WaitFor(Define.UI.TypeEnum.CraftListTradeDialog, 3);
-		Play.Press(KeyCode.Space);
-		Play.Press(KeyCode.Space);	// yes, make it
-		AnimalTests.TalkUntil(() => user.FinishedEvent.CheckEventFinished(81170012), 60);	// its tutorial
-		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 1200), "not back from the tutorial");
+		BuyTheChosenMaker(user, 81170012);
 		Assert.Equal(money - 2500, user.Player.Money);
 		Assert.Equal(0, user.Farm.GetBuildingModel(Define.Building.MAYONNAISE_MAKER_PARENT_BUILD_ID).Level);	// building 13200
 
-		Play.WalkUntil(new Vector3(200, 0, 10), () => user.CurrentMapId == 11200);	// home through west town
-		Play.WalkUntil(new Vector3(100, 0, 10), () => user.CurrentMapId == Define.Map.ID_FARM);
-		Play.WalkUntilFacing<MakerCommand>(new Vector3(37, 0, 14));
-		Play.Press(KeyCode.Space);
-		Play.WaitFor(Define.UI.TypeEnum.SelectItemCountDialog, 2);
-		Play.Press(KeyCode.Space);	// one egg
-		Play.Press(KeyCode.Space);	// yes
-		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && user.Inventory.GetItemCount(MAYONNAISE) == 1, 600), "no mayonnaise");
-		Assert.Equal(1, user.Inventory.GetItemCount(EGG));
+		MakeOneAtHome<MakerCommand>(user, new Vector3(37, 0, 14), EGG, MAYONNAISE);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	//------------------------------------------------------------------------------------------
 	private static UIManager UI { get { return SingletonMonoBehaviour<UIManager>.Instance; } }
+
+	/// <summary>The maker the cursor is on bought at the blacksmith: shown, "it's yours", then its tutorial, back in the free state.</summary>
+	private static void BuyTheChosenMaker(UserModel user, int tutorial_id)
+	{
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.CraftListTradeDialog, 3);
+		Play.Press(KeyCode.Space);
+		Play.Press(KeyCode.Space);	// yes, make it
+		AnimalTests.TalkUntil(() => user.FinishedEvent.CheckEventFinished(tutorial_id), 60);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 1200), "not back from the tutorial");
+	}
+
+	/// <summary>Home through west town to the maker at the given place, one of two inputs put in and its product got.</summary>
+	private static void MakeOneAtHome<TCommand>(UserModel user, Vector3 maker, int input_id, int product_id)
+	{
+		Play.WalkUntil(new Vector3(200, 0, 10), () => user.CurrentMapId == 11200);
+		Play.WalkUntil(new Vector3(100, 0, 10), () => user.CurrentMapId == Define.Map.ID_FARM);
+		Play.WalkUntilFacing<TCommand>(maker);
+		Play.Press(KeyCode.Space);
+		Play.WaitFor(Define.UI.TypeEnum.SelectItemCountDialog, 2);
+		Play.Press(KeyCode.Space);	// one
+		Play.Press(KeyCode.Space);	// yes
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState && user.Inventory.GetItemCount(product_id) == 1, 600), "no product");
+		Assert.Equal(1, user.Inventory.GetItemCount(input_id));
+	}
 
 	/// <summary>The names of the makers the blacksmith's list offers.</summary>
 	private static string[] MakerNames()
