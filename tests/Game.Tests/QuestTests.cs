@@ -109,7 +109,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void AHelperSellsTheWeatherBoxWhichThenStandsOnTheFarm()
+	public void AHelperSellsTheWeatherBoxWhichThenStandsOnTheFarmAndIsDelivered()
 	{
 		Isolated.Run(typeof(QuestTests), nameof(HelperShopIn));
 	}
@@ -126,6 +126,13 @@ public class QuestTests
 		Play.Press(KeyCode.Space);	// yes, buy
 		Assert.True(Play.RunUntil(() => user.Farm.GetGoodsAnchor(Define.Goods.ID_WEATHER_BOX).IsActivate, 300));
 		Assert.Equal(2, user.Inventory.GetItemCount(Define.Work.Korobokkur.SHOP_TRADE_ITEM_ID));
+		Play.Read("A handy gadget.");	// the item shown
+		Assert.True(Play.RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.Scene == Define.Scene.NameEnum.Event, 600), "the purchase queued no delivery");
+		Play.Read("Your weather box is on the farm now, by the pond.", Define.UI.TypeEnum.EventTalk);
+		Play.Read("Put a weather card in it, and tomorrow's sky is yours to choose!", Define.UI.TypeEnum.EventTalk);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 600), "the delivery did not return to the riverside");
+		Assert.True(user.FinishedEvent.CheckEventFinished(30005001));
+		Assert.Equal(11500, user.CurrentMapId);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -4,12 +4,14 @@ using Xunit;
 
 /// <summary>
 /// Events a villager or a map object starts: Carl's talk queues his event at once, Emma's plays on
-/// the potato presented to her (one of the two carried is taken), the old well in west town offers
-/// its event; and the opening's tutorial, where the player walks, talks and gives a present inside
-/// the event.
+/// the potato presented to her (one of the two carried is taken), Dora's talk asks for the Lucky
+/// Moon and plays her event once it is handed over, the old well in west town offers its event; and
+/// the opening's tutorial, where the player walks, talks and gives a present inside the event.
 /// </summary>
 public class VillagerEventTests
 {
+	private const int LUCKY_MOON = 1104050;
+
 	[Fact]
 	public void TalkingToCarlPlaysHisEventThenHisTalkIsOrdinaryAgain()
 	{
@@ -48,6 +50,44 @@ public class VillagerEventTests
 		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 600), "the event did not return to the town");
 		Assert.True(user.FinishedEvent.CheckEventFinished(20005001));
 		Assert.Equal(1, user.Inventory.GetItemCount(3000101));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void DoraAsksForTheLuckyMoonKeepingItChatsHandingItOverPlaysHerEvent()
+	{
+		Isolated.Run(typeof(VillagerEventTests), nameof(HandOverEventIn));
+	}
+
+	private static void HandOverEventIn()
+	{
+		UserModel user = TownTests.StartAt(11200, new Vector3(111.5f, 0, 7.5f), 180);	// Dora's doorstep hook is (111.5, 0, 6)
+		string[] chat = Enumerable.Range(1, 40).Select(n => TownTests.Text(1310400000 + n)).ToArray();
+		TownTests.Act(KeyCode.Space);	// without the Lucky Moon she only chats
+		TownTests.WaitForLine(chat);
+		Play.Press(KeyCode.Space);
+		Assert.True(user.Inventory.TryAddItem(LUCKY_MOON, 0, 1));	// as achievement 44's reward event gives it
+		for (int choice = 1; choice >= 0; choice--) {	// Keep it, then Hand it over
+			TownTests.Act(KeyCode.Space);
+			TownTests.WaitForLine("Hand over the Lucky Moon?");
+			Play.Press(KeyCode.Space);
+			Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
+			for (int i = 0; i < choice; i++) {
+				Play.Press(KeyCode.DownArrow);
+			}
+			Play.Press(KeyCode.Space);
+			if (choice == 1) {
+				TownTests.WaitForLine(chat);
+				Play.Press(KeyCode.Space);
+				Assert.Equal(1, user.Inventory.GetItemCount(LUCKY_MOON));
+			}
+		}
+		Assert.True(Play.RunUntil(() => Scene == Define.Scene.NameEnum.Event, 300), "handing it over queued no event");
+		Play.Read("A Lucky Moon! I have wished for one since I was a little girl.", Define.UI.TypeEnum.EventTalk);
+		Play.Read("Thank you. It will shine on my windowsill every night.", Define.UI.TypeEnum.EventTalk);
+		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 600), "the event did not return to the town");
+		Assert.True(user.FinishedEvent.CheckEventFinished(20004001));
+		Assert.Equal(0, user.Inventory.GetItemCount(LUCKY_MOON));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
