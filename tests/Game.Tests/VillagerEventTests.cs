@@ -67,21 +67,21 @@ public class VillagerEventTests
 		TownTests.WaitForLine(chat);
 		Play.Press(KeyCode.Space);
 		Assert.True(user.Inventory.TryAddItem(LUCKY_MOON, 0, 1));	// as achievement 44's reward event gives it
-		for (int choice = 1; choice >= 0; choice--) {	// Keep it, then Hand it over
+		void Asked()
+		{
 			TownTests.Act(KeyCode.Space);
 			TownTests.WaitForLine("Hand over the Lucky Moon?");
 			Play.Press(KeyCode.Space);
 			Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 3);
-			for (int i = 0; i < choice; i++) {
-				Play.Press(KeyCode.DownArrow);
-			}
-			Play.Press(KeyCode.Space);
-			if (choice == 1) {
-				TownTests.WaitForLine(chat);
-				Play.Press(KeyCode.Space);
-				Assert.Equal(1, user.Inventory.GetItemCount(LUCKY_MOON));
-			}
 		}
+		Asked();
+		Play.Press(KeyCode.DownArrow);	// Keep it
+		Play.Press(KeyCode.Space);
+		TownTests.WaitForLine(chat);
+		Play.Press(KeyCode.Space);
+		Assert.Equal(1, user.Inventory.GetItemCount(LUCKY_MOON));
+		Asked();
+		Play.Press(KeyCode.Space);	// Hand it over
 		Assert.True(Play.RunUntil(() => Scene == Define.Scene.NameEnum.Event, 300), "handing it over queued no event");
 		Play.Read("A Lucky Moon! I have wished for one since I was a little girl.", Define.UI.TypeEnum.EventTalk);
 		Play.Read("Thank you. It will shine on my windowsill every night.", Define.UI.TypeEnum.EventTalk);
