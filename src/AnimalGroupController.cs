@@ -53,6 +53,8 @@ public class AnimalGroupController : MonoBehaviour {
             if(this.mLivestocks[i].AnimalModel.IsPregnant) this.mLivestocks[i].TryGetReserveHook();
         }
         // 巡回する動物
+        for(int i = 0; i < this.mPatrolAnimals.Count; i++) GameObject.Destroy(this.mPatrolAnimals[i].gameObject);
+        this.mPatrolAnimals.Clear();
         var patrol_animals = SingletonMonoBehaviour<UserManager>.Instance.User.PatrolAnimals;
         for(int i = 0; i < patrol_animals.Length; i++) {
             if(patrol_animals[i].PatrolAnimalMaster == null) continue;
