@@ -108,8 +108,8 @@ public class AnimalListMenuUIPartController : MenuContentUIPartController
 		}
 
 		mAnimalModels = animals;
-		// Null animals get past the empty-text check but throw here.
-		mUITableViewController.SetData(mAnimalModels.Length, 0);
+		// Null animals are treated as an empty list.
+		mUITableViewController.SetData(IsEmptyAnimals ? 0 : mAnimalModels.Length, 0);
 		if (mIsSelactable)
 		{
 			if (IsEmptyAnimals)
@@ -301,7 +301,10 @@ public class AnimalListMenuUIPartController : MenuContentUIPartController
         if (index != mCursorIndex)
         {
             mCursorIndex = index;
-            UpdateCursor();
+            if (mIsSelactable)
+            {
+                UpdateCursor();
+            }
         }
 	}
 }

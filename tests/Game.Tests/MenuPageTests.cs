@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -100,6 +101,34 @@ public class MenuPageTests
 			Play.Frames(16);
 		}
 		Assert.Contains("Wild animals", list.GetComponentsInChildren<Text>().Select(text => text.text));	// the last header, after the thirty villagers
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void TheAnimalPageScrollsWithTheMouseWheel()
+	{
+		Isolated.Run(typeof(MenuPageTests), nameof(AnimalListWheelIn));
+	}
+
+	private static void AnimalListWheelIn()
+	{
+		AnimalTests.StartWith(user => {
+			for (int i = 0; i < 7; i++) {	// a row more than the page shows
+				user.AddAnimal(110);
+			}
+		});
+		Play.Press(KeyCode.M);
+		Play.WaitFor(Define.UI.TypeEnum.Menu, 2);
+		for (int i = 0; i < 2; i++) {
+			Play.Press(KeyCode.E);	// on to the first animal page, which has no cursor
+			Play.Frames(20);
+		}
+		UITableViewController list = UI.GetUIController(Define.UI.TypeEnum.Menu).GetComponentInChildren<AnimalListMenuUIPartController>().GetComponentInChildren<UITableViewController>();
+		PointerEventData wheel = new PointerEventData(EventSystem.current);
+		wheel.scrollDelta = new Vector2(0f, -2f);	// two notches down
+		ExecuteEvents.Execute<IScrollHandler>(list.gameObject, wheel, (handler, data) => handler.OnScroll((PointerEventData)data));
+		Play.Frames(2);
+		Assert.Equal(2, list.GetNearIndex());
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
