@@ -26,9 +26,13 @@ public class AppearAITask : INpcAITask
         if (mHook.MapId == SingletonMonoBehaviour<UserManager>.Instance.User.CurrentMapId)
         {
             HookModel exit_hook_model = null;
-            // With no entrance hook free, the task returns without calling ended_callback.
+            // With no entrance hook free, the task calls ended_callback and returns without warping.
             if(!SingletonMonoBehaviour<FarmManager>.Instance.HookHolder.TryGetHook(mHook.MapId, Define.Hook.Attribute.Entrance, out exit_hook_model))
             {
+                if (ended_callback != null)
+                {
+                    ended_callback();
+                }
                 return;
             }
             mNavMeshAgentController.LookAtImmediately(exit_hook_model.FixDirection);
