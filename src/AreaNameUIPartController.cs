@@ -138,6 +138,7 @@ public class AreaNameUIPartController : UIPartController {
         }
 
         mIsOpen = false;
+        mOpenTimeCount = 0;
         // Fades into exit from its first frame with no transition time.
         mAnimator.CrossFadeInFixedTime(EXIT_ANIMATION_HASH, 0, 0, 0, 0);
 
