@@ -81,8 +81,8 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>, ID
       yield break;
     }
 
-    // The cache check happens before any yield, so two loads of the same uncached bundle started
-    // together may both try to add it.
+    // The cache check happens before any yield, so the cache is checked again after each load
+    // completes in case another load added the same bundle meanwhile.
     if (!mDictionaryAssetBundle.ContainsKey(bundle_path)) {
       foreach (var dependence in mManifest.GetAllDependencies(bundle_path)) {
         if (!mDictionaryAssetBundle.ContainsKey(dependence)) {
@@ -99,7 +99,9 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>, ID
 
           // Cached only after the request completes, so a dependency counts as loaded only once it
           // is fully created.
-          mDictionaryAssetBundle.Add(dependence, dependence_request.assetBundle);
+          if (!mDictionaryAssetBundle.ContainsKey(dependence)) {
+            mDictionaryAssetBundle.Add(dependence, dependence_request.assetBundle);
+          }
         }
       }
       mStringBuilder.Length = 0;
@@ -109,7 +111,11 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>, ID
       while (!asset_bundle_create_request.isDone) { yield return null; }
       asset_bundle = asset_bundle_create_request.assetBundle;
 
-      mDictionaryAssetBundle.Add(bundle_path, asset_bundle);
+      if (mDictionaryAssetBundle.ContainsKey(bundle_path)) {
+        asset_bundle = mDictionaryAssetBundle[bundle_path];
+      } else {
+        mDictionaryAssetBundle.Add(bundle_path, asset_bundle);
+      }
     } else {
       asset_bundle = mDictionaryAssetBundle[bundle_path];
     }
