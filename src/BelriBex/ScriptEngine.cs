@@ -1179,24 +1179,30 @@ namespace BelriBex
 				return 0;
 
 			case ( int ) scrTypedef.EOp.OP_DIV: // 8byte
-				if( v.v0 == ( int ) scrTypedef.eStackType.STACK ) {
+				if( v.v0 == ( int ) scrTypedef.eStackType.STACK && v.v1 == ( int ) scrTypedef.eStackType.STACK ) {
+					arg2 = ( int ) SP_POP();
 					arg1 = ( int ) SP_POP();
 				}
-				else if( v.v0 == ( int ) scrTypedef.eStackType.IMM ) {
-					arg1 = ( int ) v.data0;
-				}
 				else {
-					arg2 = ( int ) SP_POP();
-				}
+					if( v.v0 == ( int ) scrTypedef.eStackType.STACK ) {
+						arg1 = ( int ) SP_POP();
+					}
+					else if( v.v0 == ( int ) scrTypedef.eStackType.IMM ) {
+						arg1 = ( int ) v.data0;
+					}
+					else {
+						arg2 = ( int ) SP_POP();
+					}
 
-				if( v.v1 == ( int ) scrTypedef.eStackType.STACK ) {
-					arg2 = ( int ) SP_POP();
-				}
-				else if( v.v1 == ( int ) scrTypedef.eStackType.IMM ) {
-					arg2 = ( int ) v.data1;
-				}
-				else {
-					arg1 = ( int ) SP_POP();
+					if( v.v1 == ( int ) scrTypedef.eStackType.STACK ) {
+						arg2 = ( int ) SP_POP();
+					}
+					else if( v.v1 == ( int ) scrTypedef.eStackType.IMM ) {
+						arg2 = ( int ) v.data1;
+					}
+					else {
+						arg1 = ( int ) SP_POP();
+					}
 				}
 
 				// Integer division truncates toward zero, and a zero divisor throws
@@ -1205,24 +1211,30 @@ namespace BelriBex
 				return 0;
 
 			case ( int ) scrTypedef.EOp.OP_MOD: // 8byte
-				if( v.v0 == ( int ) scrTypedef.eStackType.STACK ) {
+				if( v.v0 == ( int ) scrTypedef.eStackType.STACK && v.v1 == ( int ) scrTypedef.eStackType.STACK ) {
+					arg2 = ( int ) SP_POP();
 					arg1 = ( int ) SP_POP();
 				}
-				else if( v.v0 == ( int ) scrTypedef.eStackType.IMM ) {
-					arg1 = ( int ) v.data0;
-				}
 				else {
-					arg2 = ( int ) SP_POP();
-				}
+					if( v.v0 == ( int ) scrTypedef.eStackType.STACK ) {
+						arg1 = ( int ) SP_POP();
+					}
+					else if( v.v0 == ( int ) scrTypedef.eStackType.IMM ) {
+						arg1 = ( int ) v.data0;
+					}
+					else {
+						arg2 = ( int ) SP_POP();
+					}
 
-				if( v.v1 == ( int ) scrTypedef.eStackType.STACK ) {
-					arg2 = ( int ) SP_POP();
-				}
-				else if( v.v1 == ( int ) scrTypedef.eStackType.IMM ) {
-					arg2 = ( int ) v.data1;
-				}
-				else {
-					arg1 = ( int ) SP_POP();
+					if( v.v1 == ( int ) scrTypedef.eStackType.STACK ) {
+						arg2 = ( int ) SP_POP();
+					}
+					else if( v.v1 == ( int ) scrTypedef.eStackType.IMM ) {
+						arg2 = ( int ) v.data1;
+					}
+					else {
+						arg1 = ( int ) SP_POP();
+					}
 				}
 
 				// The remainder takes the sign of the dividend, e.g. -7 % 3 = -1.
