@@ -83,15 +83,14 @@ public class BoundsManager : SingletonMonoBehaviour<BoundsManager>, IDontDestroy
 
   // 根据网格空间包围盒计算世界包围盒 检查是否已被完全包含
   bool CheckAdd(GameObject obj, Bounds mesh_bounds) {
-    Bounds add_bounds = new Bounds();
-    Vector3 world_min = obj.transform.localToWorldMatrix.MultiplyPoint3x4(mesh_bounds.min);
-    Vector3 world_max = obj.transform.localToWorldMatrix.MultiplyPoint3x4(mesh_bounds.max);
-    add_bounds.SetMinMax(new Vector3(world_min.x < world_max.x ? world_min.x : world_max.x,
-                                     world_min.y < world_max.y ? world_min.y : world_max.y,
-                                     world_min.z < world_max.z ? world_min.z : world_max.z),
-                         new Vector3(world_min.x > world_max.x ? world_min.x : world_max.x,
-                                     world_min.y > world_max.y ? world_min.y : world_max.y,
-                                     world_min.z > world_max.z ? world_min.z : world_max.z));
+    Matrix4x4 local_to_world = obj.transform.localToWorldMatrix;
+    Bounds add_bounds = new Bounds(local_to_world.MultiplyPoint3x4(mesh_bounds.min), Vector3.zero);
+    for (int c = 1; c < 8; c++) {
+      Vector3 corner = new Vector3((c & 1) == 0 ? mesh_bounds.min.x : mesh_bounds.max.x,
+                                   (c & 2) == 0 ? mesh_bounds.min.y : mesh_bounds.max.y,
+                                   (c & 4) == 0 ? mesh_bounds.min.z : mesh_bounds.max.z);
+      add_bounds.Encapsulate(local_to_world.MultiplyPoint3x4(corner));
+    }
 
     // Boxes added earlier but containing this one make it redundant; boxes added later are handled
     // by the pass over the largest box.

@@ -49,6 +49,14 @@ namespace UnityEngine
 			m_Center = min + m_Extents;
 		}
 
+		public void Encapsulate(Vector3 point)
+		{
+			Vector3 lo = min;
+			Vector3 hi = max;
+			SetMinMax(new Vector3(Math.Min(lo.x, point.x), Math.Min(lo.y, point.y), Math.Min(lo.z, point.z)),
+			          new Vector3(Math.Max(hi.x, point.x), Math.Max(hi.y, point.y), Math.Max(hi.z, point.z)));
+		}
+
 		public bool Contains(Vector3 point)
 		{
 			Vector3 lo = min;
