@@ -74,7 +74,7 @@ public class BugRaceEnemyInputState : IBugRaceEnemyState
 			mBugRaceEnemyCountroller.CountCalculation(true);
 			mBugRaceUIPartController.SetTalkWindow(mBugRaceEnemyCountroller.Ranking, TalkTypeEnum.Miss);
         }
-		else if(mBugRaceEnemyCountroller.CommandSuccessCount % TURBO_COUNT == 0)
+		else if(mBugRaceEnemyCountroller.CommandSuccessCount != 0 && mBugRaceEnemyCountroller.CommandSuccessCount % TURBO_COUNT == 0)
 		{
 			mChangeStateCallback(EnemyStateEnum.Turbo);
 			mBugRaceEnemyCountroller.CountCalculation(false);

@@ -61,6 +61,32 @@ public class MiniGameTests
 	}
 
 	[Fact]
+	public void BugRaceRivalsTurboOnlyAfterTheirCommandsNotOnTheFirstOne()
+	{
+		Isolated.Run(typeof(MiniGameTests), nameof(BugRaceRivalTurboIn));
+	}
+
+	private static void BugRaceRivalTurboIn()
+	{
+		EnterFromTheHost(23, Define.Scene.NameEnum.BugRace, "Into the ring with your bug!");
+		Assert.True(Play.RunUntil(() => State() is BugRacePlayState, 600), "the count down did not end");
+		BugRaceEnemyController[] rivals = Contents<BugRaceContentsController>().GetComponentsInChildren<BugRaceEnemyController>();
+		FieldInfo state = typeof(BugRaceEnemyController).GetField("mState", FIELDS);
+		HashSet<BugRaceEnemyController> turbo = new HashSet<BugRaceEnemyController>();
+		Assert.True(Play.RunUntil(() => {
+			foreach (BugRaceEnemyController rival in rivals) {
+				if ((Define.BugRace.EnemyStateEnum)state.GetValue(rival) == Define.BugRace.EnemyStateEnum.Turbo) {
+					// the turbo counted as a command too: TURBO_COUNT done before it
+					Assert.True(rival.CommandSuccessCount > Define.BugRace.TURBO_COUNT, rival.Name + " went turbo after " + (rival.CommandSuccessCount - 1) + " commands");
+					turbo.Add(rival);
+				}
+			}
+			return turbo.Count == rivals.Length;
+		}, 1800), "the rivals did not get to a turbo");
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
 	public void BugRacePracticeChosenAtTheHostStartsThePlayerNearerTheGoalWithoutRivals()
 	{
 		Isolated.Run(typeof(MiniGameTests), nameof(BugRacePracticeIn));
