@@ -103,6 +103,7 @@ public class ChestUIPartController : AbstractItemSlotUIPartController
     // UpdateItemBlock, OnSwapItems, the storage branch of UpdateItems) depend on it; the custom
     // overload leaves it null.
     this.mStorage = storage;
+    mTabItems = null;
     mStorageType = mStorage.Type;
     mIsMain = is_main;
 
