@@ -49,6 +49,7 @@ public class CollisionDetector : MonoBehaviour, ICollisionDetector
 				{
 					break;
 				}
+				collided_obj = null;
 			}
 			else
 			{
