@@ -316,7 +316,10 @@ public class CookingCommand : AbstractCommand
             valid_material_count++;
         }
 
-        quality = quality / valid_material_count;
+        if (valid_material_count > 0)
+        {
+            quality = quality / valid_material_count;
+        }
 
         // If adding the dish fails, the materials are still used up and the dish is still shown.
         ItemModel get_cooking_item = new ItemModel(cooking_item_id, quality, num, -1);
