@@ -183,11 +183,11 @@ namespace Define
     /// </summary>
     private static readonly Dictionary<int, int> DLCEventTable = new Dictionary<int, int>()
     {
-      {Item.ID_DLC_5 , DLC_1_EVENT_ID },
+      {Item.ID_DLC_1 , DLC_1_EVENT_ID },
       {Item.ID_DLC_2 , DLC_2_EVENT_ID },
       {Item.ID_DLC_3 , DLC_3_EVENT_ID },
       {Item.ID_DLC_4 , DLC_4_EVENT_ID },
-      {Item.ID_DLC_1 , DLC_5_EVENT_ID },
+      {Item.ID_DLC_5 , DLC_5_EVENT_ID },
       {Item.ID_DLC_6 , DLC_6_EVENT_ID },
       {Item.ID_DLC_7 , DLC_7_EVENT_ID },
       {Item.ID_DLC_8 , DLC_8_EVENT_ID },
