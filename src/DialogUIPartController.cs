@@ -97,6 +97,8 @@ public class DialogUIPartController : UIPartController
 	private event System.Action							OnUpdateNum						= null;						//	数を更新した時のイベント.
 	private MaterialItemGroupController					mCurrentMaterialItemGroupController	= null;
 	private SubmitSeTypeEnum							mSubmitSeType					= SubmitSeTypeEnum.Common;	//	決定音タイプ.
+	private Color										mDefaultPriceTextColor			= Color.white;				//	値段テキストの通常色.
+	private Color										mDefaultPriceBaseSpriteColor	= Color.white;				//	値段背景スプライトの通常色.
 
 	//	プロパティ.
 	public Define.Sound.SEEnum		SubmitCommonSE						{ get { return mSubmitCommonSE; } }								//	決定音一般SE.
@@ -181,6 +183,9 @@ public class DialogUIPartController : UIPartController
 		// Every Show method uses this controller, so Initialize must run before the first Show
 		// call.
 		mButtonInformationController = new ButtonInformationController(mButtonInfoRoot, MAX_INFO_BUTTON_NUM);
+
+		mDefaultPriceTextColor			= mPriceText.color;
+		mDefaultPriceBaseSpriteColor	= mPriceBaseSprite.color;
 	}
 
 	/// <summary>
@@ -519,7 +524,8 @@ public class DialogUIPartController : UIPartController
 
 		// Ending an edit in the field, for example by pressing Enter, confirms the same way as the
 		// submit button.
-		mInputField.onEndEdit.AddListener( text => { SubmitAction(); } );
+		mInputField.onEndEdit.RemoveAllListeners();
+		mInputField.onEndEdit.AddListener( text => { if( !mInputField.wasCanceled ) { SubmitAction(); } } );
 		// The keys and joystick buttons pair up by position with the hint texts: the first is
 		// submit, the second is cancel.
 		mButtonInformationController.SetRawButtonInfomations( button_info_texts,
@@ -646,6 +652,7 @@ public class DialogUIPartController : UIPartController
 		if( setting.Quality == -1 ) { SystemUtility.Deactivate( mQualityController ); }
 		else
 		{
+			SystemUtility.Activate( mQualityController );
 			mQualityController.SetRate( setting.Quality );
 		}
 
@@ -682,6 +689,13 @@ public class DialogUIPartController : UIPartController
 				Color color			= Define.UI.Dialog.SHORTAGE_PRICE_BASE_SPRITE_COLOR;
 				// Only the tint changes. The background keeps its current alpha, so its fade or
 				// translucency stays.
+				color.a				= mPriceBaseSprite.color.a;
+				mPriceBaseSprite.color	= color;
+			}
+			else
+			{
+				mPriceText.color	= mDefaultPriceTextColor;
+				Color color			= mDefaultPriceBaseSpriteColor;
 				color.a				= mPriceBaseSprite.color.a;
 				mPriceBaseSprite.color	= color;
 			}

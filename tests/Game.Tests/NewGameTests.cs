@@ -126,6 +126,28 @@ public class NewGameTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void EscapeOnTheFarmNameConfirmsNothingAndKeepsAsking()
+	{
+		Isolated.Run(typeof(NewGameTests), nameof(EscapeOnTheNameIn));
+	}
+
+	private static void EscapeOnTheNameIn()
+	{
+		StartAndWaitForConsent();
+		Play.Press(KeyCode.S);
+		Play.Press(KeyCode.D);
+		Play.Press(KeyCode.Space);
+		InputField field = WaitForNameInput();
+		field.text = "Sunny";
+		Play.Press(KeyCode.Escape);
+		Play.Frames(30);
+		Assert.Null(SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.TalkWindow));	// no "Call it Sunny?"
+		Assert.Equal(2, SingletonMonoBehaviour<UIManager>.Instance.GetUIStackCount());	// the keyboard alone, still asking
+		Assert.True(field.isFocused);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	//------------------------------------------------------------------------------------------
 	/// <summary>A fresh install's new game: consent, then the opening names the farm.</summary>
 	internal static void NameTheFarm(string name)

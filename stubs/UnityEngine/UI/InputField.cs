@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: InputField (its text and focus; Return or Escape ends the edit and calls onEndEdit).
+// Stand-in for the Unity engine: InputField (its text and focus; Return or Escape ends the edit and calls onEndEdit, Escape marking it canceled).
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 
@@ -17,6 +17,7 @@ namespace UnityEngine.UI
 
 		SubmitEvent mOnEndEdit = new SubmitEvent();
 		bool mIsFocused;
+		bool mWasCanceled;
 
 		public string text
 		{
@@ -39,6 +40,11 @@ namespace UnityEngine.UI
 			get { return mIsFocused; }
 		}
 
+		public bool wasCanceled
+		{
+			get { return mWasCanceled; }
+		}
+
 		public SubmitEvent onEndEdit
 		{
 			get { return mOnEndEdit; }
@@ -52,6 +58,7 @@ namespace UnityEngine.UI
 				return;
 			}
 			mIsFocused = true;
+			mWasCanceled = false;
 			if (EventSystem.current != null)
 			{
 				EventSystem.current.SetSelectedGameObject(gameObject);
@@ -92,6 +99,7 @@ namespace UnityEngine.UI
 			}
 			if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Escape))
 			{
+				mWasCanceled = Input.GetKeyDown(KeyCode.Escape);
 				DeactivateInputField();
 			}
 		}
