@@ -7,14 +7,16 @@ public class DisableStatusInfoEvent : IScheduledEvent {
 	}
 
 	/// <summary>
-	/// The timer is ended only when the part exists, but the callback unsubscribe always runs.
+	/// The timer is ended only when the part exists, but the callback unsubscribe runs whenever a part was given.
 	/// </summary>
 	public void Execute() {
 		if (mStatusInfo != null) {
 			mStatusInfo.EndTimer();
 		}
 		// Without this the scheduler would keep updating the timer after the status ends.
-		mScheduler.ChangedTimeCallback -= mStatusInfo.UpdateTimer;
+		if ((object)mStatusInfo != null) {
+			mScheduler.ChangedTimeCallback -= mStatusInfo.UpdateTimer;
+		}
 	}
 	
 	public void ExecuteWhenSkipped() {
