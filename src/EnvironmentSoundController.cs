@@ -26,6 +26,11 @@ public class EnvironmentSoundController : AbstractDistanceDecaySoundController
             // The key arrives by callback. Until then it stays -1, and Update passes -1 to
             // SetVolume.
             mSoundKey = key;
+            // If this object was destroyed before the key arrived, stop the sound now.
+            if (this == null)
+            {
+                Stop();
+            }
         });
     }
 
