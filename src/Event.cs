@@ -243,9 +243,8 @@ public class EventSceneController : SceneController
         user.Farm.Weather.ClearForceChangeWeather();
         user.ClearForceChangeTime();
 
-        // This dereferences mEventContentsController with no null check, so it needs CreateScene
-        // to have run first.
-        if (mEventContentsController.IsTemporallyEmptyItemSlots)
+        // mEventContentsController is null when the event ends before CreateScene has run.
+        if (mEventContentsController != null && mEventContentsController.IsTemporallyEmptyItemSlots)
         {
             mEventContentsController.ResetTemporallyAllItemSlots();
         }
