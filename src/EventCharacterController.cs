@@ -431,6 +431,7 @@ public class EventCharacterController : MonoBehaviour {
         PlayAction(Define.Action.Id.Walk);
         mAgentController.SetUpdateRotation(is_update_rotation);
         mLoopMoveController.SetLoopType(is_ping_pong);
+        mLoopMoveController.SetLoopCount(count);
         mLoopMoveController.Start();
     }
 
@@ -790,10 +791,9 @@ public class EventCharacterLoopMoveController {
     }
 
     /// <summary>
-    /// Arrival handler for every leg. With a positive count, each arrival only counts down, and
-    /// reaching zero asks for a stop at the end of the loop. With a count of zero or less, the
-    /// arrival marks the leg as finished so that Update can wait out the interval and start the
-    /// next leg.
+    /// Arrival handler for every leg. Each arrival marks the leg as finished, so that Update can
+    /// wait out the interval and start the next leg. With a positive count, each arrival also
+    /// counts down, and reaching zero asks for a stop at the end of the loop.
     /// </summary>
     void ArrivedCallback() {
         if (mLoopCount > 0) {   // ループカウントが0より大きければ
@@ -801,6 +801,7 @@ public class EventCharacterLoopMoveController {
             if (mLoopCount == 0) {  // 0になったら
                 Stop(false); // 終了
             }
+            mIsMoveEnd = true;
         } else {
             mIsMoveEnd = true;
         }
