@@ -123,7 +123,10 @@ public class EventChargeState : IFarmState {
 		// The button was released during the wait, so this tick adds no charge and goes straight
 		// to Action.
 		if(!mIsCharging) {
-			mChangeStateCallback(Define.Scene.Farm.StateEnum.Action, null, mStackedCommand);
+			// A playing animation makes the switch from its end callback instead.
+			if(!mIsPlaying) {
+				mChangeStateCallback(Define.Scene.Farm.StateEnum.Action, null, mStackedCommand);
+			}
 			return;
 		}
 
