@@ -47,16 +47,19 @@ public class EventHandleableAnimator : MonoBehaviour, IAnimatorEventReceiver
 		RegisterCallback(mEnteringCallbackTable, state_name_hash, entering_callback);
 		RegisterCallback(mExitedCallbackTable, state_name_hash, exited_callback);
 
-		// The same state on the same layer is not restarted; the new callbacks are queued on the
-		// state already playing.
+		// The same state on the same layer is not restarted while it is still playing; the new
+		// callbacks are queued on the state already playing.
 		if (mStateNameHash == state_name_hash && mLayerIndex == layer_index) {
-			return;
+			AnimatorStateInfo info = mAnimator.GetCurrentAnimatorStateInfo(layer_index);
+			if ((info.shortNameHash == state_name_hash || info.fullPathHash == state_name_hash) && (info.loop || info.normalizedTime < 1.0f)) {
+				return;
+			}
 		}
 
 		mStateNameHash = state_name_hash;
 		mLayerIndex = layer_index;
 
-		mAnimator.Play(state_name_hash, layer_index);
+		mAnimator.Play(state_name_hash, layer_index, 0.0f);
 	}
 
 	/// <summary>
