@@ -89,6 +89,9 @@ public class EventImageUIPartController : UIPartController
 	
 	public void ShowTalk(string talker_name, string talk_text)
 	{
+		SystemUtility.Deactivate(mTalk2WindowObject);
+		SystemUtility.Activate(mTalk1WindowObject);
+		
 		mTalk1NameText.text = talker_name;
 		mRubyTextGenerator_01.Clear();
 		mRubyTextGenerator_02.Clear();
