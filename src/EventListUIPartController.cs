@@ -548,9 +548,8 @@ public class EventListUIPartController : UIPartController
       this.PlayCursorSound();
     }
     this.mShowListIndex = index;
-    // Here the cell index is set equal to the list index, which holds only while no scroll has
-    // happened.
-    this.mTableViewIndex = index;
+    // The cell index is the list index folded into the pooled cells.
+    this.mTableViewIndex = index % this.mTableViewCount;
     this.mUICursor.transform.SetParent(this.mUICursorDictionaly[this.mTableViewIndex].transform.Find(UI_CURSORNULL_PATH), false);
   }
 
