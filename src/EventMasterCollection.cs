@@ -150,9 +150,9 @@ public class EventMasterCollection : IMasterCollection {
 	}
 
 	public bool ShouldSetup() {
-		// With &&, this returns true only when neither the event table nor the reward table has
-		// finished setting up. The group table is not checked.
-		return !CEventData.IsSetupEnd() && !CRewardEventData.IsSetupEnd();
+		// This returns true when either the event table or the reward table has not finished
+		// setting up. The group table is not checked.
+		return !CEventData.IsSetupEnd() || !CRewardEventData.IsSetupEnd();
 	}
 
 	/// <summary>
