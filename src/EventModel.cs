@@ -198,7 +198,7 @@ public class EventModel : INullableModel
                     return false;
                 }
             }
-            else if( checkEnd )
+            else if( checkEnd && endDay == 0 )
             {
                 return false;
             }
