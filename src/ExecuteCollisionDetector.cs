@@ -39,7 +39,7 @@ public class ExecuteCollisionDetector : MonoBehaviour {
 				}
 				int index = mCollidedObjectList.IndexOf(obj);
 				if(index != -1) {
-					is_collides[index] = true;
+					if(index < is_collides.Length) is_collides[index] = true;
 				} else {
 					obj.OnEnterExecute(mTransform, mUnitController);
 					mCollidedObjectList.Add(obj);
