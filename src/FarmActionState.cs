@@ -49,7 +49,9 @@ public class FarmActionState : IFarmState {
 		mPlayerController.NavMeshAgentController.SetAvoidancePriority(0);
         mNpcGroupController.Resume();
         mAnimalGroupController.Resume();
-        mBugGroupController.Resume();
+        if (mBugGroupController != null) {
+            mBugGroupController.Resume();
+        }
 
         mActions.Clear();
 		AddActions(mStackedCommand.GetActions());
