@@ -47,7 +47,7 @@ public class FarmActionTargetState : IFarmState {
 		mPlayerController.NavMeshAgentController.SetAvoidancePriority(0);
         mNpcGroupController.Resume();
         mAnimalGroupController.Resume();
-        mBugGroupController.Resume();
+        if (mBugGroupController != null) mBugGroupController.Resume();
 
 		mActions.Clear();
 		AddActions(mStackedCommand.GetActions());
