@@ -110,10 +110,11 @@ public class FarmAnimalLiftUpState : IFarmState
             return;
         }
         ResponseModel response = null;
-        // The stacked command must succeed first. On failure nothing has been changed yet, so
-        // returning to Free is enough.
+        // The stacked command must succeed first. On failure nothing has been changed yet; the
+        // phase is set to End so that EndCallback does not force-drop an earlier carried animal.
         if(!stacked_command.Execute(out response)) 
         {
+            mPhase = Phase.End;
             mChangeStateCallback(Define.Scene.Farm.StateEnum.Free);
             return;
         }
