@@ -326,8 +326,10 @@ public class FarmFishingState : IFarmState
                     }
 
                     mPlayerController.PlayAction(Define.Action.Id.FishFight, () => {
-                        // If effect creation gives null this still calls Remove on it.
-                        effect.Remove();
+                        // Remove is called only when effect creation gave an effect.
+                        if (effect != null) {
+                            effect.Remove();
+                        }
                         mPhase = Phase.FightEnd;
                     });
                 });
