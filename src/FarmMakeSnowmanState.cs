@@ -143,7 +143,7 @@ public class FarmMakeSnowmanState : IFarmState
         }
 
         // Effects are created asynchronously and may not be ready on the first frames. A null
-        // result leaves the slot empty, and EndCallback then calls Remove on that empty slot.
+        // result leaves the slot empty, and EndCallback then skips that empty slot.
         SingletonMonoBehaviour<EffectFactory>.Instance.Create(
             Define.Snowman.SNOWBALL_SIZEUP_EFFECT_ID,
             (EffectController effect) =>
@@ -415,14 +415,14 @@ public class FarmMakeSnowmanState : IFarmState
             mBugGroupController.Stay();
         }
 
-        if (mIsPlayedSizeUpEffect == false)
+        if (mIsPlayedSizeUpEffect == false && mSizeUpEffect != null)
         {
             mSizeUpEffect.Remove();
         }
 
         for (int i = 0; i < 6; i++)
         {
-            if (mIsPlayedBreakEffects[i] == false)
+            if (mIsPlayedBreakEffects[i] == false && mBreakEffects[i] != null)
             {
                 mBreakEffects[i].Remove();
             }
