@@ -257,12 +257,11 @@ public class FarmPlayerController : MonoBehaviour
 
     if (IsRide)
     {
-      // While riding, Ride is played first, but Idle then replaces it whenever auto action is on.
+      // While riding, Ride is played and stays in place of Idle.
       PlayAction(Define.Action.Id.Ride);
     }
-
     // 歩行アニメーション自動の場合はIdleに必ず戻しておく
-    if (mIsAutoMoveAction)
+    else if (mIsAutoMoveAction)
     {
       PlayAction(Define.Action.Id.Idle);
     }
