@@ -577,6 +577,18 @@ public class FarmRideHorseState : IFarmState
 			// 動物を停止状態にする
 			mAnimalController.UnitController.PlayAction(Define.Action.Id.Idle, Define.Action.TRANSITION_DURATION);
 
+			// 動物・プレイヤーの設定を元に戻す. IsRide stays set, as the overwork state reads it
+			// to play RideFall.
+			mIsSyncRideNode = false;
+			mAnimalController.NavMeshAgentController.SetAgentRadius(RIDE_OFF_AGENT_RADIUS);
+			mAnimalController.NavMeshAgentController.SetEnabled(true);
+			mAnimalController.IsAutoMoveAction = true;
+			mPlayerController.IsAutoMoveAction = true;
+			mAnimalController.IsRideOn = false;
+			SingletonMonoBehaviour<FarmManager>.Instance.ClearAllowedDestinationMapIds();
+			if (mFootStepController != null) mFootStepController.Enable();
+			mPhase = Phase.Wait;
+
 			// 「気絶」状態に遷移する
 			mChangeStateCallback.Invoke(Define.Scene.Farm.StateEnum.Overwork);
 
