@@ -100,7 +100,7 @@ public class FarmScheduleRegisterer {
 		// The end event is registered even for tools; only the status display below is skipped for
 		// them.
 		mScheduler.RegisterEvent( end_time.Hour, end_time.Minute, mGadgetEventFactory.CreateEndUsingGadgetEvent(using_gadget.ItemId));
-		if ( is_tool ) {
+		if ( is_tool || mFarmTopUIController == null ) {
 			return;
 		}
 
