@@ -123,6 +123,7 @@ public class FarmThanksgivingPresentState : IFarmState {
 
     // 不正なアイテムIDだったら抜ける
     if(mItemId == -1) {
+      mNpcController = null;
       FinishedActionCallback();
       return;
     }
@@ -273,7 +274,7 @@ public class FarmThanksgivingPresentState : IFarmState {
     SingletonMonoBehaviour<UserManager>.Instance.User.Farm.ClearThankGivingPresentNpcs();
 
     if(mNpcController != null) {
-      // Restores the AI id saved in SetUp; if setup quit before that, this is still 0.
+      // Restores the AI id saved in SetUp; the controller is kept only when SetUp has run.
       mNpcController.AITaskExecutor.ChangeAI(mBeforeAIId);
     }
 
