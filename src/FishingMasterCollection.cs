@@ -44,6 +44,7 @@ public class FishingMasterCollection : IMasterCollection {
         }
 
         mFishingPoints.Clear();
+        mFishingPointDatas.Clear();
         CFishingPoint.Setup( SingletonMonoBehaviour<AssetBundleManager>.Instance.LoadAsset<TextAsset>( "Binary/FishingPointData" , Define.System.Extension.BYTES , Define.System.Language.JAPAN ) );
         CFishingPoint.SFishingPoint[] fishing_point_datas = SystemUtility.ValueToArray( CFishingPoint.mFishingPointStructDic );
         for (int i = 0; i < fishing_point_datas.Length; ++i) {
