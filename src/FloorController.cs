@@ -1428,9 +1428,9 @@ public class FloorController : MonoBehaviour
 		foreach ( KeyValuePair<int, FloorChipController> chips in mDicChip )
 		{
 			FloorChipController floor_controller = chips.Value;
-			// Only the first FurnitureController under each tile is checked; when a road sits
-			// under a speaker, the road may be found first.
-			FurnitureController furniture_controller = floor_controller.gameObject.GetComponentInChildren<FurnitureController>();
+			// The first speaker FurnitureController under each tile is checked, so a road under
+			// a speaker is skipped.
+			FurnitureController furniture_controller = floor_controller.gameObject.GetComponentsInChildren<FurnitureController>().FirstOrDefault( c => FurnitureUtility.IsJukebox( c.Id ) );
 			if ( furniture_controller != null && FurnitureUtility.IsJukebox( furniture_controller.Id ))
 			{
 				// Turning music off stops every speaker; otherwise only the chosen tile plays and
