@@ -79,7 +79,7 @@ public class FurnitureListUIController : UIController
 		{
 			mShopItemDatas = args.ShopItemDatas;
 			// Items are grouped by Category, and each distinct category becomes one tab. An empty
-			// ShopItemDatas leaves the dictionary empty, and First() below then throws.
+			// ShopItemDatas leaves the dictionary empty, and the initial list below is empty.
 			mShopTabItemDic = new Dictionary<int, List<CraftShopItemDataModel>>();
 
 			foreach (CraftShopItemDataModel data in mShopItemDatas)
@@ -110,8 +110,8 @@ public class FurnitureListUIController : UIController
 				mFurnitureListUIPartController.OnSetItemExplainCallback += mShopWindowUIPartController.SetShopItemExplain;
 				// The first dictionary entry supplies the initial list. Tab names below are built
 				// from the same Keys enumeration, so the opening list and the first tab agree.
-				KeyValuePair<int, List<CraftShopItemDataModel>> contents = mShopTabItemDic.First();
-				mFurnitureListUIPartController.Initialize(contents.Value);
+				List<CraftShopItemDataModel> contents = mShopTabItemDic.Count > 0 ? mShopTabItemDic.First().Value : new List<CraftShopItemDataModel>();
+				mFurnitureListUIPartController.Initialize(contents);
 			}
 
 			if (mShopTabUIPartController != null)
