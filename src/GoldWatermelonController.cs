@@ -131,6 +131,7 @@ public class GoldWatermelonController : MonoBehaviour, ICommandHolderObject
 	/// </summary>
 	private IEnumerator BreakCoroutine()
 	{
+		yield return null;
 		AnimatorStateInfo start_info = mAnimator.GetCurrentAnimatorStateInfo(0);
 		float start_nomalized_time = start_info.normalizedTime;
 		while (true)
