@@ -135,9 +135,9 @@ public class GroundAreaModel : INullableModel {
 		}
 
 		for (int i = 0; i < mGrounds.Length; ++i) {
-			// Does not skip null entries, unlike the other loops. Counts only crops that are
+			// Skips null entries, like the other loops. Counts only crops that are
 			// planted but not yet harvestable.
-			if (null == mGrounds[i].Crop) {
+			if (null == mGrounds[i] || null == mGrounds[i].Crop) {
 				continue;
 			}
 
