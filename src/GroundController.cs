@@ -163,8 +163,9 @@ public class GroundController : MonoBehaviour {
                 MapModel map = SingletonMonoBehaviour<UserManager>.Instance.User.CurrentMap;
                 MapModel upper_map = SingletonMonoBehaviour<UserManager>.Instance.User.Farm.GetMap(map.Master.UpperMapId);
                 areas = GroundUtility.InitializeGroundAreas(map, upper_map, creators);
-                // The restart only happens after regeneration; mChips may already hold areas added
-                // before the mismatch, which the recursive call would add again.
+                // The restart only happens after regeneration; areas added before the mismatch are
+                // cleared so the recursive call can add them again.
+                mChips.Clear ();
                 SetupGroundChips(areas, creators);
                 return;
             }
