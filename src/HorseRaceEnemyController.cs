@@ -111,13 +111,13 @@ public class HorseRaceEnemyController : HorseRaceHorseController
 				break;
 			}
 			float x = base.transform.position.x;
-			float num2 = 0f;
-			float num3 = 0f;
+			float num2 = float.MaxValue;
+			float num3 = float.MaxValue;
 			HorseRaceHurdleController[] array4 = mContentsController.GetHurdles(0);
 			foreach (HorseRaceHurdleController horseRaceHurdleController in array4)
 			{
 				float x2 = horseRaceHurdleController.transform.position.x;
-				// Nearest hurdle ahead in each outer lane; 0 if none, which also wins the
+				// Nearest hurdle ahead in each outer lane; float.MaxValue if none, which wins the
 				// comparison against a real hurdle.
 				if (x2 > x)
 				{
