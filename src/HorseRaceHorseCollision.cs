@@ -76,12 +76,6 @@ public class HorseRaceHorseCollision : MonoBehaviour
 			{
 				mHorseController.SetJumpSuccessArea();
 			}
-			// ジャンプチェック判定
-			else if (other.CompareTag("Obstacle") &&
-				other.name == "JumpCheckArea")
-			{
-				mHorseController.SetJumpCheckArea();
-			}
 		}
 		else if (name == "LaneChangeArea")
 		{
