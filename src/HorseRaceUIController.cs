@@ -221,7 +221,7 @@ public class HorseRaceUIController : UIController
 		{
 			SystemUtility.Activate(mNewRecordUIPartController);
 			// The badge is moved under the row that matches player_rank.
-			mNewRecordUIPartController.transform.SetParent(mResultUIPartController.GetNewRecordTransform(player_rank));
+			mNewRecordUIPartController.transform.SetParent(mResultUIPartController.GetNewRecordTransform(player_rank), false);
 		}
 		else
 		{
