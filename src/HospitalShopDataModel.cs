@@ -23,8 +23,8 @@ public class HospitalShopDataModel : INullableModel {
 	}
 	
 	public bool IsNull() {
-		// Throws if mLastUpdateTime is null, for example after CleanupNullModel clears it.
-		return mLastUpdateTime.IsNull();
+		// A missing mLastUpdateTime, for example after CleanupNullModel clears it, counts as null.
+		return null == mLastUpdateTime || mLastUpdateTime.IsNull();
 	}
 	
 	public void CleanupNullModel() {
