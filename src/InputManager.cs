@@ -152,9 +152,12 @@ public class InputManager : SingletonMonoBehaviour<InputManager>, IDontDestroy
 	{
 		// 入力ボタンを記録しておく
 		mInputButtonDown.On(action_button);
-		// Invoked without a null check, so this throws when no handler is registered. The forced
+		// Invoked only when a handler is registered. The forced
 		// button is added to this frame's down data, which the next UpdateInputs clears.
-		InputButtonDownCallback(mInputButtonDown);
+		if (InputButtonDownCallback != null)
+		{
+			InputButtonDownCallback(mInputButtonDown);
+		}
 	}
 
 	//=========================================================================
@@ -171,7 +174,10 @@ public class InputManager : SingletonMonoBehaviour<InputManager>, IDontDestroy
 			// 入力ボタンを記録しておく
 			mInputButtonDown.On(action_buttons[i]);
 		}
-		InputButtonDownCallback(mInputButtonDown);
+		if (InputButtonDownCallback != null)
+		{
+			InputButtonDownCallback(mInputButtonDown);
+		}
 	}
 
 	//=========================================================================
