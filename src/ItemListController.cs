@@ -142,8 +142,8 @@ public class ItemListController : MonoBehaviour
 			}
 		}
 
-		mItemBlockParents = new Transform[mRowCount * Define.Item.INVENTORY_LENGTH];
-		mItemBlocks = new ItemBlockUIPartController[mItemBlockParents.Length];
+		Array.Resize(ref mItemBlockParents, mRowCount * Define.Item.INVENTORY_LENGTH);
+		Array.Resize(ref mItemBlocks, mItemBlockParents.Length);
 
 		mLiftItemBlock = UIFactory.Instance.Create(Define.UI.PartTypeEnum.ItemBlock, transform) as ItemBlockUIPartController;
 		mLiftItemBlock.Initialize();
@@ -503,6 +503,7 @@ public class ItemListController : MonoBehaviour
 		if (mCursorBackIndex != -1)
 		{
 			CursorIndex = mCursorBackIndex;
+			mCursorBackIndex = -1;
 		}
 
 		SystemUtility.Activate(mCursor);
