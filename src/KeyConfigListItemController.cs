@@ -146,8 +146,8 @@ public class KeyConfigListItemController : MonoBehaviour
 			mCursorIndex = 0;
 		}
 
-		// Skips disabled buttons by recursing; if every button is disabled this never ends.
-		if (ItemType == ItemTypeEnum.SubItem && !mSubItemButtons[mCursorIndex].IsEnable)
+		// Skips disabled buttons by recursing; if every button is disabled the cursor stays where it lands.
+		if (ItemType == ItemTypeEnum.SubItem && !mSubItemButtons[mCursorIndex].IsEnable && Array.Exists(mSubItemButtons, b => b.IsEnable))
 		{
 			IncrementButtonIndex();
 		}
@@ -162,7 +162,7 @@ public class KeyConfigListItemController : MonoBehaviour
 			mCursorIndex = mMaxCursorIndex - 1;
 		}
 
-		if (ItemType == ItemTypeEnum.SubItem && !mSubItemButtons[mCursorIndex].IsEnable)
+		if (ItemType == ItemTypeEnum.SubItem && !mSubItemButtons[mCursorIndex].IsEnable && Array.Exists(mSubItemButtons, b => b.IsEnable))
 		{
 			DecrementButtonIndex();
 		}
