@@ -102,8 +102,8 @@ public class KitchenToolListUIPartController : UIPartController
 			mSubmitCallback( null );
 			return;
 		}
-		// Button index is one past the tool index because slot 0 is the nothing button; this
-		// assumes every tool got a button, which fails if there are more tools than mToolButtons.
+		// Button index is one past the tool index because slot 0 is the nothing button; only
+		// tools that got a button can be selected here.
 		mSubmitCallback( mCookingTools[mCursorIndex - 1] );
 	}
 
@@ -171,9 +171,8 @@ public class KitchenToolListUIPartController : UIPartController
 		}
 		else
 		{
-			// One extra slot for the nothing button; if tools outnumber mToolButtons the trailing
-			// slots stay null.
-			mButtons = new ButtonController[mCookingTools.Length + 1];
+			// One extra slot for the nothing button; tools beyond mToolButtons get no slot.
+			mButtons = new ButtonController[Math.Min( mCookingTools.Length, mToolButtons.Length ) + 1];
 			mButtons[buttonIndex++] = mNothingButton;
 			for ( toolIndex = 0 ; toolIndex < mCookingTools.Length && toolIndex < mToolButtons.Length && buttonIndex < mButtons.Length ; toolIndex++, buttonIndex++ )
 			{
