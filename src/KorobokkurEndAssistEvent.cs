@@ -164,7 +164,7 @@ public class KorobokkurEndAssistEvent : IScheduledEvent {
 				if (daily_gatherings[j].Exists) {
 					if (daily_gatherings[j].Id == gathering_id || daily_gatherings[j].Id == special_gathering_id) {
 						SingletonMonoBehaviour<UserManager>.Instance.User.ShippingBox.AddItem(new ItemModel(
-							daily_gatherings[j].Master.ItemId, Mathf.CeilToInt(hens[j].AffectionDegreeRate / 2.0f), 1, -1));
+							daily_gatherings[j].Master.ItemId, daily_gatherings[j].Quality, 1, -1));
 						daily_gatherings[j].Reset();
 					}
 				}

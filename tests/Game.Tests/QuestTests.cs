@@ -109,6 +109,36 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void TheHensHelperShipsEveryEggInTheCoopAtItsOwnQuality()
+	{
+		Isolated.Run(typeof(QuestTests), nameof(HensHelperIn));
+	}
+
+	private static void HensHelperIn()
+	{
+		AnimalTests.StartWith(u => {
+			u.GetKorobokkur(128).Assist(3);	// hired to gather the hens' eggs
+			u.AddAnimal(114);	// one hen; the coop holds two of its eggs, laid at qualities 2 and 4
+			MapModel coop = u.Farm.GetMap(Define.Animal.GetBarnMapId(114));
+			coop.AddDailyGathering(600, new Vector3(-80, 0, -112), 2);
+			coop.AddDailyGathering(601, new Vector3(-78, 0, -112), 4);
+		});
+		UserModel user = SingletonMonoBehaviour<UserManager>.Instance.User;
+		Play.Press(KeyCode.Escape);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 2);
+		Play.Press(KeyCode.Space);	// nap
+		Play.WaitFor(Define.UI.TypeEnum.Siesta, 2);
+		for (int i = 0; i < 5; i++) {
+			Play.Press(KeyCode.RightArrow);	// 7:00 to 12:00
+		}
+		Play.Press(KeyCode.Space);
+		Assert.True(Play.RunUntil(() => user.Time.Hour == Define.Time.NOON, 600), "the nap did not skip to noon");
+		Assert.True(Play.RunUntil(() => SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
+		Assert.Equal(new[] { "3200100:2", "3200102:4" }, user.ShippingBox.Slots.Where(item => item != null).Select(item => item.Id + ":" + item.Quality).OrderBy(s => s));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
 	public void AHelperSellsTheWeatherBoxWhichThenStandsOnTheFarmAndIsDelivered()
 	{
 		Isolated.Run(typeof(QuestTests), nameof(HelperShopIn));
