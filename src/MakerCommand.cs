@@ -78,9 +78,8 @@ public class MakerCommand : AbstractCommand
                 // Only the partial stack counts: with MAX_STACK 99 and 150 held, 150 % 99 is 51,
                 // leaving room for 48.
                 current_item_count %= Define.Item.MAX_STACK;
-                // This fallback ignores the made-item count per batch, so each batch is treated as
-                // one item.
-                max_count = Mathf.Min(Define.Item.MAX_STACK - current_item_count, hand_item.Count);
+                // This fallback divides the room by the made-item count per batch.
+                max_count = Mathf.Min((Define.Item.MAX_STACK - current_item_count) / mMadeItemCount, hand_item.Count);
             }
 
             SelectItemCountDialogUIController.Argument argument = new SelectItemCountDialogUIController.Argument(
@@ -90,11 +89,17 @@ public class MakerCommand : AbstractCommand
                 , (count) =>
             {
                 // The ingredient is taken before output is added; if adding fails the ingredient
-                // is not returned here.
-                if (UserManager.Instance.User.Inventory.TryReduceItemInHand(count)
-                && UserManager.Instance.User.Inventory.TryAddItem(mMadeItemId, hand_item.Quality, mMadeItemCount * count))
+                // is returned here.
+                if (UserManager.Instance.User.Inventory.TryReduceItemInHand(count))
                 {
-                    mMakerController.SetPlayAction();
+                    if (UserManager.Instance.User.Inventory.TryAddItem(mMadeItemId, hand_item.Quality, mMadeItemCount * count))
+                    {
+                        mMakerController.SetPlayAction();
+                    }
+                    else
+                    {
+                        UserManager.Instance.User.Inventory.TryAddItem(mIngredientItemId, hand_item.Quality, count);
+                    }
                 }
                 // The dialog is closed whether or not the processing succeeded.
                 UIManager.Instance.PopExceptForBottom();

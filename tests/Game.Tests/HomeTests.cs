@@ -256,6 +256,35 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void TheSeedMakerOffersOnlyAsManyCropsAsTheSeedsHaveRoomFor()
+	{
+		Isolated.Run(typeof(HomeTests), nameof(MakerRoomIn));
+	}
+
+	private static void MakerRoomIn()
+	{
+		Play.StartOnFarm(user =>
+		{
+			user.Inventory.TryAddItem(POTATO, 3, 10);
+			user.Inventory.TryAddItem(POTATO_SEED, 3, 90);	// room for three batches of three seeds
+			for (int i = 0; i < Define.Item.INVENTORY_LENGTH - 2; i++) {
+				user.Inventory.TryAddItem(Define.Item.ID_HOE + i, 1, 1);	// no slot left free
+			}
+			user.Farm.AddBuildingModel(Define.Building.SEEDS_MAKER_PARENT_BUILD_ID);
+		});
+		Walk(KeyCode.D, () => Player.LocalPosition.z <= 4.6f);
+		Walk(KeyCode.W, () => Faces<SeedMakerCommand>());
+		Play.Press(KeyCode.Space);
+		WaitForTop(Define.UI.TypeEnum.SelectItemCountDialog);
+		Play.Press(KeyCode.UpArrow);	// up to the most offered
+		Play.Press(KeyCode.Space);
+		Play.Press(KeyCode.Space);	// yes
+		WaitForFarm();
+		Assert.Equal(new[] { 7, 99 }, new[] { User.Inventory.GetItemCount(POTATO), User.Inventory.GetItemCount(POTATO_SEED) });
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
 	public void AJukeboxPlacedInTheFarmhousePlaysAChosenTune()
 	{
 		Isolated.Run(typeof(HomeTests), nameof(JukeboxIn));
