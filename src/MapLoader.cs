@@ -32,6 +32,7 @@ public class MapLoader : MonoBehaviour {
 	private List<GameObject> mBuildingList = new List<GameObject>();
 	private List<GameObject> mGoodsList = new List<GameObject>();
 	private SnowmanFactory mSnowmanFactory = new SnowmanFactory();
+	private int mMapEffectCount = 0;
 
 	public List<EffectLocatorController> EffectLocatorControllers {
 		get { return mEffectLocatorControllers; }
@@ -82,6 +83,7 @@ public class MapLoader : MonoBehaviour {
 		// or Update would keep polling the old ones.
 		RemoveEffects();
 		GetEffects(mCurrentMapObject.transform);
+		mMapEffectCount = mEffectLocatorControllers.Count;
 		GetSnowball(mCurrentMapObject.transform);
 		// Carnival buildings are skipped while the Event scene is active.
 		UpdateMapBuildings(SingletonMonoBehaviour<SceneManager>.Instance.Scene != Define.Scene.NameEnum.Event);
@@ -127,6 +129,8 @@ public class MapLoader : MonoBehaviour {
 			}
 			mGoodsList.Clear();
 		}
+
+		RemoveBuildingEffects();
 
 		// 建物を読み込み
 		if (is_load_carnival_buildings) {
@@ -188,8 +192,8 @@ public class MapLoader : MonoBehaviour {
 			if (map_datail_parameter_transform.name.StartsWith(Define.Building.ANCHOR_NAME_PREFIX)) {
 
 				for (int i = 0; i < map_datail_parameter_transform.childCount; ++i) {
-					// 直下のみ破棄するのでずっと0を指定
-					UnityEngine.Object.Destroy(map_datail_parameter_transform.GetChild(0).gameObject);
+					// 直下の子を全て破棄
+					UnityEngine.Object.Destroy(map_datail_parameter_transform.GetChild(i).gameObject);
 				}
 
 				string building_id_string = map_datail_parameter_transform.name.Replace(Define.Building.ANCHOR_NAME_PREFIX, string.Empty);
@@ -240,8 +244,13 @@ public class MapLoader : MonoBehaviour {
 						building_or_goods_id += season_id;
 					}
 
-					mBuildingList.Add(SingletonMonoBehaviour<BuildingFactory>.Instance.CreateBuilding(building_or_goods_id, building_map_base.transform));
-					GetEffects(building_map_base.transform);
+					GameObject building = SingletonMonoBehaviour<BuildingFactory>.Instance.CreateBuilding(building_or_goods_id, building_map_base.transform);
+					mBuildingList.Add(building);
+					if (building_map_base != map_datail_parameter_transform.gameObject) {
+						GetEffects(building_map_base.transform);
+					} else if (building != null) {
+						GetEffects(building.transform);
+					}
 				}
 
 			} else if (map_datail_parameter_transform.name.StartsWith(Define.Goods.ANCHOR_NAME_PREFIX)) {
@@ -352,6 +361,17 @@ public class MapLoader : MonoBehaviour {
 
 		}
 		mEffectLocatorControllers.Clear();
+	}
+
+	private void RemoveBuildingEffects() {
+		for (int i = mMapEffectCount; i < mEffectLocatorControllers.Count; ++i) {
+			if (mEffectLocatorControllers[i].EffectController != null) {
+				mEffectLocatorControllers[i].EffectController.Remove();
+			}
+		}
+		if (mEffectLocatorControllers.Count > mMapEffectCount) {
+			mEffectLocatorControllers.RemoveRange(mMapEffectCount, mEffectLocatorControllers.Count - mMapEffectCount);
+		}
 	}
 
 	private void GetSnowball(Transform map_root) {
