@@ -324,8 +324,10 @@ public class MapModel : INullableModel {
             if (mLimitedSeason != Define.Time.SeasonEnum.None) {
                 season = mLimitedSeason;
             }
-            // Unlike WetGrounds, this has no null check on the area elements.
-            GroundAreas[ i ].DryGrounds(season, is_rained, is_occurred_disaster, should_grow_weed, Master.IsOutdoor);
+            // Like WetGrounds, area elements that are null are skipped.
+            if( GroundAreas[ i ] != null ) {
+                GroundAreas[ i ].DryGrounds(season, is_rained, is_occurred_disaster, should_grow_weed, Master.IsOutdoor);
+            }
         }
     }
 
@@ -439,7 +441,8 @@ public class MapModel : INullableModel {
         }
 
         for (int i = 0; i < GroundAreas.Length; i++) {
-            GroundAreas[i].WitherCrops(season);
+            if (GroundAreas[i] != null)
+                GroundAreas[i].WitherCrops(season);
         }
     }
 
@@ -450,7 +453,8 @@ public class MapModel : INullableModel {
         }
 
         for (int i = 0; i < mDigs.Length; i++) {
-            mDigs[i].SearchDig = false;
+            if (mDigs[i] != null)
+                mDigs[i].SearchDig = false;
         }
     }
 
