@@ -76,7 +76,7 @@ public class MaterialItemGroupController : MonoBehaviour
     if (mPrioritySlotIndexes == null)
     {
       // 指定がなければ0固定
-      mPrioritySlotIndexes = new int[material_items.Length];
+      mPrioritySlotIndexes = new int[material_items == null ? 0 : material_items.Length];
       for (int i = 0; i < mPrioritySlotIndexes.Length; i++)
       {
         mPrioritySlotIndexes[i] = 0;
@@ -85,8 +85,8 @@ public class MaterialItemGroupController : MonoBehaviour
 
     // 所持数はデータが残ることがあるのできれいにしておく
     mStockCountDic.Clear();
-    // Read for Length before the null check below, so a null material_items array throws here.
-    mBaseNums = new int[material_items.Length];
+    // Sized before the null check below; a null material_items array gives an empty array.
+    mBaseNums = new int[material_items == null ? 0 : material_items.Length];
 
     // 材料素材の用意
     if (material_items == null || material_items.Length == 0)
@@ -100,7 +100,7 @@ public class MaterialItemGroupController : MonoBehaviour
         }
       }
 
-      mMaterialItemKeys = new int[material_items.Length];
+      mMaterialItemKeys = new int[material_items == null ? 0 : material_items.Length];
       mMakeableNum = Define.Item.MAX_STACK;
 
       return;
