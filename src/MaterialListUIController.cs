@@ -250,10 +250,12 @@ public class MaterialListUIController : UIController {
                     for (int i = 0; i < mRecipeData.MaterialItems.Length; i++) {
                         // インベントリまたは冷蔵庫を検索
                         ItemModel item = Array.Find(mInventoryItems, x => x.Id == mRecipeData.MaterialItems[i].Id);
+                        bool is_storage_item = false;
                         // The inventory is searched first, so when both containers hold the
                         // material, the inventory stack is used.
                         if (item == null) {
                             item = Array.Find(mStorageItems, x => x.Id == mRecipeData.MaterialItems[i].Id);
+                            is_storage_item = item != null;
                         }
                         // 見つからなければスキップ
                         if (item == null) {
@@ -264,7 +266,7 @@ public class MaterialListUIController : UIController {
                         mSelectMaterialItems[i] = new ManageMaterialItemModel(item_slots);
                         // Quality is -1 for items without quality; the last argument is 0 for the
                         // inventory and 1 for the refrigerator, as in the chest callback.
-                        mSelectMaterialItems[i].SetItem(item.Id, item.Master.HasQuality ? item.Quality : -1, 0);
+                        mSelectMaterialItems[i].SetItem(item.Id, item.Master.HasQuality ? item.Quality : -1, is_storage_item ? 1 : 0);
                         // 素材アイテムUI設定
                         mMaterialListUIPartController.SetMaterialItem(i, item);
                     }
