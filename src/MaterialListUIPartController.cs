@@ -438,6 +438,11 @@ public class MaterialListUIPartController : UIPartController
 				int index_v = indexVertical;
 				mButtons[indexHorizon][indexVertical].OnClickAction = ( controller ) =>
 				{
+					// Clicking a disabled remove button does nothing.
+					if ( index_h == 1 && mCanSelectRemoveButtons != null && mCanSelectRemoveButtons[index_v] == false )
+					{
+						return;
+					}
 					SubmitAction();
 				};
 				mButtons[indexHorizon][indexVertical].OnEnterAction = ( controller ) =>
