@@ -357,10 +357,13 @@ public class MenuStatusUIPartController : MenuContentUIPartController
         mTextChickenNum.text = MasterManager.Instance.TextMaster.GetText(Define.Text.UI.ID_1720_0010) + porker + "/" + max_hook;
         mImageChiekenSilo.gameObject.SetActive((chicken_silo_model != null && chicken_silo_model.Level > 0));
         // The silo label uses the name of the level-1 building derived from the silo's ParentId;
-        // this reads chicken_silo_model without the null check used on the line above.
-        int chicken_building_id = Define.Building.GetBuildingId(chicken_silo_model.ParentId, 1);
-        BuildingMasterModel buildingMasterModel = MasterManager.Instance.BuildingMaster.GetBuildingData(chicken_building_id);
-        mTextChickenSilo.text = MasterManager.Instance.TextMaster.GetText(buildingMasterModel.NameId);
+        // it is set only when chicken_silo_model exists.
+        if (chicken_silo_model != null)
+        {
+            int chicken_building_id = Define.Building.GetBuildingId(chicken_silo_model.ParentId, 1);
+            BuildingMasterModel buildingMasterModel = MasterManager.Instance.BuildingMaster.GetBuildingData(chicken_building_id);
+            mTextChickenSilo.text = MasterManager.Instance.TextMaster.GetText(buildingMasterModel.NameId);
+        }
 
         BuildingModel stable_model = UserManager.Instance.User.Farm.GetBuildingModel(124);
         BuildingModel material_house_model = UserManager.Instance.User.Farm.GetBuildingModel(129);
