@@ -48,10 +48,9 @@ public class MiniGameTutorialPanelUIPartController : MonoBehaviour
             AnimalModel[] animalModels = UserManager.Instance.User.GetAnimals(new int[] { Define.Animal.ID_DOG });
             if ( animalModels.Length != 0 )
             {
-                info = info.Replace(DOG_NMAE_STRING, "{0}");
-                // Replacing the token with {0} makes the text a format string; any other braces in
-                // info are read as format items, and unmatched ones make Format throw.
-                info = string.Format(info, animalModels[0].NickName);
+                // The token is replaced directly so other braces in info are kept for the button
+                // icon tokens.
+                info = info.Replace(DOG_NMAE_STRING, animalModels[0].NickName);
             }
         }
 
@@ -157,9 +156,11 @@ public class MiniGameTutorialPanelUIPartController : MonoBehaviour
 
                 // テキスト内のアイコンを挿入する位置
                 mButtonIconTextIndexList.Add(match.Index + 1);
-                // This appends the image again even when it was reused from the list, so the image
-                // list keeps growing across calls.
-                mButtonIconImageList.Add(iconImage);
+                // Only a newly made image is appended; a reused image is already in the list.
+                if (mButtonIconImageList.Count < mButtonIconTextIndexList.Count)
+                {
+                    mButtonIconImageList.Add(iconImage);
+                }
             }
             // The text is searched again from its start after each replacement, since the indices
             // have shifted.
