@@ -156,6 +156,7 @@ public class MoveImmediatelyAITask : INpcAITask
         }
         else
         {
+            mNavMeshAgentController.OnOffMeshLinkCallback -= WarpWorkplace;
             GoToDestination();
         }
     }
