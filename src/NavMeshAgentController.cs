@@ -747,7 +747,8 @@ public class NavMeshAgentController : MonoBehaviour, INavMeshAgentController
 
     /// <summary>
     /// The link's transform names are read as integer hook ids and passed as (end, start). Each id
-    /// is -1 if its name is not a number, and the start id is only read when the end id parses.
+    /// is -1 if there is no link component or its name is not a number, and the start id is only
+    /// read when the end id parses.
     /// </summary>
     private bool TryCompleteOffMeshLink()
     {
@@ -762,7 +763,7 @@ public class NavMeshAgentController : MonoBehaviour, INavMeshAgentController
                 int end_hook_id = -1;
                 int start_hook_id = -1;
 
-                if (int.TryParse(link.endTransform.name, out end_hook_id))
+                if (link != null && int.TryParse(link.endTransform.name, out end_hook_id))
                 {
                     if (!int.TryParse(link.startTransform.name, out start_hook_id))
                     {
