@@ -212,11 +212,12 @@ public class NextDayUIPartController : UIPartController
     {
         if (mFadeAnimator.enabled)
         {
-            // The fade callback keeps firing every frame once the fade has finished, so the
-            // callback has to cope with being called repeatedly.
+            // The fade callback fires once when the fade has finished.
             if (mFadeAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f && mFadeOutedCallback != null)
             {
-                mFadeOutedCallback();
+                System.Action fade_outed_callback = mFadeOutedCallback;
+                mFadeOutedCallback = null;
+                fade_outed_callback();
             }
         }
 
