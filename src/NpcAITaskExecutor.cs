@@ -171,9 +171,9 @@ public class NpcAITaskExecutor : INpcAITaskExecutor, IObserver
     {
         // 変更後のAIに応じてフックとコンディションを更新する
         CharacterAIMasterModel ai = mNpcModel.Master.GetAI(mNpcModel.AIId);
-        // The hook is swapped before the condition changes. ChangeHook reads ai.Type without a
-        // null check.
-        HookModel hook = ChangeHook(ai);
+        // The hook is swapped before the condition changes, and only when the AI exists, since
+        // ChangeHook reads ai.Type without a null check.
+        HookModel hook = ai != null ? ChangeHook(ai) : null;
         if (ai != null)
         {
             mNpcModel.AddCondition(Define.Character.Npc.Condition.TypeEnum.Energy, ai.EnergyVariation);
