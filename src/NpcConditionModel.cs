@@ -27,10 +27,16 @@ public class NpcConditionModel {
 			mCondition.Add( type, value );
 		}
 
-		// Compared against the stored value after the write, so lowering the current largest type
-		// never moves the pointer to another type; the largest only changes upward.
+		// Compared against the stored value after the write; when the current largest type is
+		// lowered, the stored types are scanned again so the pointer moves to the new largest.
 		if( GetValue( mLargestCondition ) < value ) {
 			mLargestCondition = type;
+		} else if( type == mLargestCondition ) {
+			foreach( var pair in mCondition ) {
+				if( GetValue( mLargestCondition ) < pair.Value ) {
+					mLargestCondition = pair.Key;
+				}
+			}
 		}
 	}
 }
