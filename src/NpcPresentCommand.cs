@@ -42,9 +42,10 @@ public class NpcPresentCommand : AbstractCommand
             // the item stays in the hand.
             if (SingletonMonoBehaviour<UserManager>.Instance.User.Farm.HoldCarnivalData != null && SingletonMonoBehaviour<UserManager>.Instance.User.Farm.CarnivalState != Define.Carnival.StateEnum.None && SingletonMonoBehaviour<UserManager>.Instance.User.Farm.CarnivalState != Define.Carnival.StateEnum.AfterEndEvent && System.Array.IndexOf(Define.Map.EVENT_ITEM_NOT_RECEIVED_AREA_IDS, SingletonMonoBehaviour<UserManager>.Instance.User.CurrentAreaId) != -1)
             {
-                // The NPC's refusal line may be null when no text id is defined for the NPC, and
-                // CreatePresentResponse walks that response without a null check.
-                response = CreatePresentResponse(SingletonMonoBehaviour<UserManager>.Instance.User.Player.Id, mNpc.Id, item_id, -1, CreateEventItemNotReceivedResponse(mNpc.Id), false, mNpc.Master.IsWildAnimal, false);
+                // The NPC's refusal line may be null when no text id is defined for the NPC, so an
+                // empty NPC response stands in for it.
+                ResponseModel refusal_response = CreateEventItemNotReceivedResponse(mNpc.Id) ?? new ResponseModel(string.Empty, mNpc.Id);
+                response = CreatePresentResponse(SingletonMonoBehaviour<UserManager>.Instance.User.Player.Id, mNpc.Id, item_id, -1, refusal_response, false, mNpc.Master.IsWildAnimal, false);
                 return true;
             }
 
