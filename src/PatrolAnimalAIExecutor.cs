@@ -147,11 +147,10 @@ public class PatrolAnimalAIExecutor
                 mTimeCount = 0;
                 break;
             case Define.Animal.PatrolPatternTypeEnum.RandomMove:
-                // y of the random offset is replaced by the pattern's y, so the target's y becomes
-                // twice pattern y, e.g. 1.5 gives 3.0; the sample is then snapped onto the
-                // NavMesh.
+                // y of the random offset is zeroed, so the target stays at the pattern's height;
+                // the sample is then snapped onto the NavMesh.
                 Vector3 dest_pos = Random.insideUnitSphere * pattern_model.Radius;
-                dest_pos.y = pattern_model.Position.y;
+                dest_pos.y = 0f;
 
                 ExecMovePattern(pattern_model.Position + dest_pos);
                 break;
@@ -226,6 +225,16 @@ public class PatrolAnimalAIExecutor
         {
             mIsDormancy = false;
 
+            if (pattern_model[i].Type != Define.Animal.PatrolPatternTypeEnum.Disappear && !mUnitController.IsEnabledRenderers())
+            {
+                mNavMeshAgentController.SetEnabled(true);
+                mUnitController.FadeIn(0);
+                if (mSoundController != null)
+                {
+                    mSoundController.enabled = true;
+                }
+            }
+
             switch (pattern_model[i].Type)
             {
                 case Define.Animal.PatrolPatternTypeEnum.Move:
@@ -233,7 +242,7 @@ public class PatrolAnimalAIExecutor
                     break;
                 case Define.Animal.PatrolPatternTypeEnum.RandomMove:
                     Vector3 dest_pos = Random.insideUnitSphere * pattern_model[i].Radius;
-                    dest_pos.y = pattern_model[i].Position.y;
+                    dest_pos.y = 0f;
 
                     SkipExecMovePattern(pattern_model[i].MapId, pattern_model[i].Position + dest_pos);
                     break;
