@@ -150,6 +150,7 @@ public class PictureBookContentsPanelUIPartController : MonoBehaviour {
                     if (mAnimator != null) {
                         mAnimator.Play(FISH_BUG_PICTUREBOOK_CONTENTS);
                     }
+                    SystemUtility.Activate(mMaxSizeAchievement);
                     mMaxSizeAchievementText.text = TextUtility.GetSizeString(contents.ItemId, contents.HasMaxSize);
                     // A crown appears once the recorded size reaches the master maximum, e.g.
                     // MaxSize 50 with a record of 50 shows it and a record of 49 does not.
@@ -165,6 +166,7 @@ public class PictureBookContentsPanelUIPartController : MonoBehaviour {
                         mAnimator.Play(FISH_BUG_PICTUREBOOK_CONTENTS);
                     }
 
+                    SystemUtility.Activate(mMaxSizeAchievement);
                     mMaxSizeAchievementText.text = TextUtility.GetSizeString(contents.ItemId, contents.HasMaxSize);
                     if (item_model.Master.MaxSize <= contents.HasMaxSize) {
                         SystemUtility.Activate(mMaxSizeCrownAchievementObject);
@@ -178,6 +180,8 @@ public class PictureBookContentsPanelUIPartController : MonoBehaviour {
                         mAnimator.Play(COOKING_PICTUREBOOK_CONTENTS);
                     }
 
+                    SystemUtility.Activate(mCookingMaterialAchievement);
+                    SystemUtility.Activate(mCookingToolAchivement);
                     CookingAchivementSetUp();
 
                     break;
