@@ -27,6 +27,7 @@ public class QuestMasterCollection : IMasterCollection {
 
     public void Setup() {
         mQuests.Clear();
+        mQuestLists.Clear();
         CQuestData.Setup( SingletonMonoBehaviour<AssetBundleManager>.Instance.LoadAsset<TextAsset>( "Binary/QuestData" , Define.System.Extension.BYTES , Define.System.Language.JAPAN ) );
         CQuestData.SQuestData[] quest_datas = SystemUtility.ValueToArray( CQuestData.mQuestDataStructDic );
         for (int i = 0; i < quest_datas.Length; ++i) {
