@@ -114,8 +114,7 @@ public class RecipeListItemController : MonoBehaviour
   public void SetItem(CookingRecipeDataModel data)
   {
     mRecipeData = data;
-    // A null recipe leaves the previous contents; Refresh must not be called afterwards, since it
-    // reads mRecipeData.
+    // A null recipe leaves the previous contents, and Refresh then does nothing.
     if (data == null) { return; }
 
     // 設定してあるアイテムの情報に基づいて、Spriteや文字とかを変更する
@@ -142,6 +141,8 @@ public class RecipeListItemController : MonoBehaviour
 
   public void Refresh()
   {
+    if (mRecipeData == null) { return; }
+
     // 材料素材リスト設定
     mIsShortageMaterials = false;
     int i = 0;
