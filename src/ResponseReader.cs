@@ -198,9 +198,11 @@ public class ResponseReader
 			SingletonMonoBehaviour<UIManager>.Instance.EnableInput();
 		}
 
-		// Clearing mResponse makes every pending callback return early, so late callbacks from an
-		// interrupted reply cannot advance it.
+		// Clearing mResponse and the stored callbacks makes every pending callback return early or
+		// do nothing, so late callbacks from an interrupted reply cannot advance it.
 		mResponse = null;
+		mAddedItemCallback = null;
+		mMovingNextCallback = null;
 		mUnitController = null;
 		mIsClosedUI = true;
 		mIsFinishedAction = true;
