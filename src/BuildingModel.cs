@@ -94,7 +94,7 @@ public class BuildingModel : INullableModel
 
 	public void CleanupNullModel()
 	{
-		if( mLatestConstructionTime.IsNull() )
+		if( mLatestConstructionTime != null && mLatestConstructionTime.IsNull() )
 		{
 			mLatestConstructionTime = null;
 		}

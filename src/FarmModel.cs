@@ -1566,8 +1566,11 @@ public class FarmModel : INullableModel
 		}
 
 		// 最後に釣りをした時間情報.
-		this.mLatestFishingTime.CleanupNullModel();
-		if( this.mLatestFishingTime.IsNull() == true )
+		if( null != this.mLatestFishingTime )
+		{
+			this.mLatestFishingTime.CleanupNullModel();
+		}
+		if( null != this.mLatestFishingTime && this.mLatestFishingTime.IsNull() == true )
 		{
 			this.mLatestFishingTime = null;
 		}

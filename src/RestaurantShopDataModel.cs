@@ -71,14 +71,14 @@ public class RestaurantShopDataModel : INullableModel
     /// </summary>
     public bool IsNull()
     {
-        // Throws if the last-update time is null, for example after CleanupNullModel has cleared
-        // it.
-        return mLastUpdateRestaurantShopDatas.IsNull();
+        // Reports empty if the last-update time is null, for example after CleanupNullModel has
+        // cleared it.
+        return (mLastUpdateRestaurantShopDatas == null) || mLastUpdateRestaurantShopDatas.IsNull();
     }
 
     public void CleanupNullModel()
     {
-        if (mLastUpdateRestaurantShopDatas.IsNull())
+        if (mLastUpdateRestaurantShopDatas != null && mLastUpdateRestaurantShopDatas.IsNull())
         {
             mLastUpdateRestaurantShopDatas = null;
         }
