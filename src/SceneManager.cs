@@ -152,7 +152,7 @@ public class SceneManager : SingletonMonoBehaviour<SceneManager>, IDontDestroy
 	{
 		if (mQueueingScene == Define.Scene.NameEnum.None)
 		{
-			this.GoToFarm();
+			this.GoToFarm(slot);
 		}
 		else
 		{
