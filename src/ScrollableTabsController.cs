@@ -73,7 +73,7 @@ public class ScrollableTabsController : MonoBehaviour
 
         // Only false when tab_names is empty. The slot may still be null here if the table view
         // has not yet created that tab.
-        if (mIndex < mTabControllers.Length)
+        if (mIndex < mTabControllers.Length && mTabControllers[mIndex] != null)
         {
             mTabControllers[mIndex].SetActivate(true);
         }
@@ -115,7 +115,10 @@ public class ScrollableTabsController : MonoBehaviour
 
         // The old tab is deactivated and the scroll position pinned to it before mIndex changes,
         // so the scroll starts from the tab the user saw.
-        mTabControllers[mIndex].SetActivate(false);
+        if (mTabControllers[mIndex] != null)
+        {
+            mTabControllers[mIndex].SetActivate(false);
+        }
         mUITableViewController.SetScrollIndex(mIndex);
         mIndex = next_index;
 
