@@ -137,9 +137,8 @@ public class SelectNumDialogUIController : UIController
 		if (mIsConfirm == true)
 		{
 			string[] buttons = new string[] { SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Common.ID_0000_0000), SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Common.ID_0000_0001) };
-			// The confirmation text is shown as given; unlike the item dialog it is not formatted
-			// with the selected number.
-			mDialogUIPartController.ShowFullText(mConfirmText, buttons,
+			// The confirmation text is formatted with the selected number.
+			mDialogUIPartController.ShowFullText(string.Format(mConfirmText, mDialogUIPartController.SelectNum), buttons,
 			() =>
 			{
 				mPositiveCallback?.Invoke(mDialogUIPartController.SelectNum);
