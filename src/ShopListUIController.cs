@@ -165,10 +165,10 @@ public class ShopListUIController : UIController
     private void SetShopExplain(ShopItemDataModel shop_item_data)
     {
 		// 所持数
-		var count = SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemCount(shop_item_data.SpriteId);
+		var count = SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemCount(shop_item_data.ItemId);
 
 		// 倉庫内数
-		var num = SingletonMonoBehaviour<UserManager>.Instance.User.GetStorageItemCount(shop_item_data.SpriteId);
+		var num = SingletonMonoBehaviour<UserManager>.Instance.User.GetStorageItemCount(shop_item_data.ItemId);
 
 		// Explain
 		mShopWindowUIPartController.SetShopItemExplain(shop_item_data.Description, count, num);
