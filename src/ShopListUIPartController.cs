@@ -82,6 +82,10 @@ public class ShopListUIPartController : UIPartController {
 
     SetUpItemBlocks();
 
+    if( mUICursorDictionary.Count == 0 ) {
+      return;
+    }
+
     // 左右矢印挿入
     Transform cursorTransform = mUICursorDictionary[0].transform.Find( "Controller/Null_Cursor" );
 
