@@ -237,11 +237,12 @@ public class SoundController : MonoBehaviour {
 	/// フェードを終了する
 	/// </summary>
 	public void EndFading() {
-		// The callback is cleared after running so it fires only once.
+		// The callback is cleared before running so it fires only once.
 		mFadeState = FadeState.None;
 		if (mEndedFadingCallback != null) {
-			mEndedFadingCallback();
+			Action callback = mEndedFadingCallback;
 			mEndedFadingCallback = null;
+			callback();
 		}
 	}
 
