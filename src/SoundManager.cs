@@ -503,9 +503,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, IDontDestroy
 	/// </summary>
 	public void CrossFadeVoice(int id, float volume, bool is_loop, int key, float fade_time, Action<int> played_callback = null)
 	{
-		// Created with the effect type, so it is stored in the effect table and uses the effect
-		// master volume, and the voice cleanup in Update does not remove it.
-		this.CreateSoundController(id, volume, is_loop, Define.Sound.TypeEnum.SE, (controller) =>
+		// Created with the voice type, so it is stored in the voice table and uses the voice
+		// master volume, and the voice cleanup in Update removes it once completed.
+		this.CreateSoundController(id, volume, is_loop, Define.Sound.TypeEnum.Voice, (controller) =>
 		{
 			controller.Play();
 			this.FadeOut(key, fade_time);
