@@ -7,7 +7,7 @@ public class StoneHatController : MonoBehaviour, IGadgetController
   public void Initialize (FarmPlayerController player)
   {
     mPlayerController = player;
-    // With no player the hat is not shown. Destroy uses mPlayerController without a null check.
+    // With no player the hat is not shown. Destroy checks mPlayerController for null too.
     if (mPlayerController != null)
     {
       mPlayerController.UnitController.ActivateItem(Define.Item.ID_STONE_HAT, false, UnitNodeHolder.TypeEnum.Head_Item_loc);
@@ -25,7 +25,10 @@ public class StoneHatController : MonoBehaviour, IGadgetController
   public void Destroy ()
   {
     // Hides the hat on the head node before the gadget object is removed.
-    mPlayerController.UnitController.DeactivateItem(Define.Item.ID_STONE_HAT, false);
+    if (mPlayerController != null)
+    {
+      mPlayerController.UnitController.DeactivateItem(Define.Item.ID_STONE_HAT, false);
+    }
     GameObject.Destroy(gameObject);
   }
 
