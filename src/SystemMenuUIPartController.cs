@@ -105,27 +105,27 @@ public class SystemMenuUIPartController : MenuContentUIPartController
         {
 			// Each label is set only when the array reaches that index, so a shorter button array
 			// does not throw.
-			if(0 < mButtons.Length)
+			if(0 < mButtons.Length && mButtons[(int)Contents.Save] != null)
 			{
 			    mButtons[(int)Contents.Save].SetText(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1200_0103));
 			}
-			if(1 < mButtons.Length)
+			if(1 < mButtons.Length && mButtons[(int)Contents.Load] != null)
 			{
 				mButtons[(int)Contents.Load].SetText(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1200_0104));
 			}
-			if(2 < mButtons.Length)
+			if(2 < mButtons.Length && mButtons[(int)Contents.ReturnTitle] != null)
 			{
 				mButtons[(int)Contents.ReturnTitle].SetText(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1200_0105));
 			}
-            if (3 < mButtons.Length)
+            if (3 < mButtons.Length && mButtons[(int)Contents.Volume] != null)
             {
                 mButtons[(int)Contents.Volume].SetText(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1200_0115));
             }
-            if (4 < mButtons.Length)
+            if (4 < mButtons.Length && mButtons[(int)Contents.KeyConfig] != null)
             {
                 mButtons[(int)Contents.KeyConfig].SetText(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1200_0117));
             }
-            if (5 < mButtons.Length)
+            if (5 < mButtons.Length && mButtons[(int)Contents.GraphicOption] != null)
             {
                 mButtons[(int)Contents.GraphicOption].SetText(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1200_0118));
             }
