@@ -118,7 +118,19 @@ public class ThreadManager : SingletonMonoBehaviour<ThreadManager>, IDontDestroy
 		// state is always the ReadAllBytesParameter queued above; the callback is invoked on a
 		// pool thread.
 		var param = (ReadAllBytesParameter)state;
-		var bytes = File.ReadAllBytes(param.Path);
+		byte[] bytes = null;
+		try
+		{
+			bytes = File.ReadAllBytes(param.Path);
+		}
+		catch(IOException e)
+		{
+			Debug.LogException(e);
+		}
+		catch(UnauthorizedAccessException e)
+		{
+			Debug.LogException(e);
+		}
 		param.Callback(bytes);
 	}
 }

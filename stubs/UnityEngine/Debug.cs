@@ -30,7 +30,7 @@ namespace UnityEngine
 			Write("Error", message);
 		}
 
-		internal static void LogException(Exception exception)
+		public static void LogException(Exception exception)
 		{
 			Write("Exception", exception);
 		}
