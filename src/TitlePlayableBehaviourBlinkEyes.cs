@@ -54,6 +54,9 @@ public class TitlePlayableBehaviourBlinkEyes : PlayableBehaviour {
 	/// <param name="info">Info.</param>
 	public override void OnBehaviourPause(Playable playable, FrameData info) {
 		// The offset goes back to 0 so the eyes stay open after the clip ends.
+		if (mMaterial == null) {
+			return;
+		}
 		mMaterial.mainTextureOffset = new Vector2(0.0f, 0.0f);
 	}
 
