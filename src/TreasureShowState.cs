@@ -18,6 +18,7 @@ public class TreasureShowState : IMiniGameState
 	TreasureDogController mDogController;
 
 	float mDeltaTime = 0f;
+	bool mIsEnding = false;
 	#endregion フィールド
 
 	#region 関数
@@ -60,6 +61,7 @@ public class TreasureShowState : IMiniGameState
 		});
 		// 処理開始
 		mDeltaTime = 0f;
+		mIsEnding = false;
 	}
 	/// <summary>
 	/// 更新処理
@@ -69,10 +71,10 @@ public class TreasureShowState : IMiniGameState
 		// 経過時間を計測
 		mDeltaTime += Time.deltaTime;
 		// 表示時間経過で終了
-		if (mDeltaTime >= Define.Treasure.GET_ICON_SHOW_TIME)
+		if (!mIsEnding && mDeltaTime >= Define.Treasure.GET_ICON_SHOW_TIME)
 		{
-			// The timer is never reset after firing, so ShowEnd is requested again on each frame
-			// until the state changes.
+			// ShowEnd is requested only once after the show time elapses.
+			mIsEnding = true;
 			SingletonMonoBehaviour<InputManager>.Instance.DisableInput();
 			// プレイヤーの最終動作なので、終了時にステート遷移
 			mPlayerController.PlayAction(Define.Action.Id.ShowEnd, () =>
