@@ -73,6 +73,10 @@ public class TreasureWhistleState : IMiniGameState
 	public void EndCallback()
 	{
 		// アイテムを外す
+		if (null == mPlayerController)
+		{
+			return;
+		}
 		mPlayerController.UnitController.DeactivateItem(Define.Treasure.WHISTLE_ITEM_ID, false);
 	}
 
