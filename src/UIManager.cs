@@ -197,8 +197,17 @@ public class UIManager : SingletonMonoBehaviour<UIManager>, IDontDestroy {
     }
 
     //--------------------
-    mUIStacks[index].Pop().Close((t) => {
-      DestroyUI(t);
+    UIController closing_ui = mUIStacks[index].Pop();
+    // A menu that never reached Update's Open releases the DisableInput from Open here.
+    if (mWaitOpenUI == closing_ui) {
+      EnableInput();
+      mWaitOpenUI = null;
+    }
+    closing_ui.Close((t) => {
+      // The table entry is removed below, so the closed menu is destroyed directly.
+      closing_ui.Destroy();
+      Destroy(closing_ui.gameObject);
+      EnableInput();
       if (destroyed_callback != null) {
         destroyed_callback();
       }
