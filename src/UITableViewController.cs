@@ -131,6 +131,11 @@ public class UITableViewController : MonoBehaviour, IBeginDragHandler, IEndDragH
     {
         mIsMoving = true;
         mIsAnimating = false;
+		if (mResetEndScrollAction != null) {
+			Action reset_action = mResetEndScrollAction;
+			mResetEndScrollAction = null;
+			reset_action.Invoke ();
+		}
 		// Records where the drag began, so OnEndDrag can tell whether the drag crossed to another
 		// cell.
 		mDragStartIndex = GetNearIndex ();
@@ -311,7 +316,7 @@ public class UITableViewController : MonoBehaviour, IBeginDragHandler, IEndDragH
 				rect_transform.gameObject.SetActive(true);
 
 				//ループでなく、データ数を超えるなら非表示
-				if (!this.mLoopScroll && (this.mFirstIndex + i) >= this.mDataNum){
+				if (!this.mLoop && (this.mFirstIndex + i) >= this.mDataNum){
 					rect_transform.gameObject.SetActive (false);
 				}
 
@@ -341,8 +346,8 @@ public class UITableViewController : MonoBehaviour, IBeginDragHandler, IEndDragH
             }
         }
 
-		// Loop mode is applied only now, after the cells are created, so the creation pass reads
-		// the loop state left by Initialize.
+		// Loop mode is applied only now, after the cells are created; the creation pass reads
+		// the mLoop setting directly.
 		SetLoop (cell_view_in == false ? mLoop : false);
 
 		Vector2 size = this.mScrollRect.content.sizeDelta;
@@ -489,11 +494,10 @@ public class UITableViewController : MonoBehaviour, IBeginDragHandler, IEndDragH
 		float scroll_position = current_scroll_position;
 		int near_index = 0;
 		int index = mFirstIndex;
-		// The centering paths read sizeDelta, while Initialize reads rect. These match only when
-		// the anchors do not stretch.
+		// The centering paths read the view rect, as Initialize does.
 		float view_size = (mDirection == DIRECTION.VERTICAL) ?
-			this.transform.GetComponent <RectTransform> ().sizeDelta.y : 
-			this.transform.GetComponent <RectTransform> ().sizeDelta.x;
+			this.transform.GetComponent <RectTransform> ().rect.height : 
+			this.transform.GetComponent <RectTransform> ().rect.width;
 
 		if (this.mCentering == true) {
 			// With centering, distances are measured to the view's middle rather than its edge.
@@ -599,8 +603,8 @@ public class UITableViewController : MonoBehaviour, IBeginDragHandler, IEndDragH
 	/// </summary>
 	void AddBothEndsSize(){
 		float view_size = (mDirection == DIRECTION.VERTICAL) ? 
-			this.transform.GetComponent <RectTransform>().sizeDelta.y : 
-			this.transform.GetComponent <RectTransform>().sizeDelta.x;
+			this.transform.GetComponent <RectTransform>().rect.height : 
+			this.transform.GetComponent <RectTransform>().rect.width;
 		float each_cell_size = (mDirection == DIRECTION.VERTICAL) ? 
 			this.mCellBase.sizeDelta.y : this.mCellBase.sizeDelta.x;
 
@@ -620,8 +624,8 @@ public class UITableViewController : MonoBehaviour, IBeginDragHandler, IEndDragH
 		float s_c_p = base_pos;
 
 		float view_size = (mDirection == DIRECTION.VERTICAL) ?
-			this.transform.GetComponent <RectTransform> ().sizeDelta.y :
-			this.transform.GetComponent <RectTransform> ().sizeDelta.x;
+			this.transform.GetComponent <RectTransform> ().rect.height :
+			this.transform.GetComponent <RectTransform> ().rect.width;
 		float each_cell_size = (mDirection == DIRECTION.VERTICAL) ? 
 			this.mCellBase.sizeDelta.y : this.mCellBase.sizeDelta.x;
 
@@ -703,13 +707,13 @@ public class UITableViewController : MonoBehaviour, IBeginDragHandler, IEndDragH
 				if(current_index < 0){
 					current_index = this.mDataNum - 1;
 					SetScrollIndex(this.mDataNum - 1, is_animation);
-					this.mResetEndScrollAction = reset_roll_end_action;
+					SetResetEndScrollAction(reset_roll_end_action);
 					return;
 				}
 			}else{
 				current_index = this.mDataNum -1;
 				SetScrollIndex(this.mDataNum - 1, is_animation);
-				this.mResetEndScrollAction = reset_roll_end_action;
+				SetResetEndScrollAction(reset_roll_end_action);
 				return;
 			}
 		}
@@ -751,13 +755,13 @@ public class UITableViewController : MonoBehaviour, IBeginDragHandler, IEndDragH
 					if(current_index >= this.mDataNum){
 						current_index = 0;
 						SetScrollIndex(0, is_animation);
-						this.mResetEndScrollAction = reset_roll_end_action;
+						SetResetEndScrollAction(reset_roll_end_action);
 						return;
 					}
 				}else{
 					current_index = 0;
 					SetScrollIndex(0, is_animation);
-					this.mResetEndScrollAction = reset_roll_end_action;
+					SetResetEndScrollAction(reset_roll_end_action);
 					return;
 				}
 			}
@@ -890,6 +894,17 @@ public class UITableViewController : MonoBehaviour, IBeginDragHandler, IEndDragH
 		// A negative value means no sound is assigned.
 		if (this.mScrollSE >= 0){
 			SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE(this.mScrollSE);
+		}
+	}
+
+	/// <summary>
+	/// リセットロール終了時アクションの登録(アニメ無しなら即実行)
+	/// </summary>
+	void SetResetEndScrollAction(Action action){
+		if (this.mIsAnimating){
+			this.mResetEndScrollAction = action;
+		}else if (action != null){
+			action.Invoke();
 		}
 	}
 
