@@ -150,8 +150,10 @@ public class UITableViewMultiController : MonoBehaviour, IBeginDragHandler, IEnd
 	public void OnBeginDrag( PointerEventData event_data )
 	{
 		mIsMoving = true;
-		// A drag cancels any running step animation so the two never fight over the position.
+		// A drag cancels any running step animation so the two never fight over the position; a
+		// wrap's end action then runs at once.
 		mIsAnimating = false;
+		EndAction();
 	}
 
 	/// <summary>
@@ -514,6 +516,10 @@ public class UITableViewMultiController : MonoBehaviour, IBeginDragHandler, IEnd
 					// ループ開始
 					mIsLoop = true;
 					mEndAction = loop_action;
+					if( !is_animation )
+					{
+						EndAction();
+					}
 					return;
 				}
 			}
@@ -533,6 +539,10 @@ public class UITableViewMultiController : MonoBehaviour, IBeginDragHandler, IEnd
 				// ループ開始
 				mIsLoop = true;
 				mEndAction = loop_action;
+				if( !is_animation )
+				{
+					EndAction();
+				}
 				return;
 			}
 		}
@@ -590,6 +600,10 @@ public class UITableViewMultiController : MonoBehaviour, IBeginDragHandler, IEnd
 					// ループ開始.
 					mIsLoop = true;
 					mEndAction = loop_action;
+					if( !is_animation )
+					{
+						EndAction();
+					}
 					return;
 				}
 			}
@@ -601,6 +615,10 @@ public class UITableViewMultiController : MonoBehaviour, IBeginDragHandler, IEnd
 				// ループ開始.
 				mIsLoop = true;
 				mEndAction = loop_action;
+				if( !is_animation )
+				{
+					EndAction();
+				}
 				return;
 			}
 		}
