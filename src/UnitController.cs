@@ -263,7 +263,7 @@ public class UnitController : MonoBehaviour, IUnitController
 
 		ActivateRederer();
 
-		mFadeCalculator.Setup( mArrayRenderer[0].material.color.a, 1.0f, fade_time );
+		mFadeCalculator.Setup( mArrayRenderer[0].material.color.r, 1.0f, fade_time );
 		mIsFading = true;
 	}
 
