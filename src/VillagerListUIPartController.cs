@@ -75,6 +75,7 @@ public class VillagerListUIPartController : UIPartController
         this.mCancelActionCallback = cancel_callback;
 
         mUICursorList.Clear();
+        mNpcModelList.Clear();
 
         for (int i = 0; i < npcs.Length; i++){
             // NPCs in NPC_IDS or on map ID_99900 get no button, so button indices can differ from
