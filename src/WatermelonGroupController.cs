@@ -4,7 +4,7 @@ using System;
 /// <summary>
 /// Owns the fixed pool of melons and the single gold melon. It respawns broken melons after
 /// REPOP_TIME, away from other melons and the player. It also runs the gold melon's bomb and the
-/// confusion timer on one shared WaitTimer.
+/// confusion timer, each on its own WaitTimer.
 /// </summary>
 public class WatermelonGroupController : MonoBehaviour {
     /// <summary>
@@ -62,6 +62,10 @@ public class WatermelonGroupController : MonoBehaviour {
     /// </summary>
     WaitTimer mWaitTimer;
     /// <summary>
+    /// 混乱のタイマー
+    /// </summary>
+    WaitTimer mConfusionTimer;
+    /// <summary>
     /// 爆発時の水しぶきエフェクト
     /// </summary>
     EffectController mEffectController;
@@ -86,6 +90,7 @@ public class WatermelonGroupController : MonoBehaviour {
         mIsPlayState = false;
         SystemUtility.Deactivate( mGoldWatermelonController );
         mWaitTimer = new WaitTimer();
+        mConfusionTimer = new WaitTimer();
         // エフェクト生成
         EffectFactory.Instance.Create( 200500000, ( effect ) => {
             mEffectController = effect;
@@ -100,6 +105,9 @@ public class WatermelonGroupController : MonoBehaviour {
         }
         if( mWaitTimer != null ) {
             mWaitTimer.Update();
+        }
+        if( mConfusionTimer != null ) {
+            mConfusionTimer.Update();
         }
         for( int i = 0; i < mWatermelonControllers.Length; i++ ) {
             if( !mWatermelonControllers[i].IsPop ) {
@@ -278,8 +286,8 @@ public class WatermelonGroupController : MonoBehaviour {
         // The bomb is placed diagonally off the gold melon by TIME_BOMB_OFFSET on both x and z. If
         // the gold melon is broken after the blast, BreakAfterExplosionCallback runs.
         mWatermelonTimeBombController.Initialize( create_pos + new Vector3( Define.Watermelon.TIME_BOMB_OFFSET, 0f, Define.Watermelon.TIME_BOMB_OFFSET ), BreakAfterExplosionCallback );
-        // The shared timer now counts down to the explosion. Any confusion timer still running on
-        // it is replaced.
+        // The bomb timer now counts down to the explosion. Any confusion countdown keeps running
+        // on its own timer.
         mWaitTimer.Start( Define.Watermelon.EXPLOSION_TIME, ExplosionCallback );
     }
 
@@ -345,7 +353,7 @@ public class WatermelonGroupController : MonoBehaviour {
         mGoldWatermelonController.IsPop = false;
         mGoldWatermelonController.TimeOutWatermelon();
         SystemUtility.Deactivate( mGoldWatermelonController );
-        // The timer is paused before its possible reuse for the confusion countdown below.
+        // The bomb timer is paused before the confusion countdown below may start.
         mWaitTimer.Pause();
         SystemUtility.Deactivate( mWatermelonTimeBombController );
         // 金の西瓜から爆発の半径内にいた場合
@@ -356,8 +364,8 @@ public class WatermelonGroupController : MonoBehaviour {
             // along the view direction, so it covers the screen.
             mEffectController.SetLocalPosition( mCameraLookAtPos + ( Vector3.Normalize( mCameraLookAtPos - Camera.main.transform.position ) * Define.Watermelon.SPLASH_EFFECT_OFFSET ) );
             mEffectController.Play( true, 0f );
-            // Confusion ends after CONFUSION_TIME on the same WaitTimer.
-            mWaitTimer.Start( Define.Watermelon.CONFUSION_TIME, () => {
+            // Confusion ends after CONFUSION_TIME on the confusion timer.
+            mConfusionTimer.Start( Define.Watermelon.CONFUSION_TIME, () => {
                 mWatermelonPlayerController.EndConfusion();
             } );
         }
@@ -375,7 +383,7 @@ public class WatermelonGroupController : MonoBehaviour {
         if( Vector3.Distance( mGoldWatermelonController.transform.position, mWatermelonPlayerController.transform.position ) <= Define.Watermelon.EXPLOSION_RADIUS ) {
             mWatermelonPlayerController.StartConfusion();
             mComboStopCallback();
-            mWaitTimer.Start( Define.Watermelon.CONFUSION_TIME, () => {
+            mConfusionTimer.Start( Define.Watermelon.CONFUSION_TIME, () => {
                 mWatermelonPlayerController.EndConfusion();
             } );
         }
