@@ -371,7 +371,7 @@ public class WatermelonPlayerController : MonoBehaviour {
         if( rate >= Define.Character.Player.RUN_RATE ) {
             return Define.Character.Player.RUN_SPEED * mSpeed * mSpeedUpRate;
         }
-        if( rate >= Define.Character.Player.WALK_SPEED ) {
+        if( rate >= Define.Character.Player.WALK_RATE ) {
             return Define.Character.Player.WALK_SPEED * mSpeed * mSpeedUpRate;
         }
         return Define.Character.Player.TIPTOE_SPEED * mSpeed * mSpeedUpRate;
