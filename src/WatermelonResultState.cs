@@ -90,7 +90,7 @@ public class WatermelonResultState : IMiniGameState
             mChangeStateCallback(Define.Watermelon.StateEnum.ResultUI);
         }
         // チュートリアル終了後はスイカ割りに戻る
-        else if(mDeltaTime >= Define.MiniGameCommon.END_STAY_TIME && mIsTutorial)
+        else if(!mIsFadeStart && mDeltaTime >= Define.MiniGameCommon.END_STAY_TIME && mIsTutorial)
         {
             SingletonMonoBehaviour<InputManager>.Instance.EnableInput();
             mIsFadeStart = true;
