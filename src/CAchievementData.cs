@@ -40,7 +40,7 @@ public static class CAchievementData
 		SAchievementData value = default(SAchievementData);
 		if (!mAchievementDataStructDic.TryGetValue(id, out value))
 		{
-			Debug.LogError((object)("Error: ID[" + id + "] not exist!"));
+			Debug.LogError("Error: ID[" + id + "] not exist!");
 			Debug.Break();
 		}
 		return value;

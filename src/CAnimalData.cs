@@ -58,7 +58,7 @@ public static class CAnimalData
 		SAnimalData value = default(SAnimalData);
 		if (!mAnimalDataStructDic.TryGetValue(id, out value))
 		{
-			Debug.LogError((object)("Error: ID[" + id + "] not exist!"));
+			Debug.LogError("Error: ID[" + id + "] not exist!");
 			Debug.Break();
 		}
 		return value;

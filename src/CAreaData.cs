@@ -112,7 +112,7 @@ public static class CAreaData
 		SAreaData value = default(SAreaData);
 		if (!mAreaDataStructDic.TryGetValue(id, out value))
 		{
-			Debug.LogError((object)("Error: ID[" + id + "] not exist!"));
+			Debug.LogError("Error: ID[" + id + "] not exist!");
 			Debug.Break();
 		}
 		return value;

@@ -165,12 +165,12 @@ public static class CCharacterText
 
 	private static int Getenum(byte[] readByte)
 	{
-		return (int)System.BitConverter.ToInt32(readByte, 0);
+		return System.BitConverter.ToInt32(readByte, 0);
 	}
 
 	private static int Getbit(byte[] readByte)
 	{
-		return (int)System.BitConverter.ToInt32(readByte, 0);
+		return System.BitConverter.ToInt32(readByte, 0);
 	}
 
 	private static bool Getbool(byte[] readByte)

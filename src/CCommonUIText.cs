@@ -78,10 +78,10 @@ public static class CCommonUIText
 					while (true) {
 						CCommonUIText.SCommonUIText item = default(CCommonUIText.SCommonUIText);
 						item = default(CCommonUIText.SCommonUIText);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mId = CCommonUIText.Getint(readByte);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mTextData = CCommonUIText.Getstring(readByte);
 						// A duplicate id throws here and is not caught. The dictionary then stays

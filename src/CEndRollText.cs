@@ -77,10 +77,10 @@ public static class CEndRollText
 					while (true) {
 						CEndRollText.SEndRollText item = default(CEndRollText.SEndRollText);
 						item = default(CEndRollText.SEndRollText);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mId = CEndRollText.Getint(readByte);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mTextData = CEndRollText.Getstring(readByte);
 						// Repeated ids throw an ArgumentException that is not caught. That leaves

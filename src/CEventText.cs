@@ -76,10 +76,10 @@ public static class CEventText
 					while (true) {
 						CEventText.SEventText item = default(CEventText.SEventText);
 						item = default(CEventText.SEventText);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mId = CEventText.Getint(readByte);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mTextData = CEventText.Getstring(readByte);
 						// A duplicate id throws here and stops loading with the flag still false.

@@ -75,10 +75,10 @@ public static class CEventTitleText
 					while (true) {
 						CEventTitleText.SEventTitleText item = default(CEventTitleText.SEventTitleText);
 						item = default(CEventTitleText.SEventTitleText);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mId = CEventTitleText.Getint(readByte);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mTextData = CEventTitleText.Getstring(readByte);
 						// Duplicate ids make Add throw an uncaught exception. The table stays

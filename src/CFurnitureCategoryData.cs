@@ -104,7 +104,7 @@ public static class CFurnitureCategoryData
 	/// </summary>
 	public static bool Setup(TextAsset textAsset)
 	{
-		if (textAsset == (TextAsset)null || mFurnitureCategoryDataStructDic != null) return false;
+		if (textAsset == null || mFurnitureCategoryDataStructDic != null) return false;
 
 		mFurnitureCategoryDataStructDic = new Dictionary<int, SFurnitureCategoryData>();
 

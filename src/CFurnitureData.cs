@@ -70,7 +70,7 @@ public static class CFurnitureData
 	/// </summary>
 	public static bool Setup(TextAsset textAsset)
 	{
-		if (textAsset == (TextAsset)null || mFurnitureDataStructDic != null) return false;
+		if (textAsset == null || mFurnitureDataStructDic != null) return false;
 
 		mFurnitureDataStructDic = new Dictionary<int, SFurnitureData>();
 

@@ -74,7 +74,7 @@ public static class CFurnitureShopData
 	/// </summary>
 	public static bool Setup(TextAsset textAsset)
 	{
-		if (textAsset == (TextAsset)null || mFurnitureShopDataStructDic != null) return false;
+		if (textAsset == null || mFurnitureShopDataStructDic != null) return false;
 
 		mFurnitureShopDataStructDic = new Dictionary<int, SFurnitureShopData>();
 

@@ -82,7 +82,7 @@ public static class CFurnitureTypeData
 	/// </summary>
 	public static bool Setup(TextAsset textAsset)
 	{
-		if (textAsset == (TextAsset)null || mFurnitureTypeDataStructDic != null) return false;
+		if (textAsset == null || mFurnitureTypeDataStructDic != null) return false;
 
 		mFurnitureTypeDataStructDic = new Dictionary<int, SFurnitureTypeData>();
 

@@ -63,7 +63,7 @@ public static class CGatheringData
 	/// </summary>
 	public static bool Setup(TextAsset textAsset)
 	{
-		if (textAsset == (TextAsset)null || mGatheringDataStructDic != null) return false;
+		if (textAsset == null || mGatheringDataStructDic != null) return false;
 
 		mGatheringDataStructDic = new Dictionary<int, SGatheringData>();
 

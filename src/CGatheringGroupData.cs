@@ -70,7 +70,7 @@ public static class CGatheringGroupData
 	/// </summary>
 	public static bool Setup(TextAsset textAsset)
 	{
-		if (textAsset == (TextAsset)null || mGatheringGroupDataStructDic != null) return false;
+		if (textAsset == null || mGatheringGroupDataStructDic != null) return false;
 
 		mGatheringGroupDataStructDic = new Dictionary<int, SGatheringGroupData>();
 

@@ -60,7 +60,7 @@ public static class CHospitalShopData
 	/// </summary>
 	public static bool Setup(TextAsset textAsset)
 	{
-		if (textAsset == (TextAsset)null || mHospitalShopDataStructDic != null) return false;
+		if (textAsset == null || mHospitalShopDataStructDic != null) return false;
 
 		mHospitalShopDataStructDic = new Dictionary<int, SHospitalShopData>();
 

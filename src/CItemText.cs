@@ -75,10 +75,10 @@ public static class CItemText
 					while (true) {
 						CItemText.SItemText item = default(CItemText.SItemText);
 						item = default(CItemText.SItemText);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mId = CItemText.Getint(readByte);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mTextData = CItemText.Getstring(readByte);
 						// A repeated id throws, leaving a partial table that blocks reloading

@@ -74,10 +74,10 @@ public static class CMapText
 					while (true) {
 						CMapText.SMapText item = default(CMapText.SMapText);
 						item = default(CMapText.SMapText);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mId = CMapText.Getint(readByte);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mTextData = CMapText.Getstring(readByte);
 						// Duplicate ids throw and leave the flag false with a partial table.

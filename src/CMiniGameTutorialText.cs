@@ -77,10 +77,10 @@ public static class CMiniGameTutorialText
 					while (true) {
 						CMiniGameTutorialText.SMiniGameTutorialText item = default(CMiniGameTutorialText.SMiniGameTutorialText);
 						item = default(CMiniGameTutorialText.SMiniGameTutorialText);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mId = CMiniGameTutorialText.Getint(readByte);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mTextData = CMiniGameTutorialText.Getstring(readByte);
 						// A duplicate id throws an uncaught ArgumentException. The table stays

@@ -76,10 +76,10 @@ public static class CNarrationText
 					while (true) {
 						CNarrationText.SNarrationText item = default(CNarrationText.SNarrationText);
 						item = default(CNarrationText.SNarrationText);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mId = CNarrationText.Getint(readByte);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mTextData = CNarrationText.Getstring(readByte);
 						// A repeated id throws here. Loading stops with IsSetupEnd still false,

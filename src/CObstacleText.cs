@@ -76,10 +76,10 @@ public static class CObstacleText
 					while (true) {
 						CObstacleText.SObstacleText item = default(CObstacleText.SObstacleText);
 						item = default(CObstacleText.SObstacleText);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mId = CObstacleText.Getint(readByte);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mTextData = CObstacleText.Getstring(readByte);
 						// A duplicate id throws without being caught, leaving a partial table and

@@ -74,10 +74,10 @@ public static class CSignText
 					while (true) {
 						CSignText.SSignText item = default(CSignText.SSignText);
 						item = default(CSignText.SSignText);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mId = CSignText.Getint(readByte);
-						num = (int)binaryReader.ReadInt16();
+						num = binaryReader.ReadInt16();
 						readByte = binaryReader.ReadBytes(num);
 						item.mTextData = CSignText.Getstring(readByte);
 						// Duplicate ids throw an uncaught exception that leaves a partial table

@@ -20,7 +20,7 @@ public class DisableStaminaConsumptionEvent : IScheduledEvent {
 			farm_top_ui_controller.AddLogRequest(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Narration.ID_6000_0046), (int)Define.Item.ID.PUFLY_BRACELET);
 		}
 
-		FarmPlayerController farm_player_controller = Object.FindObjectOfType<FarmPlayerController>() as FarmPlayerController;
+		FarmPlayerController farm_player_controller = Object.FindObjectOfType<FarmPlayerController>();
 		SingletonMonoBehaviour<EffectFactory>.Instance.Create(
 			(int)Define.ObjectResource.Effect.CHANGE_STAMINA_CONSUMPTION,
 			delegate(EffectController effect) {

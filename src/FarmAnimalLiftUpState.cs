@@ -620,7 +620,7 @@ public class FarmAnimalLiftUpState : IFarmState
             {
                 // The animal moves at the player's approach speed. Idle plays once when both
                 // position and rotation match.
-                mAnimalTran.localPosition = Vector3.MoveTowards(mAnimalTran.localPosition, mSetupAnimalPos, Time.deltaTime * (float)Define.Character.Player.APPROACH_MOVE_SPEED);
+                mAnimalTran.localPosition = Vector3.MoveTowards(mAnimalTran.localPosition, mSetupAnimalPos, Time.deltaTime * Define.Character.Player.APPROACH_MOVE_SPEED);
                 mAnimalTran.localRotation = Quaternion.RotateTowards(mAnimalTran.localRotation, mSetupAnimalLookQuat, Time.deltaTime * SETUP_ROTATION_SPEED);
 
                 if(mAnimalTran.localPosition == mSetupAnimalPos && mAnimalTran.localRotation == mSetupAnimalLookQuat)
@@ -633,7 +633,7 @@ public class FarmAnimalLiftUpState : IFarmState
         {
             if(mPlayerTran.localPosition != mSetupPlayerPos || mPlayerTran.localRotation != mSetupPlayerLookQuat)
             {
-                mPlayerTran.localPosition = Vector3.MoveTowards(mPlayerTran.localPosition, mSetupPlayerPos, Time.deltaTime * (float)Define.Character.Player.APPROACH_MOVE_SPEED);
+                mPlayerTran.localPosition = Vector3.MoveTowards(mPlayerTran.localPosition, mSetupPlayerPos, Time.deltaTime * Define.Character.Player.APPROACH_MOVE_SPEED);
                 mPlayerTran.localRotation = Quaternion.RotateTowards(mPlayerTran.localRotation, mSetupPlayerLookQuat, Time.deltaTime * SETUP_ROTATION_SPEED);
 
                 if(mPlayerTran.localPosition == mSetupPlayerPos && mPlayerTran.localRotation == mSetupPlayerLookQuat)

@@ -73,7 +73,7 @@ public class FarmRideHorseState : IFarmState
 	/// </summary>
 	static readonly int[] RIDE_OFF_COMMAND_BUTTONS =
 	{
-		(int)Define.Input.Button.X
+		Define.Input.Button.X
 	};
 
 	/// <summary>

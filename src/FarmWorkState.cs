@@ -462,7 +462,7 @@ public class FarmWorkState : IFarmState {
 		int bag_level = SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.Level + 1;
 		for(int i = 0; i < shop_datas.Length; i++) {
 			ShopMasterModel data = shop_datas[i];
-			if(data.Season != noseason && data.Season != (int)season) {
+			if(data.Season != noseason && data.Season != season) {
 				continue;
 			}
 			ItemModel item = new ItemModel(data.ItemId);
@@ -1259,7 +1259,7 @@ public class FarmWorkState : IFarmState {
 		ResponseModel recipe_shop = null;
 		ShopItemDataModel[] shopitem_datas = SingletonMonoBehaviour<UserManager>.Instance.User.Farm.GetRestaurantShopCookingRecipeItems();
 		if(null == shopitem_datas || 0 == shopitem_datas.Length) { // 配列の数が0個なら
-            recipe_shop = new ResponseModel(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText((int)Define.Work.CookingShop.NOTHING_ON_SALE_RECIPE_TEXT_ID), npc.Id, SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1206_0001));
+            recipe_shop = new ResponseModel(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Work.CookingShop.NOTHING_ON_SALE_RECIPE_TEXT_ID), npc.Id, SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1206_0001));
 		} else {
 			// 配列の数が1個以上なら
             ShopListUIController.Argument arg = new ShopListUIController.Argument(
@@ -1286,7 +1286,7 @@ public class FarmWorkState : IFarmState {
 		ResponseModel dish_shop = null;
 		shopitem_datas = SingletonMonoBehaviour<UserManager>.Instance.User.Farm.GetRestaurantShopDishItems();
 		if(null == shopitem_datas || 0 == shopitem_datas.Length) { // 配列の数が0個なら
-            dish_shop = new ResponseModel(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText((int)Define.Work.CookingShop.NOTHING_ON_SALE_DISH_TEXT_ID), npc.Id, SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1206_0002));
+            dish_shop = new ResponseModel(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Work.CookingShop.NOTHING_ON_SALE_DISH_TEXT_ID), npc.Id, SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1206_0002));
 		} else {
 			// 配列の数が1個以上なら
             ShopListUIController.Argument arg = new ShopListUIController.Argument(
@@ -1315,7 +1315,7 @@ public class FarmWorkState : IFarmState {
 		ResponseModel crop_shop = null;
 		shopitem_datas = SingletonMonoBehaviour<UserManager>.Instance.User.Farm.GetRestaurantShopCropItems();
 		if(null == shopitem_datas || 0 == shopitem_datas.Length) { // 配列の数が0個なら
-			crop_shop = new ResponseModel(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText((int)Define.Work.CookingShop.NOTHING_ON_SALE_CROP_TEXT_ID), npc.Id, SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1206_0003));
+			crop_shop = new ResponseModel(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Work.CookingShop.NOTHING_ON_SALE_CROP_TEXT_ID), npc.Id, SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1206_0003));
 		} else {
 			// 配列の数が1個以上なら
             ShopListUIController.Argument arg = new ShopListUIController.Argument(
@@ -1342,7 +1342,7 @@ public class FarmWorkState : IFarmState {
 		ResponseModel cooking_tool = null;
 		shopitem_datas = this.GetCookingToolShopItemDatas();
 		if(null == shopitem_datas || 0 == shopitem_datas.Length) { // 配列の数が0個なら
-			cooking_tool = new ResponseModel(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText((int)Define.Work.CookingShop.NOTHING_ON_SALE_COOKING_TOOL_TEXT_ID), npc.Id, SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1206_0004));
+			cooking_tool = new ResponseModel(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Work.CookingShop.NOTHING_ON_SALE_COOKING_TOOL_TEXT_ID), npc.Id, SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1206_0004));
 		} else {
 			// 配列の数が1個以上なら
             ShopListUIController.Argument arg = new ShopListUIController.Argument(

@@ -114,7 +114,7 @@ public class GatheringModel : INullableModel {
 		Reset();
 		
 		//グループマスタの現在の季節の採取物テーブルを取得
-		int[][] id = SystemUtility.GetValue(GroupMaster.GatheringTable, (int)season, (int[][])null);
+		int[][] id = SystemUtility.GetValue(GroupMaster.GatheringTable, (int)season, null);
 		
 		// With no table for this season, or a failed draw, the model stays in the reset state.
 		if(id == null)

@@ -16,7 +16,7 @@ internal class GoodLuckEvent : IScheduledEvent {
 			farm_top_ui_controller.AddLogRequest(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Narration.ID_6000_0043), (int)Define.Item.ID.FOUR_LEAVES);
 		}
 
-		FarmPlayerController farm_player_controller = Object.FindObjectOfType<FarmPlayerController>() as FarmPlayerController;
+		FarmPlayerController farm_player_controller = Object.FindObjectOfType<FarmPlayerController>();
 		SingletonMonoBehaviour<EffectFactory>.Instance.Create(
 			(int)Define.ObjectResource.Effect.GOOD_LUCK,
 			delegate(EffectController effect) {

@@ -12,7 +12,7 @@ public class HugeHeadEvent : IScheduledEvent {
 		// Input is disabled here, and nothing in this class enables it again.
 		SingletonMonoBehaviour<InputManager>.Instance.DisableInput();
 
-		FarmPlayerController farm_player_controller = Object.FindObjectOfType<FarmPlayerController>() as FarmPlayerController;
+		FarmPlayerController farm_player_controller = Object.FindObjectOfType<FarmPlayerController>();
 		SingletonMonoBehaviour<EffectFactory>.Instance.Create(
 			(int)Define.ObjectResource.Effect.HUGE_HEAD, 
 			delegate(EffectController effect) {

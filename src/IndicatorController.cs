@@ -22,7 +22,7 @@ public class IndicatorController : MonoBehaviour
             this.mIndicatorItems = new GameObject[count];
             for (int index = 0; index < this.mIndicatorItems.Length; ++index)
             {
-                GameObject go = GameObject.Instantiate(this.mIndicatorBaseItem) as GameObject;
+                GameObject go = GameObject.Instantiate(this.mIndicatorBaseItem);
                 go.transform.SetParent(parent, false);
                 // The template must have a child named "Sprite_On", or Find returns null and this
                 // throws.

@@ -610,12 +610,12 @@ public class InputManager : SingletonMonoBehaviour<InputManager>, IDontDestroy
 
 		for (int i = 0; i < _key_setting_.Length; i++)
 		{
-			isMoveUp = _key_setting_[i].Action == (int)Define.Input.Button.MOVE_UP;
-			isMoveDown = _key_setting_[i].Action == (int)Define.Input.Button.MOVE_DOWN;
-			isMoveLeft = _key_setting_[i].Action == (int)Define.Input.Button.MOVE_LEFT;
-			isMoveRight = _key_setting_[i].Action == (int)Define.Input.Button.MOVE_RIGHT;
-			isSelUp = _key_setting_[i].Action == (int)Define.Input.Button.SEL_UP;
-			isSelDown = _key_setting_[i].Action == (int)Define.Input.Button.SEL_DOWN;
+			isMoveUp = _key_setting_[i].Action == Define.Input.Button.MOVE_UP;
+			isMoveDown = _key_setting_[i].Action == Define.Input.Button.MOVE_DOWN;
+			isMoveLeft = _key_setting_[i].Action == Define.Input.Button.MOVE_LEFT;
+			isMoveRight = _key_setting_[i].Action == Define.Input.Button.MOVE_RIGHT;
+			isSelUp = _key_setting_[i].Action == Define.Input.Button.SEL_UP;
+			isSelDown = _key_setting_[i].Action == Define.Input.Button.SEL_DOWN;
 
 			// ゲームパッド
 			if ((_key_setting_[i].AvailableControllerType & Define.Input.Type.GAMEPAD) > 0)
@@ -742,7 +742,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>, IDontDestroy
 		// L_STICK_00が押されていればスティック情報は半分にする
 		if (mLStickInput.x != 0f || mLStickInput.y != 0f)
 		{
-			if (mInputButton.Has((int)Define.Input.Button.L_STICK_00))
+			if (mInputButton.Has(Define.Input.Button.L_STICK_00))
 			{
 				// Halves both axes, keyboard and stick alike. For example (1, 1) becomes (0.5,
 				// 0.5). This only applies while the L_STICK_00 action is held.

@@ -254,7 +254,7 @@ public class MiniGameTutorialUIPartController : UIPartController
                 button_infos = new string[] {
                     SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Common.ID_0000_0048)
                 };
-                button_ids = new int[] { (int)Define.Input.Button.SUBMIT };
+                button_ids = new int[] { Define.Input.Button.SUBMIT };
             }
             else if (mTutorialCount == mTutorialCountMax - 1)
             {
@@ -264,7 +264,7 @@ public class MiniGameTutorialUIPartController : UIPartController
                     SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Common.ID_0000_0047),
                     SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Common.ID_0000_0004)
                 };
-                button_ids = new int[] { (int)Define.Input.Button.CANCEL, (int)Define.Input.Button.SUBMIT };
+                button_ids = new int[] { Define.Input.Button.CANCEL, Define.Input.Button.SUBMIT };
             }
             else
             {
@@ -274,7 +274,7 @@ public class MiniGameTutorialUIPartController : UIPartController
                     SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Common.ID_0000_0047),
                     SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Common.ID_0000_0048)
                 };
-                button_ids = new int[] { (int)Define.Input.Button.CANCEL, (int)Define.Input.Button.SUBMIT };
+                button_ids = new int[] { Define.Input.Button.CANCEL, Define.Input.Button.SUBMIT };
             }
 
             // All registered button hint controllers are moved under this panel, and any beyond

@@ -17,7 +17,7 @@ public class PictureBookCommand : AbstractCommand
             response.AddNextResponse(new ResponseModel(Define.UI.TypeEnum.PictureBookList, new PictureBookUIController.Argument(UserManager.Instance.User.CropPicturebookModel), MasterManager.Instance.TextMaster.GetText(Define.Text.UI.ID_1723_0002)));
             response.AddNextResponse(new ResponseModel(Define.UI.TypeEnum.PictureBookList, new PictureBookUIController.Argument(UserManager.Instance.User.CookingPicturebookModel), MasterManager.Instance.TextMaster.GetText(Define.Text.UI.ID_1723_0003)));
             // The gallery takes no argument, hence the null cast to pick the UIArgument overload.
-            response.AddNextResponse(new ResponseModel(Define.UI.TypeEnum.GalleryList, (UIArgument)null, MasterManager.Instance.TextMaster.GetText(Define.Text.UI.ID_1723_0004)));
+            response.AddNextResponse(new ResponseModel(Define.UI.TypeEnum.GalleryList, null, MasterManager.Instance.TextMaster.GetText(Define.Text.UI.ID_1723_0004)));
             // Final entry has empty text with a label; it is the last choice in the list.
             response.AddNextResponse(new ResponseModel(string.Empty, UserManager.Instance.User.Player.Id, MasterManager.Instance.TextMaster.GetText(Define.Text.Common.ID_0000_0027)));
 

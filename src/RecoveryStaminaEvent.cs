@@ -22,7 +22,7 @@ internal class RecoveryStaminaEvent : IScheduledEvent {
 			farm_top_ui_controller.AddLogRequest(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Narration.ID_6000_0042), -1);
 		}
 
-		FarmPlayerController farm_player_controller = Object.FindObjectOfType<FarmPlayerController>() as FarmPlayerController;
+		FarmPlayerController farm_player_controller = Object.FindObjectOfType<FarmPlayerController>();
 		SingletonMonoBehaviour<EffectFactory>.Instance.Create(
 			(int)Define.ObjectResource.Effect.RECOVERY_STAMINA,
 			delegate(EffectController effect) {

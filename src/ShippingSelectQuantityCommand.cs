@@ -75,7 +75,7 @@ public class ShippingSelectQuantityCommand : AbstractCommand
 				}
 			);
 
-			secondResponse = new ResponseModel(Define.UI.TypeEnum.SelectItemCountDialog, (UIArgument)secondResponseUiArg);
+			secondResponse = new ResponseModel(Define.UI.TypeEnum.SelectItemCountDialog, secondResponseUiArg);
 
 			response = secondResponse;
 			

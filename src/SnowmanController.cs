@@ -31,15 +31,15 @@ public class SnowmanController : MonoBehaviour {
 
 		// Once the melt time reaches MORNING or later, it is set to the last minute of the hour
 		// before MORNING.
-		int melt_time_hour = (adv_time >= TimeUtility.ConvertTimeToElapsedMinutes(Define.Time.MORNING,0)) ? (int)Define.Time.MORNING - 1 : time.Hour;
-		int melt_time_minute = (adv_time >= TimeUtility.ConvertTimeToElapsedMinutes(Define.Time.MORNING,0)) ? (int)Define.Time.MAX_MINUTES - 1 : time.Minute;
+		int melt_time_hour = (adv_time >= TimeUtility.ConvertTimeToElapsedMinutes(Define.Time.MORNING,0)) ? Define.Time.MORNING - 1 : time.Hour;
+		int melt_time_minute = (adv_time >= TimeUtility.ConvertTimeToElapsedMinutes(Define.Time.MORNING,0)) ? Define.Time.MAX_MINUTES - 1 : time.Minute;
 
 		this.mMeltTime = TimeUtility.ConvertTimeToElapsedMinutes(melt_time_hour,melt_time_minute);
 
 		mIsRemove = true;
 
 		//雪だるま作ったときのエフェクトを再生する
-		SingletonMonoBehaviour<EffectFactory>.Instance.Create((int)Define.Snowman.SNOWMAN_CREATE_EFFECT_ID, (EffectController effect) => {
+		SingletonMonoBehaviour<EffectFactory>.Instance.Create(Define.Snowman.SNOWMAN_CREATE_EFFECT_ID, (EffectController effect) => {
 			if (effect != null) {
 				mCreateEffectController = effect;
 			}
@@ -48,7 +48,7 @@ public class SnowmanController : MonoBehaviour {
 		});
 
 		//雪だるまが溶けるときのエフェクトを生成しておく
-		SingletonMonoBehaviour<EffectFactory>.Instance.Create((int)Define.Snowman.SNOWMAN_BREAK_EFFECT_ID, (EffectController effect) => {
+		SingletonMonoBehaviour<EffectFactory>.Instance.Create(Define.Snowman.SNOWMAN_BREAK_EFFECT_ID, (EffectController effect) => {
 			if (effect != null) {
 				mMeltEffectController = effect;
 			}

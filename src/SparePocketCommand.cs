@@ -22,7 +22,7 @@ public class SparePocketCommand : AbstractCommand
 
         // The shipping box and closing entry are always last.
         response.AddNextResponse(new ResponseModel(Define.UI.TypeEnum.Chest, new ChestUIController.Argument1(UserManager.Instance.User.ShippingBox, false), MasterManager.Instance.TextMaster.GetText(Define.Text.Command.ID_5067_0005)));
-        response.AddNextResponse(new ResponseModel((string)null, UserManager.Instance.User.Player.Id, MasterManager.Instance.TextMaster.GetText(Define.Text.Command.ID_5067_0006)));
+        response.AddNextResponse(new ResponseModel(null, UserManager.Instance.User.Player.Id, MasterManager.Instance.TextMaster.GetText(Define.Text.Command.ID_5067_0006)));
 
         return true;
     }

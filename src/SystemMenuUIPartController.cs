@@ -172,7 +172,7 @@ public class SystemMenuUIPartController : MenuContentUIPartController
         mCursorIndex--;
         if (mCursorIndex < 0)
         {
-            mCursorIndex = (int)mButtons.Length - 1;
+            mCursorIndex = mButtons.Length - 1;
         }
         UpdateCursor();
     }
@@ -184,7 +184,7 @@ public class SystemMenuUIPartController : MenuContentUIPartController
     {
         // Wraps from the last button back to the first one.
         mCursorIndex++;
-        if (mCursorIndex >= (int)mButtons.Length)
+        if (mCursorIndex >= mButtons.Length)
         {
             mCursorIndex = 0;
         }

@@ -204,7 +204,7 @@ public static class SystemUtility
 		T controller = null;
 
 		// 生成する.
-		GameObject temp = MonoBehaviour.Instantiate( source ) as GameObject;
+		GameObject temp = MonoBehaviour.Instantiate( source );
 
 		if (temp != null) {
 			// UIを配置する.

@@ -160,7 +160,7 @@ public class UITableViewController : MonoBehaviour, IBeginDragHandler, IEndDragH
 		if (mDragStartIndex == near_index) {
 			// Vertical delta is negated to match GetPosition, where scrolling down counts as
 			// positive.
-			float deltaMovement = ((int)mDirection == (int)DIRECTION.VERTICAL) ? -event_data.delta.y : event_data.delta.x;
+			float deltaMovement = (mDirection == DIRECTION.VERTICAL) ? -event_data.delta.y : event_data.delta.x;
 			if (Mathf.Abs (deltaMovement) >= 4f) {
 				near_scroll_position += Mathf.Sign (deltaMovement) * mCellSize;
 			}

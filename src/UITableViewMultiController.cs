@@ -729,7 +729,7 @@ public class UITableViewMultiController : MonoBehaviour, IBeginDragHandler, IEnd
 			float scroll_base_pos = 0f;
 			for( int count = 0; count < mDataNum; ++count )
 			{
-				RectTransform rt = GameObject.Instantiate( mCellBase ) as RectTransform;
+				RectTransform rt = GameObject.Instantiate( mCellBase );
 				rt.SetParent( mScrollRect.content, false );
 				rt.gameObject.SetActive( true );
 				rt.anchoredPosition = GetAnchoredPosition( base_pos + scroll_base_pos );

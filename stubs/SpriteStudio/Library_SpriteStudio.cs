@@ -69,7 +69,7 @@ namespace Library_SpriteStudio.Miscellaneousness
 				return null;
 			}
 
-			GameObject instance = Object.Instantiate(prefab, parent.transform, false) as GameObject;
+			GameObject instance = Object.Instantiate(prefab, parent.transform, false);
 			instance.name = prefab.name;
 			return instance;
 		}
