@@ -65,7 +65,7 @@ public class AppearAITask : INpcAITask
 
     public Define.Character.Npc.AI.StatusEnum GetOnStatus()
     {
-        return (Define.Character.Npc.AI.StatusEnum)0;
+        return Define.Character.Npc.AI.StatusEnum.None;
     }
 
     public Define.Character.Npc.AI.StatusEnum GetOffStatus()

@@ -35,6 +35,6 @@ public class DisappearAITask : INpcAITask
 
     public Define.Character.Npc.AI.StatusEnum GetOffStatus()
     {
-        return (Define.Character.Npc.AI.StatusEnum)0;
+        return Define.Character.Npc.AI.StatusEnum.None;
     }
 }

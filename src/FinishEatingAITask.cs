@@ -32,7 +32,7 @@ public class FinishEatingAITask : INpcAITask
 
     public Define.Character.Npc.AI.StatusEnum GetOnStatus()
     {
-        return (Define.Character.Npc.AI.StatusEnum)0;
+        return Define.Character.Npc.AI.StatusEnum.None;
     }
 
     public Define.Character.Npc.AI.StatusEnum GetOffStatus()

@@ -45,7 +45,7 @@ public class FinishWorkAITask : INpcAITask
 
     public Define.Character.Npc.AI.StatusEnum GetOnStatus()
     {
-        return (Define.Character.Npc.AI.StatusEnum)0;
+        return Define.Character.Npc.AI.StatusEnum.None;
     }
 
     public Define.Character.Npc.AI.StatusEnum GetOffStatus()

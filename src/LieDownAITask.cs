@@ -58,11 +58,11 @@ public class LieDownAITask : INpcAITask
 
     public Define.Character.Npc.AI.StatusEnum GetOnStatus()
     {
-        return (Define.Character.Npc.AI.StatusEnum)0;
+        return Define.Character.Npc.AI.StatusEnum.None;
     }
 
     public Define.Character.Npc.AI.StatusEnum GetOffStatus()
     {
-        return (Define.Character.Npc.AI.StatusEnum)0;
+        return Define.Character.Npc.AI.StatusEnum.None;
     }
 }
