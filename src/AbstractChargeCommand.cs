@@ -96,7 +96,7 @@ public abstract class AbstractChargeCommand : AbstractCommand
 		ItemModel itemInHand = SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemInHand();
 		// When gadget 1104040 is in use on the farm and the held item maps to a grade-up liquid
 		// item, the cap comes from that item's tool, not the held one.
-		if (itemInHand != null && SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(1104040) != null && SingletonMonoBehaviour<SceneManager>.Instance.Scene == Define.Scene.NameEnum.Farm)
+		if (itemInHand != null && SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(Define.Item.ID_GRADEUP_LIQUID) != null && SingletonMonoBehaviour<SceneManager>.Instance.Scene == Define.Scene.NameEnum.Farm)
 		{
 			int usingGradeupLiquidItemID = Define.Item.GetUsingGradeupLiquidItemID(itemInHand.Id);
 			if (usingGradeupLiquidItemID != -1)

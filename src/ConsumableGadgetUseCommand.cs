@@ -94,7 +94,7 @@ public class ConsumableGadgetUseCommand : AbstractCommand
 		{
 			return false;
 		}
-		if (SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemIdInHand() == 1104020)
+		if (SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemIdInHand() == Define.Item.ID_CHEER_UP_BOMB)
 		{
 			return false;
 		}
@@ -110,7 +110,7 @@ public class ConsumableGadgetUseCommand : AbstractCommand
 		int item_id = SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemIdInHand();
 		string item_name = SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemNameInHand();
 
-		if (item_id == 1104050)
+		if (item_id == Define.Item.ID_GOODLUCK_MOON)
 		{
 			ResponseModel response_hold = new ResponseModel(null, 100);
 			response_hold.SetAction(new ActionModel(Define.Action.Id.Eat), true);
@@ -121,7 +121,7 @@ public class ConsumableGadgetUseCommand : AbstractCommand
 
 			return ResponseUtility.CreateUsingGadgetResponse(item_id, item_name, response_hold);
 		}
-		else if (item_id == 1104040)
+		else if (item_id == Define.Item.ID_GRADEUP_LIQUID)
 		{
 			ResponseModel response_hold = new ResponseModel(8000700);
 			response_hold.FinishedCallback += delegate ()
@@ -147,7 +147,7 @@ public class ConsumableGadgetUseCommand : AbstractCommand
 	{
 		switch (item_id)
 		{
-			case 1105000:
+			case Define.Item.ID_KERONPAS:
 				DisableStaminaConsumptionEvent nyameyame = new DisableStaminaConsumptionEvent();
 				if (nyameyame == null)
 				{
@@ -156,7 +156,7 @@ public class ConsumableGadgetUseCommand : AbstractCommand
 				nyameyame.EndEvent();
 				break;
 
-			case 1104070:
+			case Define.Item.ID_BODY_PUMP:
 				HugeHeadEvent hugehead = new HugeHeadEvent();
 				if (hugehead == null)
 				{
@@ -165,7 +165,7 @@ public class ConsumableGadgetUseCommand : AbstractCommand
 				hugehead.EndEvent();
 				break;
 
-			case 1104050:
+			case Define.Item.ID_GOODLUCK_MOON:
 				GoodLuckEvent goodluck = new GoodLuckEvent();
 				if (goodluck == null)
 				{
@@ -174,7 +174,7 @@ public class ConsumableGadgetUseCommand : AbstractCommand
 				goodluck.EndEvent();
 				break;
 
-			case 1104060:
+			case Define.Item.ID_INVERT_OIL:
 				EnableInvertOilEvent invertoil = new EnableInvertOilEvent();
 				if (invertoil == null)
 				{
@@ -183,7 +183,7 @@ public class ConsumableGadgetUseCommand : AbstractCommand
 				invertoil.EndEvent();
 				break;
 
-			case 1104040:
+			case Define.Item.ID_GRADEUP_LIQUID:
 				EnableGradeupLiquidEvent gradeuplicuid = new EnableGradeupLiquidEvent(mPlayerController, mScheduler);
 				if (gradeuplicuid == null)
 				{

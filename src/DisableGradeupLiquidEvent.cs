@@ -16,7 +16,7 @@ public class DisableGradeupLiquidEvent : IScheduledEvent
 		if( uiCtrl != null )
 		{
 			// The number is an item id passed to the log request as its icon.
-			uiCtrl.AddLogRequest( SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText( Define.Text.Narration.ID_6000_0055 ), 1104040 );
+			uiCtrl.AddLogRequest( SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText( Define.Text.Narration.ID_6000_0055 ), Define.Item.ID_GRADEUP_LIQUID );
 		}
 		mPlayerController.StopGradeupEffect();
 	}

@@ -48,7 +48,7 @@ public class FarmChargeState : IFarmState
         mIsCharging = true;
 
         ItemModel item_in_hand = SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemInHand();
-        UsingGadgetModel using_gradeup_liquid_gadget = SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(1104040);
+        UsingGadgetModel using_gradeup_liquid_gadget = SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(Define.Item.ID_GRADEUP_LIQUID);
         // With the gadget active, the held item is swapped for its upgraded version so its charge
         // time applies. A result of -1 means there is no upgrade, and the held item stays.
         if (using_gradeup_liquid_gadget != null && item_in_hand != null)

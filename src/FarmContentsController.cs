@@ -251,7 +251,7 @@ public class FarmContentsController : MonoBehaviour {
 
         SingletonMonoBehaviour<FarmManager>.Instance.AchievementChecker.Check();
 
-        if (SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(1104060) != null) {
+        if (SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(Define.Item.ID_INVERT_OIL) != null) {
             StartCoroutine(SystemUtility.InvertVerticalRenderCoroutine(mTopPostEffectController));
         }
 

@@ -116,7 +116,7 @@ public class FarmFishingState : IFarmState
         }
 
         // 竿の種別取得.
-        if (UserManager.Instance.User.GetUsingGadget(1104040) != null) {
+        if (UserManager.Instance.User.GetUsingGadget(Define.Item.ID_GRADEUP_LIQUID) != null) {
             // With gadget 1104040 in use, an upgraded rod id is used for the time rate when one is
             // found.
             int item_upid = Define.Item.GetUsingGradeupLiquidItemID(mActiveItemId);

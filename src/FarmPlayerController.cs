@@ -114,7 +114,7 @@ public class FarmPlayerController : MonoBehaviour
     }, false);
 
     // 使用中のガジェットが制限時間内なら頭を大きくします
-    var brain_gym = UserManager.Instance.User.GetUsingGadget(1104070);
+    var brain_gym = UserManager.Instance.User.GetUsingGadget(Define.Item.ID_BODY_PUMP);
     if (brain_gym != null)
     {
       var using_time = new TimeModel(brain_gym.UsedTime);
@@ -122,7 +122,7 @@ public class FarmPlayerController : MonoBehaviour
       // If either time is missing, the head is enlarged anyway, so the gadget counts as active.
       if (using_time != null && current_time != null)
       {
-        using_time.AdvanceHours(Define.Item.GetTimeLimit(1104070));
+        using_time.AdvanceHours(Define.Item.GetTimeLimit(Define.Item.ID_BODY_PUMP));
         // Both times are reduced to minutes within a day, so a limit that runs past midnight
         // compares as earlier than the current time and the head is not enlarged.
         var using_elapsed_time = TimeUtility.ConvertTimeToElapsedMinutes(using_time.Hour, using_time.Minute);

@@ -87,7 +87,7 @@ public class FishingPointController : CustomActionPointController
 	public int GetLevel()
 	{
 		TimeModel now_time = SingletonMonoBehaviour<UserManager>.Instance.User.Time;
-		UsingGadgetModel using_gadget = SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget( 1104050 );
+		UsingGadgetModel using_gadget = SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget( Define.Item.ID_GOODLUCK_MOON );
 
 		// ギャッジット効果:特殊竿使用中であれば、最大レベルで釣りが行われる
 		if ( using_gadget != null )

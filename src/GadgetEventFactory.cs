@@ -12,15 +12,15 @@ public class GadgetEventFactory
 	{
 		// Begin and end events are paired by item id; 1104020 has a begin event only, so its end
 		// returns null.
-		if (item_id == 1105000) return new DisableStaminaConsumptionEvent();
-		if (item_id == 1104060) return new EnableInvertOilEvent();
+		if (item_id == Define.Item.ID_KERONPAS) return new DisableStaminaConsumptionEvent();
+		if (item_id == Define.Item.ID_INVERT_OIL) return new EnableInvertOilEvent();
 		if (item_id == Define.Item.ID_SEARCH_STICK) return new EnableSearchStickEvent();
 		if (item_id == Define.Item.ID_SL_CHIMNEY) return new EnableSLChimneyEvent();
-		if (item_id == 1104070) return new HugeHeadEvent();
+		if (item_id == Define.Item.ID_BODY_PUMP) return new HugeHeadEvent();
 		if (item_id == Define.Item.ID_STONE_HAT) return new EnableStoneHatEvent();
-		if (item_id == 1104040) return new EnableToolGradeupEvent();
-		if (item_id == 1104020) return new RecoveryStaminaEvent();
-		if (item_id == 1104050) return new GoodLuckEvent();
+		if (item_id == Define.Item.ID_GRADEUP_LIQUID) return new EnableToolGradeupEvent();
+		if (item_id == Define.Item.ID_CHEER_UP_BOMB) return new RecoveryStaminaEvent();
+		if (item_id == Define.Item.ID_GOODLUCK_MOON) return new GoodLuckEvent();
 		return null;
 	}
 
@@ -31,15 +31,15 @@ public class GadgetEventFactory
 	/// <returns>イベント</returns>
 	public IScheduledEvent CreateEndUsingGadgetEvent(int item_id)
 	{
-		if (item_id == 1105000) return new EnableStaminaConsumptionEvent();
-		if (item_id == 1104060) return new DisableInvertOilEvent();
+		if (item_id == Define.Item.ID_KERONPAS) return new EnableStaminaConsumptionEvent();
+		if (item_id == Define.Item.ID_INVERT_OIL) return new DisableInvertOilEvent();
 		if (item_id == Define.Item.ID_SEARCH_STICK) return new DisableSearchStickEvent();
 		if (item_id == Define.Item.ID_SL_CHIMNEY) return new DisableSLChimneyEvent();
-		if (item_id == 1104070) return new ReductionHeadEvent();
+		if (item_id == Define.Item.ID_BODY_PUMP) return new ReductionHeadEvent();
 		if (item_id == Define.Item.ID_STONE_HAT) return new DisableStoneHatEvent();
-		if (item_id == 1104040) return new DisableToolGradeupEvent();
+		if (item_id == Define.Item.ID_GRADEUP_LIQUID) return new DisableToolGradeupEvent();
 		// Ids with no end event return null, so callers must handle null.
-		if (item_id == 1104050) return new ReturnLuckEvent();
+		if (item_id == Define.Item.ID_GOODLUCK_MOON) return new ReturnLuckEvent();
 		return null;
 	}
 }

@@ -41,7 +41,7 @@ public class GroundMineCommand : AbstractChargeCommand
 			int damage = (SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemInHand().Tool.Power >= Define.Mine.MAX_POWER) ? Define.Mine.MAX_DAMAGE : charge_num * 2;
             // With this gadget in use, damage follows the upgraded tool's power instead of the
             // held one's.
-            if( SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(1104040) != null ) {
+            if( SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(Define.Item.ID_GRADEUP_LIQUID) != null ) {
                 int grade_up_liquor_item = Define.Item.GetUsingGradeupLiquidItemID(SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemInHand().Id);
                 if ( grade_up_liquor_item != -1 ) {
                     ItemModel item = new ItemModel(grade_up_liquor_item);
@@ -62,7 +62,7 @@ public class GroundMineCommand : AbstractChargeCommand
 				return true;
 			}
 			
-			UsingGadgetModel usingGadget = SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(1104050); // グッドラックMOON掴み道具使用中
+			UsingGadgetModel usingGadget = SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(Define.Item.ID_GOODLUCK_MOON); // グッドラックMOON掴み道具使用中
 			// With this gadget in use, ore is redrawn from a fixed mine floor, but never on the
 			// hole tile.
 			if( mGround.Id != SingletonMonoBehaviour<UserManager>.Instance.User.CurrentMap.HoleIndex && usingGadget != null ) {
@@ -184,7 +184,7 @@ public class GroundMineCommand : AbstractChargeCommand
 	{
         // Must match the strength rule in ExecuteAtCharging so the bounce animation agrees with
         // the outcome.
-        if ( SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget( 1104040 ) != null ) {
+        if ( SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget( Define.Item.ID_GRADEUP_LIQUID ) != null ) {
             int grade_up_liquor_item = Define.Item.GetUsingGradeupLiquidItemID(SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemInHand().Id);
             if ( grade_up_liquor_item != -1 ) {
                 ItemModel item = new ItemModel(grade_up_liquor_item);

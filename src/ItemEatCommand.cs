@@ -78,7 +78,7 @@ public class ItemEatCommand : AbstractCommand
     {
         ItemModel item = UserManager.Instance.User.Inventory.GetItemInHand();
         // This one item id is excluded from eating even when its master allows it.
-        return item != null && item.Master.CanEat && item.Id != 1104020;
+        return item != null && item.Master.CanEat && item.Id != Define.Item.ID_CHEER_UP_BOMB;
     }
 
     /// <summary>

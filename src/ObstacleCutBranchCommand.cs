@@ -45,7 +45,7 @@ public class ObstacleCutBranchCommand : AbstractChargeCommand
 			// With gadget 1104040 in use and a grade-up item known for the held tool, that item's
 			// power replaces the base power rather than adding to it.
 			int tool_power = item.Tool.Power;
-			if (SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(1104040) != null)
+			if (SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(Define.Item.ID_GRADEUP_LIQUID) != null)
 			{
 				int gradeup_item_id = Define.Item.GetUsingGradeupLiquidItemID(item.Id);
 				if (gradeup_item_id != -1)

@@ -51,7 +51,7 @@ public class ObstacleCutStumpCommand : AbstractChargeCommand
 			}
 
 			int tool_power = item.Tool.Power;
-			if (SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(1104040) != null)
+			if (SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(Define.Item.ID_GRADEUP_LIQUID) != null)
 			{
 				int gradeup_item_id = Define.Item.GetUsingGradeupLiquidItemID(item.Id);
 				if (gradeup_item_id != -1)

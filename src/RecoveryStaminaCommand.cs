@@ -108,7 +108,7 @@ public class RecoveryStaminaCommand : AbstractCommand
     public override bool IsValid()
     {
         // 使用しているアイテムのIDが指定のものではなかったらfalse
-        if (SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemIdInHand() != 1104020) { return false; }
+        if (SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemIdInHand() != Define.Item.ID_CHEER_UP_BOMB) { return false; }
 
         // ガジェットが今使用されていたらfalse
         return SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.GetItemIdInHand()) == null;

@@ -136,7 +136,7 @@ public class ToolGadgetUseCommand : AbstractCommand
         }
 
         // 特定のギミックを使用中か
-        if (SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(1104070) != null)
+        if (SingletonMonoBehaviour<UserManager>.Instance.User.GetUsingGadget(Define.Item.ID_BODY_PUMP) != null)
         {
             return false;
         }
