@@ -110,7 +110,7 @@ public class AchievementListPanelUIPartController : MonoBehaviour
 			// finished, and with that NPC's name afterwards.
 			if (mCurrentModel.Id == Define.Achievement.GetNpcAchievementId(107))
 			{
-				if (!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(10000005))
+				if (!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.VENA_DEBUT_EVENT_ID))
 				{
 					mSubItemName.text = string.Format(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(mCurrentModel.NameId), SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Common.ID_0000_0032));
 				}

@@ -60,8 +60,8 @@ public class AnimalGroupController : MonoBehaviour {
             if(patrol_animals[i].PatrolAnimalMaster == null) continue;
             // HACK ベル天候イベントが完了していない場合はシエラ作成しない
             if(patrol_animals[i].Id == 900) {
-                if(!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(20007005)) continue;
-                if(!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(20007010) && SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(20007009)) continue;
+                if(!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.SIERRA_JOIN_EVENT_ID)) continue;
+                if(!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.SIERRA_END_EVENT_ID) && SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.SIERRA_DEFECTION_EVENT_ID)) continue;
             }
             CreatePatrolAnimalController(patrol_animals[i]);
         }
@@ -331,7 +331,7 @@ public class AnimalGroupController : MonoBehaviour {
                         hatcheryControllers[hatch_ids[i]].UpdateState();
                     } else {
                         // 出産のチュートリアルイベントがあるかチェック
-                        if(!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(81150005)) {
+                        if(!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.BORN_HEN_TUTORIAL_EVENT_ID)) {
                             var animal_id = SingletonMonoBehaviour<UserManager>.Instance.User.Farm.GetStayOnEggAnimalId(hatcheryControllers[hatch_ids[i]].Index);
                             var stay_animal = this.GetAnimalController(animal_id);
                             int confinement_type, sickbed_index;
@@ -342,7 +342,7 @@ public class AnimalGroupController : MonoBehaviour {
                             stay_animal.DontCheckOutOfNavmesh();
                             SingletonMonoBehaviour<UserManager>.Instance.User.RegisterReserveAnimal(confinement_type, sickbed_index);
                             hatcheryControllers[hatch_ids[i]].UnSetHatchEgg();
-                            SingletonMonoBehaviour<EventManager>.Instance.ForceQueuingEvent(81150005);
+                            SingletonMonoBehaviour<EventManager>.Instance.ForceQueuingEvent(Define.Event.BORN_HEN_TUTORIAL_EVENT_ID);
                             // 出産のチュートリアルは1体のみ
                             return true;
                         }
@@ -449,7 +449,7 @@ public class AnimalGroupController : MonoBehaviour {
         // シエラがいないコントローラーの場合は無視する
         if(mPatrolAnimals == null) return;
         // ウィドニーの牧場草原を手に入れていないなら無視する
-        if(!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(20007010)) return;
+        if(!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.SIERRA_END_EVENT_ID)) return;
 
         PatrolAnimalController sierra = mPatrolAnimals.Find(x => x.Id == 900);
         if(sierra == null) return;

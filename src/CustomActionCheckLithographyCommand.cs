@@ -17,7 +17,7 @@ public class CustomActionCheckLithographyCommand : AbstractCommand
 		{
 			response = null;
 
-			SingletonMonoBehaviour<EventManager>.Instance.ForceQueuingEvent(20010003);
+			SingletonMonoBehaviour<EventManager>.Instance.ForceQueuingEvent(Define.Event.END_LITHOGRAPHY_EVENT_ID);
 			SingletonMonoBehaviour<SceneManager>.Instance.GoToLithography(Define.System.Save.SlotEnum.None);
 
 			return false;
@@ -50,6 +50,6 @@ public class CustomActionCheckLithographyCommand : AbstractCommand
 	/// </summary>
 	public override bool IsValid()
 	{
-		return !SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(20010003);
+		return !SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.END_LITHOGRAPHY_EVENT_ID);
 	}
 }

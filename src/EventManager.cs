@@ -419,7 +419,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
             return;
         }
         // 엔딩 종료가 체크되어있지 않다면 실행하지 않는다.
-        if (SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(20004002) == false)
+        if (SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.START_REWARD_EVENT_CONDITION_EVENT_ID) == false)
         {
             return;
         }

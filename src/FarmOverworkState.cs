@@ -46,11 +46,11 @@ public class FarmOverworkState : IFarmState
         // 場合によっては空腹イベントに入る
         if (SingletonMonoBehaviour<UserManager>.Instance.User.Player.Stamina.Now == 0)
         {
-            SingletonMonoBehaviour<EventManager>.Instance.ForceQueuingEvent(80000001);
+            SingletonMonoBehaviour<EventManager>.Instance.ForceQueuingEvent(Define.Event.OVERWORK_EVENT_ID);
         }
         else
         {
-            SingletonMonoBehaviour<EventManager>.Instance.ForceQueuingEvent(80000002);
+            SingletonMonoBehaviour<EventManager>.Instance.ForceQueuingEvent(Define.Event.OVERWORK_ALL_NIGHT_EVENT_ID);
         }
 
         // Riding uses a separate fall animation. Both animations continue to the same fade once

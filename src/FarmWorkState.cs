@@ -1055,7 +1055,7 @@ public class FarmWorkState : IFarmState {
                     SingletonMonoBehaviour<FarmManager>.Instance.AchievementChecker.CheckShopping(npc);
 
 					// 特別アイテム作製.
-					int upgrade_event_id = 81170002;
+					int upgrade_event_id = Define.Event.CHARGE_TUTORIAL_EVENT_ID;
                     // The first upgrade of a tool that is neither a fishing item nor a worst-tier
                     // tool queues event 81170002 once. The chain then ends there instead of
                     // returning to the menu.
@@ -1405,7 +1405,7 @@ public class FarmWorkState : IFarmState {
 	private void AddKorobokkurShopResponse(ResponseModel root, NpcModel npc, int assist_type_text_id) {
 
 		// アシスト依頼.
-		if(SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(10005005)) { // アシスト解放
+		if(SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.KOROBOKKUR_START_ASSIST_EVENT_ID)) { // アシスト解放
 			ResponseModel to_assist_res = new ResponseModel(string.Empty, npc.Id, SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(assist_type_text_id));
 			ResponseModel assist_positive_res = new ResponseModel(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Work.Korobokkur.GetAssistPositiveResponseTextId(npc.Id)), npc.Id);
 			ResponseModel assist_negative_res = new ResponseModel(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Work.Korobokkur.GetAssistNegativeResponseTextId(npc.Id)), npc.Id);
@@ -1458,7 +1458,7 @@ public class FarmWorkState : IFarmState {
 					EventMasterModel event_master = null;
 					// Events 30005001 to 30005011 each start with a held item. The first one
 					// matching this item, if not yet finished, is queued.
-					for(int i = 30005001; i <= 30005011; i++) {
+					for(int i = Define.Event.KOROBOKKUR_TOOL_TUTORIAL_START_EVENT_ID; i <= Define.Event.KOROBOKKUR_TOOL_TUTORIAL_END_EVENT_ID; i++) {
 						event_master = SingletonMonoBehaviour<MasterManager>.Instance.EventMaster.GetEvent(i);
 						if(null == event_master) {
 							continue;

@@ -36,7 +36,7 @@ public class GetLithographyController : CustomActionPointController
 		// collected; otherwise no command is registered.
 		if
 		(
-			!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(20010002)
+			!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.GETABLE_LITHOGRAPHY_EVENT_ID)
 			|| SingletonMonoBehaviour<UserManager>.Instance.User.IsGotLithography(mId)
 		)
 		{

@@ -9,23 +9,23 @@ public class VillagerListItemModel
         // These NPCs stay unknown until their event finishes. Other NPCs are never unknown.
         if (npc.Id == 107)
         {
-            this.IsUnknown = (SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(10000005) == false);
+            this.IsUnknown = (SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.VENA_DEBUT_EVENT_ID) == false);
         }
         else if (npc.Id == 601)
         {
-            this.IsUnknown = (SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(40005001) == false);
+            this.IsUnknown = (SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.BEAR_DEBUT_EVENT_ID) == false);
         }
         else if (npc.Id == 602)
         {
-            this.IsUnknown = (SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(40006001) == false);
+            this.IsUnknown = (SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.RABBIT_DEBUT_EVENT_ID) == false);
         }
         else if (npc.Id == 603)
         {
-            this.IsUnknown = (SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(40007001) == false);
+            this.IsUnknown = (SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.SQUIRREL_DEBUT_EVENT_ID) == false);
         }
         else if (npc.Id == 604)
         {
-            this.IsUnknown = (SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(40004001) == false);
+            this.IsUnknown = (SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.MONKEY_DEBUT_EVENT_ID) == false);
         }
     }
     /// <summary>

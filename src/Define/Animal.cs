@@ -640,11 +640,11 @@ namespace Define
             switch (animal_id)
             {
             case (int)Animal.IdEnum.Cow:
-                return 81140003;
+                return Define.Event.BUY_COW_TUTORIAL_EVENT_ID;
             case (int)Animal.IdEnum.Sheep:
-                return 81140002;
+                return Define.Event.BUY_SHEEP_TUTORIAL_EVENT_ID;
             case (int)Animal.IdEnum.Hen:
-                return 81150002;
+                return Define.Event.BUY_HEN_TUTORIAL_EVENT_ID;
             }
             return -1;
         }
@@ -654,11 +654,11 @@ namespace Define
             switch (animal_id)
             {
             case (int)Animal.IdEnum.Cow:
-                return 81140007;
+                return Define.Event.BORN_COW_TUTORIAL_EVENT_ID;
             case (int)Animal.IdEnum.Sheep:
-                return 81140006;
+                return Define.Event.BORN_SHEEP_TUTORIAL_EVENT_ID;
             case (int)Animal.IdEnum.Hen:
-                return 81150005;
+                return Define.Event.BORN_HEN_TUTORIAL_EVENT_ID;
             }
             return -1;
         }
@@ -669,9 +669,9 @@ namespace Define
             {
             case (int)Animal.IdEnum.Cow:
             case (int)Animal.IdEnum.Sheep:
-                return 81140005;
+                return Define.Event.DEAD_COW_OR_SHEEP_TUTORIAL_EVENT_ID;
             case (int)Animal.IdEnum.Hen:
-                return 81150004;
+                return Define.Event.DEAD_HEN_TUTORIAL_EVENT_ID;
             }
             return -1;
         }

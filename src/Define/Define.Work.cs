@@ -99,17 +99,17 @@ namespace Define
                 switch (id)
                 {
                     case 130:
-                        return 81170010;
+                        return Define.Event.SEED_MAKER_TUTORIAL_EVENT_ID;
                     case 131:
-                        return 81170011;
+                        return Define.Event.FLOUR_MILL_TUTORIAL_EVENT_ID;
                     case 132:
-                        return 81170012;
+                        return Define.Event.MAYONNAISE_MAKER_TUTORIAL_EVENT_ID;
                     case 133:
-                        return 81170013;
+                        return Define.Event.YOGURT_MAKER_TUTORIAL_EVENT_ID;
                     case 134:
-                        return 81170014;
+                        return Define.Event.CHEESE_MAKER_TUTORIAL_EVENT_ID;
                     case 135:
-                        return 81170015;
+                        return Define.Event.KNITTINGWOOL_MAKER_TUTORIAL_EVENT_ID;
                     default:
                         return -1;
                 }
