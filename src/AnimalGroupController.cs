@@ -59,7 +59,7 @@ public class AnimalGroupController : MonoBehaviour {
         for(int i = 0; i < patrol_animals.Length; i++) {
             if(patrol_animals[i].PatrolAnimalMaster == null) continue;
             // HACK ベル天候イベントが完了していない場合はシエラ作成しない
-            if(patrol_animals[i].Id == 900) {
+            if(patrol_animals[i].Id == Define.Animal.PATROL_ANIMAL_ID_SIERRA) {
                 if(!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.SIERRA_JOIN_EVENT_ID)) continue;
                 if(!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.SIERRA_END_EVENT_ID) && SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.SIERRA_DEFECTION_EVENT_ID)) continue;
             }
@@ -451,7 +451,7 @@ public class AnimalGroupController : MonoBehaviour {
         // ウィドニーの牧場草原を手に入れていないなら無視する
         if(!SingletonMonoBehaviour<UserManager>.Instance.User.FinishedEvent.CheckEventFinished(Define.Event.SIERRA_END_EVENT_ID)) return;
 
-        PatrolAnimalController sierra = mPatrolAnimals.Find(x => x.Id == 900);
+        PatrolAnimalController sierra = mPatrolAnimals.Find(x => x.Id == Define.Animal.PATROL_ANIMAL_ID_SIERRA);
         if(sierra == null) return;
 
         // シエラの移動抽選と表示を更新する

@@ -304,7 +304,7 @@ public class AnimalModel : INullableModel
 	{
 		get
 		{
-			return mAffectionDegree == 1000 ? 20
+			return mAffectionDegree == Define.Animal.MAX_AFFECTION_DEGREE ? Define.Animal.MAX_AFFECTION_DEGREE_RATE
 				: mAffectionDegree / Define.Animal.AFFECTION_DEGREE_CONVERSION_RATE + 1;
 		}
 	}
@@ -621,7 +621,7 @@ public class AnimalModel : INullableModel
 	/// </summary>
 	public void AddAffection( int value )
 	{
-		mAffectionDegree = Mathf.Min( 1000, Mathf.Max( 0, mAffectionDegree + value ) );
+		mAffectionDegree = Mathf.Min( Define.Animal.MAX_AFFECTION_DEGREE, Mathf.Max( 0, mAffectionDegree + value ) );
 
 		CheckHarvestItem();
 	}

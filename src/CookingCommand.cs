@@ -278,7 +278,7 @@ public class CookingCommand : AbstractCommand
             if (cooking_item_id == -1)
             {
                 // 失敗料理を作成する
-                ItemModel cooking_item = new ItemModel(3300900, num);
+                ItemModel cooking_item = new ItemModel(Define.Item.ID_FAILED_COOKING_ITEM, num);
 
                 // A failed dish of item 3300900 is given in the same number. The materials have
                 // already been used up.

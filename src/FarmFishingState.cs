@@ -319,7 +319,7 @@ public class FarmFishingState : IFarmState
                     SingletonMonoBehaviour<FarmManager>.Instance.AchievementChecker.CheckFishing(mFishItem);
                 }
 
-                SingletonMonoBehaviour<EffectFactory>.Instance.Create(200080010, (EffectController effect) => {
+                SingletonMonoBehaviour<EffectFactory>.Instance.Create(Define.Fishing.FIGHTING_SPLASH_EFFECT_ID, (EffectController effect) => {
                     if (effect != null) {
                         effect.SetPosition(mFishingFloatController.transform.position);
                         effect.Play();
@@ -349,7 +349,7 @@ public class FarmFishingState : IFarmState
             mPhase = Phase.Wait;
             break;
         case Phase.FightEnd:
-            SingletonMonoBehaviour<EffectFactory>.Instance.Create(200080020, (EffectController effect) => {
+            SingletonMonoBehaviour<EffectFactory>.Instance.Create(Define.Fishing.FIGHT_END_SPLASH_EFFECT_ID, (EffectController effect) => {
                 if (effect != null) {
                     effect.SetPosition(mFishingFloatController.transform.position);
                     effect.Play();

@@ -88,17 +88,17 @@ public class FarmFreeState : IFarmState
 			{
 				111,
 				110
-			}, Define.Item.ID_CATTLE_BELL, 1000010),
+			}, Define.Item.ID_CATTLE_BELL, Define.Animal.GRAZING_CATLE_AND_SHEEP_HOOK_ID),
 			new RingTheAttractBellCommand(mAnimalGroupController, mPlayerController, new int[2]
 			{
 				113,
 				112
-			}, Define.Item.ID_SHEEP_BELL, 1000010),
+			}, Define.Item.ID_SHEEP_BELL, Define.Animal.GRAZING_CATLE_AND_SHEEP_HOOK_ID),
 			new RingTheAttractBellCommand(mAnimalGroupController, mPlayerController, new int[2]
 			{
 				115,
 				114
-			}, Define.Item.ID_HEN_BELL, 1000011),
+			}, Define.Item.ID_HEN_BELL, Define.Animal.GRAZING_HEN_HOOK_ID),
 			new RingTheLeadBellCommand(mAnimalGroupController, mPlayerController)
 		};
 	}

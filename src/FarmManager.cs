@@ -302,7 +302,7 @@ public class FarmManager : SingletonMonoBehaviour<FarmManager>
 				//アンカー保持
 				mDokodemoDoorAnchor = child_t;
 
-				GameObject go = BuildingFactory.Instance.CreateBuilding(90000, child_t);
+				GameObject go = BuildingFactory.Instance.CreateBuilding(Define.Building.DOKODEMO_DOOR_BUILD_ID, child_t);
 				if (go == null)
 				{
 					return;
@@ -328,7 +328,7 @@ public class FarmManager : SingletonMonoBehaviour<FarmManager>
         //持ってれば表示
         if (UserManager.Instance.User.ImportantItemSlots.GetItems(Define.Item.ID_WEATHER_BOX).Length > 0)
         {
-            UserManager.Instance.User.Farm.SetGoodsAnchor(12060, true);
+            UserManager.Instance.User.Farm.SetGoodsAnchor(Define.Goods.ID_WEATHER_BOX, true);
         }
     }
 

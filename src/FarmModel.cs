@@ -968,10 +968,10 @@ public class FarmModel : INullableModel
 		// four seasonal goods anchors show; before that, only the current season's anchor shows.
 		bool is_building = ( building_model != null ) && ( building_model.Level > 0 );
 
-		this.SetGoodsAnchor( 20700, ( false == is_building && season == Define.Time.SeasonEnum.Spring ) || ( is_building ) );
-		this.SetGoodsAnchor( 20710, ( false == is_building && season == Define.Time.SeasonEnum.Summer ) || ( is_building ) );
-		this.SetGoodsAnchor( 20720, ( false == is_building && season == Define.Time.SeasonEnum.Autumn ) || ( is_building ) );
-		this.SetGoodsAnchor( 20730, ( false == is_building && season == Define.Time.SeasonEnum.Winter ) || ( is_building ) );
+		this.SetGoodsAnchor( Define.Goods.ID_SPRING_SEED_BAG, ( false == is_building && season == Define.Time.SeasonEnum.Spring ) || ( is_building ) );
+		this.SetGoodsAnchor( Define.Goods.ID_SUMMER_SEED_BAG, ( false == is_building && season == Define.Time.SeasonEnum.Summer ) || ( is_building ) );
+		this.SetGoodsAnchor( Define.Goods.ID_AUTUMN_SEED_BAG, ( false == is_building && season == Define.Time.SeasonEnum.Autumn ) || ( is_building ) );
+		this.SetGoodsAnchor( Define.Goods.ID_WINTER_SEED_BAG, ( false == is_building && season == Define.Time.SeasonEnum.Winter ) || ( is_building ) );
 	}
 
 	/// <summary>

@@ -342,7 +342,7 @@ public class FarmThanksgivingPresentState : IFarmState {
     // Hooks 1000097 and 1000098 are the player and NPC start spots; each hook is returned right
     // after use.
     if(SingletonMonoBehaviour<FarmManager>.Instance.HookHolder.TryGetHook(
-      1000097, out player_hook)) {
+      Define.Carnival.Thanksgiving.FARM_PLAYER_HOOK_ID, out player_hook)) {
       mPlayerController.NavMeshAgentController.Warp(player_hook.Position);
       mPlayerController.NavMeshAgentController.LookAtImmediately(player_hook.FixDirection);
       mFarmCameraController.SetLookAtPos(mPlayerController.LocalPosition);
@@ -351,7 +351,7 @@ public class FarmThanksgivingPresentState : IFarmState {
 
     // NPCをフック位置に移動する
     if(SingletonMonoBehaviour<FarmManager>.Instance.HookHolder.TryGetHook(
-      1000098, out npc_hook)) {
+      Define.Carnival.Thanksgiving.FARM_NPC_ENTER_HOOK_ID, out npc_hook)) {
       mNpcController.NavMeshAgentController.Warp(npc_hook.Position);
       mNpcController.NavMeshAgentController.LookAtImmediately(npc_hook.FixDirection);
       mNpc.CurrentMapId = npc_hook.MapId;
@@ -366,7 +366,7 @@ public class FarmThanksgivingPresentState : IFarmState {
 
     // NPCを進行させる
     if(SingletonMonoBehaviour<FarmManager>.Instance.HookHolder.TryGetHook(
-      1000099, out npc_hook)) {
+      Define.Carnival.Thanksgiving.FARM_NPC_HOOK_ID, out npc_hook)) {
       // The arrival callback is the only path into Talk; until then the scene sits in Begin or
       // Wait.
       mNpcController.NavMeshAgentController.GoToDestination(new Vector3[]{ npc_hook.Position }, () => {

@@ -1443,13 +1443,13 @@ public class FarmWorkState : IFarmState {
 			// 配列の数が1個以上なら
             ShopListUIController.Argument arg = new ShopListUIController.Argument(
                 SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1207_0000),
-                shopitem_datas, 4001100,
+                shopitem_datas, Define.Work.Korobokkur.SHOP_TRADE_ITEM_ID,
 				delegate (ShopItemDataModel shop_item_data, int num) {
 					ItemModel bought_item = new ItemModel(shop_item_data.ItemId, num);
 					// The weather box is placed on the farm as goods 12060 instead of going to the
 					// inventory.
 					if(Define.Item.ID_WEATHER_BOX == bought_item.Id) { // 天気予報設置
-						SingletonMonoBehaviour<UserManager>.Instance.User.Farm.SetGoodsAnchor(12060, true);
+						SingletonMonoBehaviour<UserManager>.Instance.User.Farm.SetGoodsAnchor(Define.Goods.ID_WEATHER_BOX, true);
 					} else {
 						SingletonMonoBehaviour<UserManager>.Instance.User.Inventory.TryAddItem(bought_item.Id, bought_item.Quality, bought_item.Count, -1);
 					}

@@ -70,7 +70,7 @@ public class FishingFloatController : MonoBehaviour
 	{
 		mEventHandleableAnimator = SystemUtility.AddComponentWithoutOverlap<EventHandleableAnimator>( gameObject );
 		SingletonMonoBehaviour<EffectFactory>.Instance.Create(
-			200080000,
+			Define.Fishing.SPLASH_EFFECT_ID,
 			( EffectController effect ) =>
 			{
 				if ( effect != null )

@@ -59,7 +59,7 @@ public class MillMakerCommand : MakerCommand
     {
         int item_id = UserManager.Instance.User.Inventory.GetItemIdInHand();
         // Only these two ingredient ids can be milled.
-        return item_id == 3000200 || item_id == 3000501;
+        return item_id == Define.Item.ID_CORN || item_id == Define.Item.ID_WHEAT;
     }
 
     /// <summary>
@@ -72,17 +72,17 @@ public class MillMakerCommand : MakerCommand
     {
         switch (item_id)
         {
-            case 3000200:
+            case Define.Item.ID_CORN:
                 {
                     // Setting the count also resets the selectable maximum, so each input gets its
                     // own batch size.
                     SetMadeItemCount(MADE_ITEM_COUNT);
                     return Define.Item.ID_ANIMAL_FEED_2;
                 }
-            case 3000501:
+            case Define.Item.ID_WHEAT:
                 {
                     SetMadeItemCount(WHEAT_MADE_COUNT);
-                    return 3400105;
+                    return Define.Item.ID_WHEAT_FLOUR;
                 }
         }
 

@@ -83,7 +83,7 @@ public class NpcPresentCommand : AbstractCommand
         var giftIsPresented = false;
         // Thanksgiving gifts are recorded per NPC before ReceivePresent, so the NPC can react to
         // the gift flag. Wild animals are excluded.
-        if (SingletonMonoBehaviour<UserManager>.Instance.User.Farm.IsHeldCarnival && SingletonMonoBehaviour<UserManager>.Instance.User.Farm.HoldCarnivalData.Type == Define.Carnival.TypeEnum.Thanksgiving && item_id == 3300105 && !mNpc.Master.IsWildAnimal)
+        if (SingletonMonoBehaviour<UserManager>.Instance.User.Farm.IsHeldCarnival && SingletonMonoBehaviour<UserManager>.Instance.User.Farm.HoldCarnivalData.Type == Define.Carnival.TypeEnum.Thanksgiving && item_id == Define.Carnival.Thanksgiving.PRESENT_ITEM_ID && !mNpc.Master.IsWildAnimal)
         {
             // 感謝祭のプレゼントは1人1日1回
             SingletonMonoBehaviour<UserManager>.Instance.User.Farm.AddThankGivingPresentNpc(mNpc.Id);

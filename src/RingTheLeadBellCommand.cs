@@ -47,7 +47,7 @@ public class RingTheLeadBellCommand : AbstractCommand
         // Both hook positions stay at Vector3.zero if their hook is not found.
         HookModel hook;
         // 入口の脇に配置されたフックから位置を取得
-        if (SingletonMonoBehaviour<FarmManager>.Instance.AnimalHookHolder.TryGetHook(1000010, out hook))
+        if (SingletonMonoBehaviour<FarmManager>.Instance.AnimalHookHolder.TryGetHook(Define.Animal.GRAZING_CATLE_AND_SHEEP_HOOK_ID, out hook))
         {
             // 牛・羊が玄関に行く為のHookのtypeを取得し、位置を取得
             mCatleAndSheepFarmPosition = hook.Position;
@@ -55,7 +55,7 @@ public class RingTheLeadBellCommand : AbstractCommand
             SingletonMonoBehaviour<FarmManager>.Instance.AnimalHookHolder.ReturnHook(hook.Id);
         }
         // 裏玄関フックから位置を取得
-        if (SingletonMonoBehaviour<FarmManager>.Instance.AnimalHookHolder.TryGetHook(1000011, out hook))
+        if (SingletonMonoBehaviour<FarmManager>.Instance.AnimalHookHolder.TryGetHook(Define.Animal.GRAZING_HEN_HOOK_ID, out hook))
         {
             // 鶏が玄関に行く為のHookのtypeを取得し、位置を取得
             mHenFarmPosition = hook.Position;

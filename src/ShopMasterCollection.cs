@@ -318,15 +318,15 @@ public class ShopMasterCollection: IMasterCollection{
 			// these ranges, or with a season of 4 or more, are reachable only through
 			// GetRestaurantShopData. A season below -1 would throw here, since only buckets -1 to
 			// 3 exist.
-			if(model.Id >= 400000 && model.Id <= 499999)
+			if(model.Id >= Define.Work.Restaurant.COOKING_TOOL_START_ID && model.Id <= Define.Work.Restaurant.COOKING_TOOL_END_ID)
 				mCookingToolShopDatas.Add(model.Id, model);
 			else if(model.Season < SEASON_TYPE_NUM)
 			{
-				if(model.Id >= 100000 && model.Id <= 199999)
+				if(model.Id >= Define.Work.Restaurant.COOKING_RECIPE_START_ID && model.Id <= Define.Work.Restaurant.COOKING_RECIPE_END_ID)
 					mGroupedBySeasonCookingRecipeShopDatas[model.Season].Add(model);
-				else if(model.Id >= 200000 && model.Id <= 299999)
+				else if(model.Id >= Define.Work.Restaurant.DISH_START_ID && model.Id <= Define.Work.Restaurant.DISH_END_ID)
 					mGroupedBySeasonDishShopDatas[model.Season].Add(model);
-				else if(model.Id >= 300000 && model.Id <= 399999)
+				else if(model.Id >= Define.Work.Restaurant.CROP_START_ID && model.Id <= Define.Work.Restaurant.CROP_END_ID)
 					mGroupedBySeasonCropShopDatas[model.Season].Add(model);
 			}
 		}

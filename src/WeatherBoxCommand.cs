@@ -42,7 +42,7 @@ public class WeatherBoxCommand : AbstractCommand
     public override bool IsValid()
     {
         // Box anchor 12060 must be active; it is assumed non-null.
-        var weather_box = UserManager.Instance.User.Farm.GetGoodsAnchor(12060);
+        var weather_box = UserManager.Instance.User.Farm.GetGoodsAnchor(Define.Goods.ID_WEATHER_BOX);
         if (!weather_box.IsActivate)
         {
             return false;

@@ -563,7 +563,7 @@ namespace BelriBex.scrCommand
             AnimalModel animal = animals.Length == 0 ? mUserManager.User.AddAnimal(id) : animals[0];
             if (id == 102)
             {
-                animal.SetNickName(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(1210200001));
+                animal.SetNickName(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Animal.CAT_NICKNAME_TEXT_ID));
                 return;
             }
 
