@@ -56,8 +56,7 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>, ID
       asset_bundle = mDictionaryAssetBundle[bundle_path];
     }
 
-    var bundle_asset = asset_bundle.LoadAsset<T>(path.Substring(path.LastIndexOf("/") + 1));
-    return bundle_asset;
+    return asset_bundle.LoadAsset<T>(path.Substring(path.LastIndexOf("/") + 1));
   }
 
   /// <summary>

@@ -76,10 +76,9 @@ public class ComboUIPartController : UIPartController
 
     mColorCount = 0;
     mComboText.text = SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.UI.ID_1406_0000);
-    Text tmp = mNumText;
     // The initial outline colours are not set here, so the outlines keep their current colours
     // until the first step or a HideText call.
-    mComboText.color = tmp.color = mTextColors[mColorCount];
+    mComboText.color = mNumText.color = mTextColors[mColorCount];
     mNumText.text = "0";
   }
 
@@ -93,10 +92,8 @@ public class ComboUIPartController : UIPartController
     if (combo % 20 == 0 && combo != 0 && mTextColors.Count - 1 > mColorCount)
     {
       mColorCount++;
-      Text tmpNum = mNumText;
-      mComboText.color = tmpNum.color = mTextColors[mColorCount];
-      UICustomOutline tmpOut = mNumOutLine;
-      mComboOutLine.effectColor = tmpOut.effectColor = mOutLineColors[mColorCount];
+      mComboText.color = mNumText.color = mTextColors[mColorCount];
+      mComboOutLine.effectColor = mNumOutLine.effectColor = mOutLineColors[mColorCount];
     }
   }
 
@@ -111,9 +108,7 @@ public class ComboUIPartController : UIPartController
 
     // The colours are reset to the 0–19 range so the next combo starts from the first colour.
     mColorCount = 0;
-    Text tmpNum = mNumText;
-    mComboText.color = tmpNum.color = mTextColors[mColorCount];
-    UICustomOutline tmpOut = mNumOutLine;
-    mComboOutLine.effectColor = tmpOut.effectColor = mOutLineColors[mColorCount];
+    mComboText.color = mNumText.color = mTextColors[mColorCount];
+    mComboOutLine.effectColor = mNumOutLine.effectColor = mOutLineColors[mColorCount];
   }
 }

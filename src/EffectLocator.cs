@@ -99,7 +99,6 @@ public class EffectLocator : MonoBehaviour
         // Needs a grandparent; if the hierarchy is shallower this throws.
         GameObject baseGameObject = this.gameObject.transform.parent.gameObject.transform.parent.gameObject;
 
-        var elc = new EffectLocatorController(mEffectId, mPlayHourPrewarmOn, mPlayHourPrewarmOff, mEndHour, mWeather, mSeason, IsResident, transform.position, transform.rotation, baseGameObject);
-        return elc;
+        return new EffectLocatorController(mEffectId, mPlayHourPrewarmOn, mPlayHourPrewarmOff, mEndHour, mWeather, mSeason, IsResident, transform.position, transform.rotation, baseGameObject);
     }
 }

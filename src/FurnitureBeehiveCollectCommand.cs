@@ -38,8 +38,7 @@ public class FurnitureBeehiveCollectCommand : AbstractCommand
 		response = new ResponseModel(string.Format(SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(Define.Text.Command.ID_5059_0000), SingletonMonoBehaviour<MasterManager>.Instance.TextMaster.GetText(item.NameId)));
 		response.SetItemId(item.Id);
 		// The result of the floor callback decides success, after the response is already built.
-		bool result = this.mExecuteCallback(this.mFloorId);
-		return result;
+		return this.mExecuteCallback(this.mFloorId);
 	}
 
 	public override string GetCommandName()

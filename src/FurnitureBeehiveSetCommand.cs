@@ -28,8 +28,7 @@ public class FurnitureBeehiveSetCommand : AbstractCommand
 		}
 		// The command does no inventory change itself; the callback keyed by floor id handles
 		// placing the bee.
-		bool result = this.mExecuteCallback(this.mFloorId);
-		return result;
+		return this.mExecuteCallback(this.mFloorId);
 	}
 
 	public override string GetCommandName()

@@ -371,8 +371,7 @@ public class FurnitureController : MonoBehaviour, ICommandHolderObject
 			return;
 		}
 		float num = 0f;
-		MeshFilter[] componentsInChildren = this.mMeshRoot.gameObject.GetComponentsInChildren<MeshFilter>();
-		foreach (MeshFilter meshFilter in componentsInChildren)
+		foreach (MeshFilter meshFilter in this.mMeshRoot.gameObject.GetComponentsInChildren<MeshFilter>())
 		{
 			if (meshFilter.sharedMesh.bounds.size.z > num)
 			{

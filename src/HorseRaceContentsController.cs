@@ -423,8 +423,7 @@ public class HorseRaceContentsController : MonoBehaviour
 		for (int i = 0; i < 3; i++)
 		{
 			bool flag = true;
-			HorseRaceHorseController[] array = mHorseControllers;
-			foreach (HorseRaceHorseController horseRaceHorseController in array)
+			foreach (HorseRaceHorseController horseRaceHorseController in mHorseControllers)
 			{
 				if (horseRaceHorseController.LineNo == i)
 				{

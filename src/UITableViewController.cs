@@ -374,9 +374,7 @@ public class UITableViewController : MonoBehaviour, IBeginDragHandler, IEndDragH
 	/// </summary>
 	/// <returns>移動中判定</returns>
 	public bool IsMoving(){
-        bool b = true;
-        // Equivalent to mIsMoving || mIsAnimating.
-        return mIsMoving || mIsAnimating == b;
+        return mIsMoving || mIsAnimating;
     }
 
 	/// <summary>

@@ -408,8 +408,7 @@ public class UITableViewMultiController : MonoBehaviour, IBeginDragHandler, IEnd
 	{
 		float scrollPos = GetPosition( mScrollRect.content.anchoredPosition );
 		float nearScrollPos;
-		int itemIndex = GetNearIndex( scrollPos, out nearScrollPos );
-		return itemIndex;
+		return GetNearIndex( scrollPos, out nearScrollPos );
 	}
 
 	/// <summary>

@@ -942,9 +942,7 @@ public class UserModel : INullableModel, ISerializationCallbackReceiver
 
     public int AddShippingItem(ItemModel add_item)
     {
-        var ret = mShippingBox.AddItem( add_item );
-
-        return ret;
+        return mShippingBox.AddItem( add_item );
     }
 
     #endregion 出荷箱

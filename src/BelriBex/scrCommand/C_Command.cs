@@ -306,9 +306,7 @@ namespace BelriBex.scrCommand
                 return -1;
             }
 
-            bool result = mUserManager.User.FinishedEvent.CheckEventFinished((int)v);
-
-            return result ? 1 : 0;
+            return mUserManager.User.FinishedEvent.CheckEventFinished((int)v) ? 1 : 0;
         }
 
         internal int _isreplayevent()
