@@ -859,7 +859,7 @@ public class AnimalController : MonoBehaviour, ICommandHolderObject
                 // The effect is created asynchronously; mSickEffect is set only in the callback,
                 // so calls before it arrives may each request an effect.
                 SingletonMonoBehaviour<EffectFactory>.Instance.Create(
-                    300100000,
+                    (int)Define.Effect.Id.Sick,
                     ( effect ) => {
                         if( effect == null ) { return; }
                         mSickEffect = effect;

@@ -60,7 +60,7 @@ public class BeehiveController : MonoBehaviour
 
 		RemoveEffect();	// 既存のエフェクトを破棄しておく
 		// 蜜集め開始エフェクトを再生
-		SingletonMonoBehaviour<EffectFactory>.Instance.Create( 200320000,
+		SingletonMonoBehaviour<EffectFactory>.Instance.Create( (int)Define.Effect.Id.BeeIn,
 			( EffectController effect )=>
 			{
 				// RemoveEffect cannot destroy an effect that arrives after it runs, so a late
@@ -90,7 +90,7 @@ public class BeehiveController : MonoBehaviour
 		{// 蜜が残っている場合は採蜜時間をリセット
 			mBeehiveModel.StartBeekeepingTime = new TimeModel( SingletonMonoBehaviour<UserManager>.Instance.User.Time );	// 現在の時間を設定
 			// 蜜集め開始エフェクトを再生
-			SingletonMonoBehaviour<EffectFactory>.Instance.Create( 200320000,
+			SingletonMonoBehaviour<EffectFactory>.Instance.Create( (int)Define.Effect.Id.BeeIn,
 				( EffectController effect )=>
 				{
 					mEffectController = effect;
@@ -142,11 +142,11 @@ public class BeehiveController : MonoBehaviour
 		// モードは一方通行にする
 		if ( mEffectController != null )
 		{
-			if ( mEffectController.Id == 200320000 )
+			if ( mEffectController.Id == (int)Define.Effect.Id.BeeIn )
 			{
 				RemoveEffect();	// 既存のエフェクトを破棄しておく
 				// 蜜集めモードにするエフェクトを再生
-				SingletonMonoBehaviour<EffectFactory>.Instance.Create( 200320010,
+				SingletonMonoBehaviour<EffectFactory>.Instance.Create( (int)Define.Effect.Id.HoneyIn,
 					( EffectController effect ) =>
 					{
 						mEffectController = effect;
@@ -200,7 +200,7 @@ public class BeehiveController : MonoBehaviour
 		if ( CanCollectHoney() )
 		{
 			SingletonMonoBehaviour<EffectFactory>.Instance.Create(
-				200320010,
+				(int)Define.Effect.Id.HoneyIn,
 				(EffectController effect_controller) =>
 					{
 						mEffectController = effect_controller;
@@ -211,7 +211,7 @@ public class BeehiveController : MonoBehaviour
 		else
 		{
 			SingletonMonoBehaviour<EffectFactory>.Instance.Create(
-				200320000,
+				(int)Define.Effect.Id.BeeIn,
 				(EffectController effect_controller) =>
 					{
 						mEffectController = effect_controller;

@@ -29,7 +29,7 @@ public class BranchObstacle : IObstacle
         }
         mObjectController = go.AddComponent<ObstacleObjectController>();
         // The last argument is false here, while fruit trees pass true.
-        mObjectController.Initialize(obstacle, 200040011, broken_callback, spawned_gathering_callback, false);
+        mObjectController.Initialize(obstacle, (int)Define.Effect.Id.BranchBroken, broken_callback, spawned_gathering_callback, false);
 
         ObjectShaker shaker = go.AddComponent<ObjectShaker>();
         mCommands = new ICommand[]

@@ -29,7 +29,7 @@ public class BugRaceEnemyMoveState : IBugRaceEnemyState
 		
 		// The effect arrives in a callback, so mEffectController stays null until it is created;
 		// BeginCallback and EndCallback use it without a null check.
-		SingletonMonoBehaviour<EffectFactory>.Instance.Create(200500010 , (effect) =>
+		SingletonMonoBehaviour<EffectFactory>.Instance.Create((int)Define.Effect.Id.BugRaceDash , (effect) =>
 		{
 			mEffectController = effect;
 			mEffectController.SetLocalPosition(mBugRaceEnemyController.transform.localPosition);

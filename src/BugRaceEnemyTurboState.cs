@@ -28,7 +28,7 @@ public class BugRaceEnemyTurboState : IBugRaceEnemyState
 		mAngle = 0.0f;
 		// Same effect as the move state, but this state also plays it in BeginCallback; it must be
 		// loaded before the first Turbo begins.
-		SingletonMonoBehaviour<EffectFactory>.Instance.Create(200500010 , (effect) =>
+		SingletonMonoBehaviour<EffectFactory>.Instance.Create((int)Define.Effect.Id.BugRaceDash , (effect) =>
 		{
 			mEffectController = effect;
 			mEffectController.SetLocalPosition(mBugRaceEnemyController.transform.localPosition);

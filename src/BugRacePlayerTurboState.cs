@@ -24,7 +24,7 @@ public class BugRacePlayerTurboState : IBugRacePlayerState
 		// The UI controller is looked up here rather than passed in, so BugRaceUI must already
 		// exist when the player initializes.
 		mUIController = UIManager.Instance.GetUIController(Define.UI.TypeEnum.BugRaceUI) as BugRaceUIController;
-		SingletonMonoBehaviour<EffectFactory>.Instance.Create(200500010 , (effect) =>
+		SingletonMonoBehaviour<EffectFactory>.Instance.Create((int)Define.Effect.Id.BugRaceDash , (effect) =>
 		{
 			mEffectController = effect;
 			mEffectController.SetLocalPosition(mPlayerController.transform.localPosition);

@@ -38,7 +38,7 @@ public class EffectFactory : SingletonMonoBehaviour<EffectFactory>, IDontDestroy
             return;
 
         // 事前に読み込む必要があればここに追加
-        load_helper.AddRequest(Effect.GetResourcePath(200060000, false), Define.System.Extension.PREFAB, Define.System.Language.JAPAN, null);
+        load_helper.AddRequest(Effect.GetResourcePath((int)Define.Effect.Id.HarvestCrop, false), Define.System.Extension.PREFAB, Define.System.Language.JAPAN, null);
         // ロードしてある
         mIsLoadedInAdvance = true;
     }

@@ -105,7 +105,7 @@ public class FarmPlayerController : MonoBehaviour
 
     // The effect arrives through a callback, so mGradeupEffect stays null until it does;
     // PlayGradeupEffect and StopGradeupEffect assume it exists.
-    SingletonMonoBehaviour<EffectFactory>.Instance.Create(200250000, (effect) =>
+    SingletonMonoBehaviour<EffectFactory>.Instance.Create((int)Define.Effect.Id.GradeupLiquid, (effect) =>
     {
       if (effect == null) return;
       mGradeupEffect = effect;

@@ -745,15 +745,15 @@ public class FloorController : MonoBehaviour
 		int effect_id = 0;
 		if( size < Define.Furniture.MEDIUM_SIZE )
 		{
-			effect_id = 200180000;
+			effect_id = (int)Define.Effect.Id.PlaceSmall;
 		}
 		else if( size < Define.Furniture.LARGE_SIZE )
 		{
-			effect_id = 200180010;
+			effect_id = (int)Define.Effect.Id.PlaceMedium;
 		}
 		else
 		{
-			effect_id = 200180020;
+			effect_id = (int)Define.Effect.Id.PlaceLarge;
 		}
 
 		SingletonMonoBehaviour<EffectFactory>.Instance.Create( effect_id, ( EffectController effect ) =>

@@ -25,7 +25,7 @@ public class FruitTreeObstacle : IObstacle
             return;
         }
         mObjectController = go.AddComponent<ObstacleObjectController>();
-        mObjectController.Initialize(obstacle, 200040020, broken_callback, spawned_gathering_callback, true);
+        mObjectController.Initialize(obstacle, (int)Define.Effect.Id.TreeShaking, broken_callback, spawned_gathering_callback, true);
         // The tag is set after Initialize, on the same object the controller was added to.
         mObjectController.SetSpriteTag(Define.Tag.TREE);
         mCommands = new ICommand[]

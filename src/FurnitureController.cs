@@ -329,7 +329,7 @@ public class FurnitureController : MonoBehaviour, ICommandHolderObject
 		}
 		// Any effect still running is destroyed first so that repeated plays don't stack effects.
 		this.StopJukebox();
-		SingletonMonoBehaviour<EffectFactory>.Instance.Create(300070010, delegate(EffectController effect_controller)
+		SingletonMonoBehaviour<EffectFactory>.Instance.Create((int)Define.Effect.Id.JukeboxNoteLoop, delegate(EffectController effect_controller)
 		{
 			this.SetEffectParentAndPositionForJukebox(effect_controller);
 			this.mEffectController = effect_controller;

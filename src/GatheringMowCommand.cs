@@ -106,7 +106,7 @@ public class GatheringMowCommand : AbstractChargeCommand
 
         // 雑草採取エフェクト再生
         SingletonMonoBehaviour<EffectFactory>.Instance.Create(
-            200070000,
+            (int)Define.Effect.Id.WeedBroken,
             (EffectController effect) =>
             {
                 if (effect == null)

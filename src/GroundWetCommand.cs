@@ -174,7 +174,7 @@ public class GroundWetCommand : AbstractChargeCommand
     /// </summary>
     private void PlayEffect()
     {
-        EffectFactory.Instance.Create(200050000, (effect) =>
+        EffectFactory.Instance.Create((int)Define.Effect.Id.CanHarvestCrop, (effect) =>
         {
             // The factory may hand back null, in which case no effect plays.
             if (effect == null)

@@ -32,7 +32,7 @@ public class HorseRaceEnemyStateAcc : IHorseRacePlayerState
 	{ 
 		// ダッシュエフェクト再生(この中で馬と騎手の両方のアクションが変わる)
 		SingletonMonoBehaviour<EffectFactory>.Instance.Create(
-			200500011,
+			(int)Define.Effect.Id.HorseRaceDash,
 			(effect) =>
 			{
 				// Parenting with worldPositionStays false keeps the effect's local offset, so it

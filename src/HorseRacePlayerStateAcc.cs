@@ -33,7 +33,7 @@ public class HorseRacePlayerStateAcc : IHorseRacePlayerState
 	{
 		// ダッシュエフェクト再生(この中で馬と騎手の両方のアクションが変わる)
 		SingletonMonoBehaviour<EffectFactory>.Instance.Create(
-			200500011,
+			(int)Define.Effect.Id.HorseRaceDash,
 			(effect) =>
 			{
 				// The effect is parented with its local offset kept, so it moves with the player.

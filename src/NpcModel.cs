@@ -419,7 +419,7 @@ public class NpcModel : CharacterModel
             {
                 response.SetAction(new ActionModel(Define.Action.Id.Happy), true);
             }
-            effect_id = 300010000;
+            effect_id = (int)Define.Effect.Id.Heart;
         }
         // 好きなアイテムであれば
         else if (Array.IndexOf(Master.LikeItems, item_id) >= 0)
@@ -433,7 +433,7 @@ public class NpcModel : CharacterModel
             {
                 response.SetAction(new ActionModel(Define.Action.Id.Positive), true);
             }
-            effect_id = 300010010;
+            effect_id = (int)Define.Effect.Id.MediumHeart;
         }
         // 大好きなアイテムであれば
         else if (Array.IndexOf(Master.FavoriteItems, item_id) >= 0)
@@ -447,7 +447,7 @@ public class NpcModel : CharacterModel
             {
                 response.SetAction(new ActionModel(Define.Action.Id.Happy), true);
             }
-            effect_id = 300010000;
+            effect_id = (int)Define.Effect.Id.Heart;
         }
         // 嫌いなアイテムであれば
         else if (Array.IndexOf(Master.DislikeItems, item_id) >= 0)
@@ -461,7 +461,7 @@ public class NpcModel : CharacterModel
             {
                 response.SetAction(new ActionModel(Define.Action.Id.Sad), true);
             }
-            effect_id = 300040000;
+            effect_id = (int)Define.Effect.Id.Sad;
         }
         // 通常のアイテムであれば
         else
@@ -470,7 +470,7 @@ public class NpcModel : CharacterModel
             response = new ResponseModel(MasterManager.Instance.TextMaster.GetText(Master.OrdinaryItemResponseTextId), id);
             response.SetPlaySe(Define.Character.GetPresentCrySoundId(Id, true));
             response.SetVoiceId(MasterManager.Instance.TextMaster.GetVoiceId(Master.OrdinaryItemResponseTextId));
-            effect_id = 300010020;
+            effect_id = (int)Define.Effect.Id.SmallHeart;
         }
 
         // Wild animals show the effect on a following response from their own Id, since the reply

@@ -28,7 +28,7 @@ public class RockObstacle : IObstacle
 
 		mObjectController = model.AddComponent<ObstacleObjectController>();
 		// 200030010 is the broken effect id passed to the controller.
-		mObjectController.Initialize(obstacle, 200030010, broken_callback, spawned_gathering_callback);
+		mObjectController.Initialize(obstacle, (int)Define.Effect.Id.RockBroken, broken_callback, spawned_gathering_callback);
 
 		ObjectShaker shaker = model.AddComponent<ObjectShaker>();
 		mCommands = new ICommand[]{

@@ -44,7 +44,7 @@ public class StumpObstacle : IObstacle
         this.mObjectController = game_object.AddComponent<ObstacleObjectController>();
         // Passes the object controller its fixed numeric id together with the break and spawn
         // callbacks.
-        this.mObjectController.Initialize(obstacle, 200040012, broken_callback, spawned_gathering_callback, false);
+        this.mObjectController.Initialize(obstacle, (int)Define.Effect.Id.StumpBroken, broken_callback, spawned_gathering_callback, false);
 
         // 揺れるスクリプトを追加
         var shaker = game_object.AddComponent<ObjectShaker>();

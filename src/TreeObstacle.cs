@@ -49,7 +49,7 @@ public class TreeObstacle : IObstacle
         this.mObjectController = game_object.AddComponent<ObstacleObjectController>();
         // Uses a different numeric id from the stump; the remaining arguments follow the same
         // pattern.
-        this.mObjectController.Initialize(obstacle, 200040010, broken_callback, spawned_gathering_callback, false);
+        this.mObjectController.Initialize(obstacle, (int)Define.Effect.Id.TreeBroken, broken_callback, spawned_gathering_callback, false);
 
         // 影のフェードコントローラの追加
         this.mShadowFadeController = game_object.AddComponent<TreeShadowFadeController>();

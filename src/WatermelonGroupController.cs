@@ -92,7 +92,7 @@ public class WatermelonGroupController : MonoBehaviour {
         mWaitTimer = new WaitTimer();
         mConfusionTimer = new WaitTimer();
         // エフェクト生成
-        EffectFactory.Instance.Create( 200500000, ( effect ) => {
+        EffectFactory.Instance.Create( (int)Define.Effect.Id.Splash, ( effect ) => {
             mEffectController = effect;
             mEffectController.Stop( false );
         });

@@ -125,7 +125,7 @@ public class WatermelonPlayState : IMiniGameState
 
         // エフェクト生成
         SingletonMonoBehaviour<EffectFactory>.Instance.Create(
-            200500000,
+            (int)Define.Effect.Id.Splash,
             (EffectController effect) =>
             {
                 mEffectController = effect;

@@ -74,7 +74,7 @@ public class WatermelonTimeBombController : MonoBehaviour
     void Awake()
     {
         SingletonMonoBehaviour<EffectFactory>.Instance.Create(
-            100050000,
+            (int)Define.Effect.Id.CommonSmoke,
             EffectCallback,
             false);
 

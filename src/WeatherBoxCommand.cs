@@ -131,7 +131,7 @@ public class WeatherBoxCommand : AbstractCommand
         }
 
         // The effect loads via callback, so the weather change below may run before it plays.
-        EffectFactory.Instance.Create(200280000, (effect) =>
+        EffectFactory.Instance.Create((int)Define.Effect.Id.WeatherBox, (effect) =>
         {
             if (effect == null)
             {

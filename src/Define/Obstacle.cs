@@ -74,11 +74,11 @@ namespace Define
 			// treat as "no effect".
 			switch(type)
 			{
-			case TypeEnum.Tree:			return 200040010;
-			case TypeEnum.FruitTree:	return 200040020;
-			case TypeEnum.Rock:			return 200030010;
-			case TypeEnum.Stump:		return 200040011;
-			case TypeEnum.Branch:		return 200040011;
+			case TypeEnum.Tree:			return (int)Define.Effect.Id.TreeBroken;
+			case TypeEnum.FruitTree:	return (int)Define.Effect.Id.TreeShaking;
+			case TypeEnum.Rock:			return (int)Define.Effect.Id.RockBroken;
+			case TypeEnum.Stump:		return (int)Define.Effect.Id.BranchBroken;
+			case TypeEnum.Branch:		return (int)Define.Effect.Id.BranchBroken;
 			default:					return -1;
 			}
 		}
