@@ -244,10 +244,7 @@ public class HomeTests
 			user.Inventory.TryAddItem(POTATO, 3, 2);
 			user.Farm.AddBuildingModel(Define.Building.SEEDS_MAKER_PARENT_BUILD_ID);
 		});
-		Walk(KeyCode.D, () => Player.LocalPosition.z <= 4.6f);
-		Walk(KeyCode.W, () => Faces<SeedMakerCommand>());
-		Play.Press(KeyCode.Space);
-		WaitForTop(Define.UI.TypeEnum.SelectItemCountDialog);
+		OpenTheSeedMaker();
 		Play.Press(KeyCode.Space);	// one potato
 		Play.Press(KeyCode.Space);	// yes
 		WaitForFarm();
@@ -272,10 +269,7 @@ public class HomeTests
 			}
 			user.Farm.AddBuildingModel(Define.Building.SEEDS_MAKER_PARENT_BUILD_ID);
 		});
-		Walk(KeyCode.D, () => Player.LocalPosition.z <= 4.6f);
-		Walk(KeyCode.W, () => Faces<SeedMakerCommand>());
-		Play.Press(KeyCode.Space);
-		WaitForTop(Define.UI.TypeEnum.SelectItemCountDialog);
+		OpenTheSeedMaker();
 		Play.Press(KeyCode.UpArrow);	// up to the most offered
 		Play.Press(KeyCode.Space);
 		Play.Press(KeyCode.Space);	// yes
@@ -431,6 +425,15 @@ public class HomeTests
 	}
 
 	private static FarmPlayerController Player { get { return UnityEngine.Object.FindObjectOfType<FarmPlayerController>(); } }
+
+	/// <summary>From the farm's start, to the seed maker, asking how many crops to put in.</summary>
+	private static void OpenTheSeedMaker()
+	{
+		Walk(KeyCode.D, () => Player.LocalPosition.z <= 4.6f);
+		Walk(KeyCode.W, () => Faces<SeedMakerCommand>());
+		Play.Press(KeyCode.Space);
+		WaitForTop(Define.UI.TypeEnum.SelectItemCountDialog);
+	}
 
 	private static void EnterFarmhouse()
 	{

@@ -92,7 +92,7 @@ public class NewGameTests
 	}
 
 	[Fact]
-	public void TheOpeningRefusesAnEmptyOrBannedFarmName()
+	public void TheOpeningKeepsAskingTheFarmNameOnEscapeAndRefusesAnEmptyOrBannedOne()
 	{
 		Isolated.Run(typeof(NewGameTests), nameof(RefusesNamesIn));
 	}
@@ -105,6 +105,13 @@ public class NewGameTests
 		Play.Press(KeyCode.Space);
 		InputField field = WaitForNameInput();
 		string farm_name = SingletonMonoBehaviour<UserManager>.Instance.User.Farm.Name;
+
+		field.text = "Sunny";
+		Play.Press(KeyCode.Escape);
+		Play.Frames(30);
+		Assert.Null(SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.TalkWindow));	// no "Call it Sunny?"
+		Assert.Equal(2, SingletonMonoBehaviour<UIManager>.Instance.GetUIStackCount());	// the keyboard alone, still asking
+		Assert.True(field.isFocused);
 
 		field.text = "";
 		Play.Press(KeyCode.Return);
@@ -123,28 +130,6 @@ public class NewGameTests
 		Assert.Equal(2, SingletonMonoBehaviour<UIManager>.Instance.GetUIStackCount());
 		Assert.Equal(farm_name, SingletonMonoBehaviour<UserManager>.Instance.User.Farm.Name);
 		Assert.Equal(Define.Scene.NameEnum.Event, SingletonMonoBehaviour<SceneManager>.Instance.Scene);
-		Assert.Empty(EngineLoop.Exceptions);
-	}
-
-	[Fact]
-	public void EscapeOnTheFarmNameConfirmsNothingAndKeepsAsking()
-	{
-		Isolated.Run(typeof(NewGameTests), nameof(EscapeOnTheNameIn));
-	}
-
-	private static void EscapeOnTheNameIn()
-	{
-		StartAndWaitForConsent();
-		Play.Press(KeyCode.S);
-		Play.Press(KeyCode.D);
-		Play.Press(KeyCode.Space);
-		InputField field = WaitForNameInput();
-		field.text = "Sunny";
-		Play.Press(KeyCode.Escape);
-		Play.Frames(30);
-		Assert.Null(SingletonMonoBehaviour<UIManager>.Instance.GetUIController(Define.UI.TypeEnum.TalkWindow));	// no "Call it Sunny?"
-		Assert.Equal(2, SingletonMonoBehaviour<UIManager>.Instance.GetUIStackCount());	// the keyboard alone, still asking
-		Assert.True(field.isFocused);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

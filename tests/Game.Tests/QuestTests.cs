@@ -91,15 +91,7 @@ public class QuestTests
 		GroundModel field = user.Farm.GetMap(Define.Map.ID_FARM).GroundAreas[0].Grounds[0];
 		Assert.Equal(126002, user.GetNpc(126).AIId);	// the morning's assist event gave it its work
 		Assert.False(field.IsWet);
-		Play.Press(KeyCode.Escape);
-		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 2);
-		Play.Press(KeyCode.Space);	// nap
-		Play.WaitFor(Define.UI.TypeEnum.Siesta, 2);
-		for (int i = 0; i < 5; i++) {
-			Play.Press(KeyCode.RightArrow);	// 7:00 to 12:00
-		}
-		Play.Press(KeyCode.Space);
-		Assert.True(Play.RunUntil(() => user.Time.Hour == Define.Time.NOON, 600), "the nap did not skip to noon");
+		NapToNoon(user);
 		Assert.True(field.IsWet);
 		Assert.Equal(2, user.GetKorobokkur(126).AssistDayCount);
 		Assert.True(Play.RunUntil(() => SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
@@ -124,15 +116,7 @@ public class QuestTests
 			coop.AddDailyGathering(601, new Vector3(-78, 0, -112), 4);
 		});
 		UserModel user = SingletonMonoBehaviour<UserManager>.Instance.User;
-		Play.Press(KeyCode.Escape);
-		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 2);
-		Play.Press(KeyCode.Space);	// nap
-		Play.WaitFor(Define.UI.TypeEnum.Siesta, 2);
-		for (int i = 0; i < 5; i++) {
-			Play.Press(KeyCode.RightArrow);	// 7:00 to 12:00
-		}
-		Play.Press(KeyCode.Space);
-		Assert.True(Play.RunUntil(() => user.Time.Hour == Define.Time.NOON, 600), "the nap did not skip to noon");
+		NapToNoon(user);
 		Assert.True(Play.RunUntil(() => SingletonMonoBehaviour<InputManager>.Instance.CanInput(), 300));
 		Assert.Equal(new[] { "3200100:2", "3200102:4" }, user.ShippingBox.Slots.Where(item => item != null).Select(item => item.Id + ":" + item.Quality).OrderBy(s => s));
 		Assert.Empty(EngineLoop.Exceptions);
@@ -283,6 +267,20 @@ public class QuestTests
 	}
 
 	//------------------------------------------------------------------------------------------
+	/// <summary>A nap from the farm's menu, from 7:00 to noon.</summary>
+	private static void NapToNoon(UserModel user)
+	{
+		Play.Press(KeyCode.Escape);
+		Play.WaitFor(Define.UI.TypeEnum.ChoicesWindow, 2);
+		Play.Press(KeyCode.Space);	// nap
+		Play.WaitFor(Define.UI.TypeEnum.Siesta, 2);
+		for (int i = 0; i < 5; i++) {
+			Play.Press(KeyCode.RightArrow);	// 7:00 to 12:00
+		}
+		Play.Press(KeyCode.Space);
+		Assert.True(Play.RunUntil(() => user.Time.Hour == Define.Time.NOON, 600), "the nap did not skip to noon");
+	}
+
 	/// <summary>
 	/// Talks to the shopkeeper faced, says yes to the work and, where the work offers a list of
 	/// shops, picks the one at this index (-1: the work is the shop).
