@@ -304,11 +304,10 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
                     if (mCurrentTargetPositionEvent[i].CheckSatisfyDateTimeCondition(SingletonMonoBehaviour<UserManager>.Instance.User.Time) == true)
                     {
                         // 해당 이벤트가 조건유무상 실행가능일시
-                        if (mCurrentTargetPositionEvent[i].IsCollided(pos) == true)
+                        // 해당 이벤트가 현재 큐에 없어야한다
+                        if (mCurrentTargetPositionEvent[i].IsCollided(pos) == true && mActiveEventQueue.Contains(mCurrentTargetPositionEvent[i]) == false)
                         {
-                            // At most one position event is queued per call. This path has no
-                            // Contains check, so standing inside the area on later calls can queue
-                            // it again until it is finished.
+                            // At most one position event is queued per call.
                             mActiveEventQueue.Enqueue(mCurrentTargetPositionEvent[i]);
                             return;
                         }
