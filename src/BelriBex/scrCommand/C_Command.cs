@@ -3553,7 +3553,7 @@ namespace BelriBex.scrCommand
             // UIなら UIStateだと入力がDisableになるので、処理の間だけEnableにする
             if (mContent != null && mContent.CurrentState == Define.Scene.Farm.StateEnum.UI)
             {
-                _disableinput();
+                _enableinput();
             }
             mUIController.EndEventTalk();
 
@@ -3565,7 +3565,7 @@ namespace BelriBex.scrCommand
                     // UIなら UIStateだと入力がDisableになるので、処理の間だけEnableにする
                     if (mContent != null && mContent.CurrentState == Define.Scene.Farm.StateEnum.UI)
                     {
-                        _enableinput();
+                        _disableinput();
                     }
 
                     return true;
