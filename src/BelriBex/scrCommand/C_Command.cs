@@ -1288,7 +1288,7 @@ namespace BelriBex.scrCommand
         
         internal void _loadse(long v)
         {
-            mLoadHelper.AddRequest( Define.Effect.GetResourcePath( (int)v, false ), Define.System.Extension.SOUND, Define.System.Language.JAPAN );
+            mLoadHelper.AddRequest( Define.Sound.GetSeResourcePath( (int)v ), Define.System.Extension.SOUND, Define.System.Language.JAPAN );
         }
 
         internal void _loadmap(long v)
