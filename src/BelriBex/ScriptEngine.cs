@@ -1066,8 +1066,9 @@ namespace BelriBex
 
 				for( i = 0; i < ( int ) s_sys.str_num; i++ ) {
 					if( _string[i].search_offset == v.data0 ) {
-						// The search key is the byte offset assigned at load time in loadScript.
-						Marshal.StringToHGlobalAuto( _string[i].string_data );
+						// The search key is the byte offset assigned at load time in loadScript. The
+						// string's number in s_sys.str is pushed, as the stack holds only longs.
+						SP_PUSH( i );
 						break;
 					}
 				}
