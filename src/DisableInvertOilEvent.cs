@@ -24,16 +24,12 @@ public class DisableInvertOilEvent : IScheduledEvent {
 			0.5f,
 			delegate() {
 				SingletonMonoBehaviour<UserManager>.Instance.User.RemoveUsingGadget((int)Define.Item.ID.CURSE);
+				// With no main camera there is nothing to correct, but the white-in still runs.
 				if (Camera.main != null) {
 					TopPostEffectController top_post_effect_controller = Camera.main.gameObject.GetComponent<TopPostEffectController>();
 					if (top_post_effect_controller != null) {
 						top_post_effect_controller.CorrectVertical();
 					}
-				} else {
-					// With no main camera there is nothing to correct and no white-in follows, so
-					// input is restored here or it would stay disabled.
-					SingletonMonoBehaviour<InputManager>.Instance.EnableInput();
-					return;
 				}
 
 				SingletonMonoBehaviour<FadeManager>.Instance.WhiteIn(

@@ -21,9 +21,11 @@ public class EnableInvertOilEvent : IScheduledEvent {
 		SingletonMonoBehaviour<FadeManager>.Instance.WhiteOut(
 			0.5f,
 			delegate() {
-				TopPostEffectController top_post_effect_controller = Camera.main.gameObject.GetComponent<TopPostEffectController>();
-				if (top_post_effect_controller != null) {
-					top_post_effect_controller.InvertVertical();
+				if (Camera.main != null) {
+					TopPostEffectController top_post_effect_controller = Camera.main.gameObject.GetComponent<TopPostEffectController>();
+					if (top_post_effect_controller != null) {
+						top_post_effect_controller.InvertVertical();
+					}
 				}
 
 				SingletonMonoBehaviour<FadeManager>.Instance.WhiteIn(
