@@ -128,8 +128,10 @@ public class FarmTopUIController : UIController
 
     public void CheckMapMovementCommands()
     {
-        // Not null-checked; calling this with no subscribers throws.
-        ScrolledQuickSlotCallback();
+        if (ScrolledQuickSlotCallback != null)
+        {
+            ScrolledQuickSlotCallback();
+        }
     }
 
     public void SetCommands(ICommand[] commands)
