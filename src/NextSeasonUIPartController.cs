@@ -72,8 +72,9 @@ public class NextSeasonUIPartController : UIPartController
     /// <param name="opened_callback">開き終わった時のコールバック</param>
     public void SetOpen(System.Action opened_callback = null)
     {
-        // Only the object for the current season shows on day 1; the four slots are indexed by the
-        // season enum value.
+        // Only the object for the current season, and the shared sprite with it, shows on day 1;
+        // the four slots are indexed by the season enum value.
+        SystemUtility.Deactivate(mSpriteObject);
         for (int i = 0; i < 4; i++)
         {
             if ( i == ( int )SingletonMonoBehaviour<UserManager>.Instance.User.Time.Season && SingletonMonoBehaviour<UserManager>.Instance.User.Time.Day == 1)
@@ -85,9 +86,6 @@ public class NextSeasonUIPartController : UIPartController
             else
             {
                 SystemUtility.Deactivate(mSeasonObjects[i]);
-                // Any non-matching season hides the shared sprite again, so it stays visible only
-                // when the matching season is the last index.
-                SystemUtility.Deactivate(mSpriteObject);
             }
         }
 

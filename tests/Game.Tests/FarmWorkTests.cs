@@ -352,6 +352,10 @@ public class FarmWorkTests
 		Start(user => { user.Time.AdvanceDays(29); InBed(user); });	// spring 30
 		Sleep();
 		Assert.Equal(Define.Time.SeasonEnum.Summer, User.Time.Season);
+		// The season screen shown on waking, closed since, keeps its children as it showed them: summer's picture and the shared sprite.
+		Transform season = ((NextSeasonUIPartController)typeof(FadeManager).GetField("mNextSeasonUIPartController", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(SingletonMonoBehaviour<FadeManager>.Instance)).transform;
+		Assert.True(season.Find("Summer").gameObject.activeSelf);
+		Assert.True(season.Find("Sprite").gameObject.activeSelf);
 		Input.PressKey(KeyCode.W);	// out of the farmhouse door, up and to the right of the bed
 		Input.PressKey(KeyCode.D);
 		Play.Frames(9);
