@@ -162,15 +162,14 @@ public class NextSeasonUIPartController : UIPartController
 
         AnimatorStateInfo animation = mAnimator.GetCurrentAnimatorStateInfo(0);
 
-        // The state only resets when a callback was supplied; with no callback, Update keeps
-        // checking every frame.
+        // The state resets once an animation has finished, whether or not a callback was supplied.
         if (animation.normalizedTime >= 1f && animation.shortNameHash == OPEN_ANIMATION_HASH)
         {
             if (mOpenedCallback != null)
             {
                 mOpenedCallback();
-                mState = State.None;
             }
+            mState = State.None;
         }
 
         if (animation.normalizedTime >= 1f && animation.shortNameHash == CLOSE_ANIMATION_HASH)
@@ -178,9 +177,9 @@ public class NextSeasonUIPartController : UIPartController
             if (mEndedCallback != null)
             {
                 mEndedCallback();
-                Hide();
-                mState = State.None;
             }
+            Hide();
+            mState = State.None;
         }
     }
 }
