@@ -72,8 +72,6 @@ public class DigController : MonoBehaviour, ICommandHolderObject
 			mEffectObject = effect.gameObject;
 			effect.SetPosition(transform.position);
 			effect.Play();
-			// Also creates a dig object under the effect's parent.
-			SingletonMonoBehaviour<MapFactory>.Instance.CreateDig(effect.transform.parent);
 		}, false);
 	}
 

@@ -116,6 +116,7 @@ public class OutdoorTests
 		Assert.True(Play.RunUntil(() => Play.FarmState() is FarmFreeState, 300));
 		Assert.Equal(1, User.Inventory.GetItemCount(Define.Item.ID_IRON_ORE));
 		Assert.False(dig.gameObject.activeSelf);
+		Assert.Empty(GameObject.Find("EffectRoot").GetComponentsInChildren<DigController>(true));	// the dig's effect left no dig object of its own
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
