@@ -40,10 +40,10 @@ public class AppearAITask : INpcAITask
             // The entrance hook is borrowed only for its position and direction, and is handed
             // back at once.
             SingletonMonoBehaviour<FarmManager>.Instance.HookHolder.ReturnHook(exit_hook_model.Id);
-
-			// NOTE : 현재 나간 맵에 있는지 알기위해 기제 맵 설정
-			mNpc.CurrentMapId = mHook.MapId;
         }
+
+        // NOTE : 현재 나간 맵에 있는지 알기위해 기제 맵 설정
+        mNpc.CurrentMapId = mHook.MapId;
 
         if (ended_callback != null)
         {

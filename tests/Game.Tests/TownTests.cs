@@ -167,6 +167,25 @@ public class TownTests
 	}
 
 	[Fact]
+	public void TheRedHelperGoneInForTheNightComesBackOnTheFarmForFarmWork()
+	{
+		Isolated.Run(typeof(TownTests), nameof(HelperComesBackIn));
+	}
+
+	private static void HelperComesBackIn()
+	{
+		UserModel user = StartAt(11500, new Vector3(310, 0, 18.5f), 0, u => {
+			Assert.True(u.GetNpc(126).TryChangeAI(126008));	// going in at its door hook (map 11500)
+			u.GetNpc(126).HookId = 1150052;
+		});
+		NpcModel red = user.GetNpc(126);
+		Assert.True(Play.RunUntil(() => red.Status == Define.Character.Npc.AI.StatusEnum.Disappear, 1200), "the helper did not go in");
+		UnityEngine.Object.FindObjectOfType<NpcGroupController>().ChangeAI(126, 126002, false);	// its farm work, while the clock runs
+		Assert.Equal(Define.Map.ID_FARM, red.CurrentMapId);	// not back in town, where the player is
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
 	public void TheSearchStickListsTheVillagersAndPointsToTheOneChosen()
 	{
 		Isolated.Run(typeof(TownTests), nameof(SearchIn));
