@@ -66,9 +66,12 @@ public class CollisionBridger : MonoBehaviour, ICommandHolderObject
 
     void OnTriggerEnter(Collider other)
     {
-        // Captured from every entering collider, including ones rejected below. It is cleared only
-        // when the tracked NPC exits.
-        mCollisiondetector = other.GetComponent<CollisionDetector>();
+        // Captured from an entering collider that has a detector, including ones rejected below. It
+        // is cleared only when the tracked NPC exits.
+        var detector = other.GetComponent<CollisionDetector>();
+        if (detector != null) {
+            mCollisiondetector = detector;
+        }
 
         var holder = other.GetComponent<ICommandHolderObject>();
         if (holder == null) {
