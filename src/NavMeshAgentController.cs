@@ -691,8 +691,8 @@ public class NavMeshAgentController : MonoBehaviour, INavMeshAgentController
     public bool GetNavMeshArea(Vector3 pos, int mask, out int area_mask)
     {        
         NavMeshHit hit = new NavMeshHit();
-        // The sample is taken at the agent's own position, within 0.1 units.
-        bool is_valid = NavMesh.SamplePosition(mNavMeshAgent.transform.position, out hit, 0.1f, mask);
+        // The sample is taken at pos, within 0.1 units.
+        bool is_valid = NavMesh.SamplePosition(pos, out hit, 0.1f, mask);
 
         area_mask = hit.mask;
 
